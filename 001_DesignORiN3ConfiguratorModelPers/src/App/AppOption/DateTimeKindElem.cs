@@ -1,0 +1,14 @@
+using Design.ORiN3.Configurator.Model.Data.App.AppOption;
+using Galvolix.CommonUtilities.IO.Persistence;
+
+namespace Design.ORiN3.Configurator.Model.Persistence.App.AppOption
+{
+    public enum DateTimeKindElem
+    {
+        /// <summary>
+        /// Stored as a member of AppDateTimeKind.
+        /// </summary>
+        [DataAttribute.EnumValue(typeof(AppDateTimeKind))]
+        DateTimeKindType
+    }
+}

@@ -1,0 +1,13 @@
+using Galvolix.CommonUtilities.IO.Persistence;
+
+namespace Design.ORiN3.Configurator.Model.Persistence.App.AppState
+{
+    public enum LogPanelStateElem
+    {
+        /// <summary>
+        /// Accepted range is 1 to 65535.
+        /// </summary>
+        [DataAttribute.Int32Value(1, ushort.MaxValue)]
+        MaxCount
+    }
+}

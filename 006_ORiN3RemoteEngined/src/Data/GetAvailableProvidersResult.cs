@@ -1,0 +1,5 @@
+namespace ORiN3.RemoteEngined.Data;
+
+using System;
+
+internal record GetAvailableProvidersResult(AvailableProviderInformation[] ProviderInformation, Exception[] Exceptions);

@@ -1,0 +1,19 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
+
+namespace Design.ORiN3.Configurator.Model.Data.Project.Setting.Messages.ORiN3Objects
+{
+    public class RemoteEngineNameChangedMessage : PropertyChangedMessage<string>
+    {
+        /// <summary>
+        /// Name change on IORiN3Data; PropertyName comes from nameof, with old and new strings
+        /// passed unchanged.
+        /// </summary>
+        public RemoteEngineNameChangedMessage(object sender, IId<IORiN3Data> id, string oldValue, string newValue) : base(sender, nameof(IORiN3Data.Name), oldValue, newValue)
+        {
+            Id = id;
+        }
+
+        public IId<IORiN3Data> Id { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ORiN3.RemoteEngine.Bootstrapper
+{
+    /// <summary>
+    /// Display name and file of one provider; File values are what go into the Providers variable.
+    /// </summary>
+    record ProviderInfo(string Name, string File);
+}

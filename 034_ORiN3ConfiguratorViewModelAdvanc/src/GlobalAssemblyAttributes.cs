@@ -1,0 +1,9 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Markup;
+
+[assembly: InternalsVisibleTo("GalsaDex.CoreLib")]
+[assembly: InternalsVisibleTo("GalsaDex.ConfiguratorIntegrationTest")]
+[assembly: XmlnsDefinition("http://aldalix.jp/GalsaDex/ServiceMediation/ViewModel", "GalsaDex.Configurator.ViewModel.AdvancedSetting")]
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/winfx/2006/xaml/presentation", "GalsaDex.Configurator.ViewModel.AdvancedSetting.Views")]
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/winfx/2006/xaml/presentation", "GalsaDex.Configurator.ViewModel.AdvancedSetting.Views.Controls")]

@@ -1,0 +1,103 @@
+using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
+using Galvolix.CommonUtilities.Windows.Docking.Models.Types;
+using Galvolix.CommonUtilities.Windows.Wpf.Docking.Models.Data;
+using DevZest.Windows.Docking;
+using DevZest.Windows;
+using System;
+
+namespace Galvolix.CommonUtilities.Windows.Wpf.Docking
+{
+    internal static class IShowActionDataExtentions
+    {
+        /// <summary>
+        /// Turns stored placement data into the docking library's action for its Type; each case
+        /// reads only the fields that apply to that kind of placement.
+        /// </summary>
+        public static ShowAction ToShowAction(this IShowActionData showActionData)
+        {
+            switch (showActionData.Type)
+            {
+                case ShowActionType.AsDockPosition:
+                    {
+                        ShowAsDockPositionAction showAction = new ShowAsDockPositionAction();
+
+                        showAction.Source = showActionData.Source;
+                        showAction.ShowMethod = showActionData.ShowMethod;
+                        showAction.DockPosition = showActionData.DockPosition;
+
+                        return showAction;
+                    }
+
+                case ShowActionType.AsSidePane:
+                    {
+                        ShowAsSidePaneAction showAction = new ShowAsSidePaneAction();
+                        showAction.Source = showActionData.Source;
+                        showAction.ShowMethod = showActionData.ShowMethod;
+                        showAction.Side = showActionData.Side;
+                        // Size and its unit type are joined into one SplitterDistance, for example
+                        // a size of 200 with a pixel unit type.
+                        showAction.Size = new SplitterDistance(showActionData.Size, showActionData.SizeType);
+                        showAction.Target = showActionData.Target;
+                        showAction.IsAutoHide = showActionData.IsAutoHide;
+
+                        return showAction;
+                    }
+                case ShowActionType.AsTabbed:
+                    {
+                        ShowAsTabbedAction showAction = new ShowAsTabbedAction();
+
+                        showAction.Source = showActionData.Source;
+                        showAction.ShowMethod = showActionData.ShowMethod;
+                        showAction.Index = showActionData.Index;
+                        showAction.Target = showActionData.Target;
+
+                        return showAction;
+                    }
+
+                case ShowActionType.AsFloating:
+                    {
+                        ShowAsFloatingAction showAction = new ShowAsFloatingAction();
+
+                        showAction.ShowMethod = showActionData.ShowMethod;
+                        showAction.Source = showActionData.Source;
+                        // Floating placement needs all four values; if any of height, width, top
+                        // or left is null, Value throws InvalidOperationException.
+                        showAction.Height = showActionData.FloatingData.Height!.Value;
+                        showAction.Width = showActionData.FloatingData.Width!.Value;
+                        showAction.Top = showActionData.FloatingData.Top!.Value;
+                        showAction.Left = showActionData.FloatingData.Left!.Value;
+
+                        return showAction;
+                    }
+                // Any Type without a case here throws, so adding a new ShowActionType needs a
+                // matching case.
+                default:
+                    throw new NotImplementedException("実装ミス");
+            }
+        }
+
+        /// <summary>
+        /// Copies every field regardless of Type, so a clone keeps values that the current Type
+        /// does not use.
+        /// </summary>
+        public static ShowActionData Clone(this IShowActionData showActionData)
+        {
+            ShowActionData cloned = new ShowActionData();
+
+            cloned.SetDockPosition(showActionData.DockPosition);
+            // The floating data object is passed on as is, not rebuilt.
+            cloned.SetFloatingData(showActionData.FloatingData);
+            cloned.SetType(showActionData.Type);
+            cloned.SetTarget(showActionData.Target);
+            cloned.SetSource(showActionData.Source);
+            cloned.SetSide(showActionData.Side);
+            cloned.SetSize(showActionData.Size);
+            cloned.SetSizeType(showActionData.SizeType);
+            cloned.SetShowMethod(showActionData.ShowMethod);
+            cloned.SetIndex(showActionData.Index);
+            cloned.SetIsAutoHide(showActionData.IsAutoHide);
+
+            return cloned;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ORiN3.Configurator.ViewModel.ObjectEditor.Views.Tabs;
+
+/// <summary>
+/// PropertyTab.xaml の相互作用ロジック
+/// </summary>
+public partial class PropertyTab : TabItem
+{
+    public PropertyTab()
+    {
+        InitializeComponent();
+        // Shares the tab's name scope with the detached context menu so its ElementName bindings
+        // resolve.
+        NameScope.SetNameScope(this.DataGridContextMenu, NameScope.GetNameScope(this));
+    }
+}

@@ -1,0 +1,7 @@
+namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
+{
+    public class BoolValueAttribute : PersistenceBaseAttribute
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galvolix.CommonUtilities.Packaging;
+
+/// <summary>
+/// Each value needs a matching case in PackageValidatorFactory.
+/// </summary>
+public enum PackageType
+{
+    NuGet
+}

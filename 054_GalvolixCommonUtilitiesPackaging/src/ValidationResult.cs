@@ -1,0 +1,15 @@
+namespace Galvolix.CommonUtilities.Packaging;
+
+/// <summary>
+/// OK must stay first, so that the default value means success.
+/// </summary>
+public enum ValidationResult
+{
+    OK,
+    UnsignedPackage,
+    CmsDecodeFailed,
+    InvalidSignature,
+    NotSupportedHashAlgorithm,
+    PackageIntegrityCheckFailed,
+    InvalidSigningTime
+}
