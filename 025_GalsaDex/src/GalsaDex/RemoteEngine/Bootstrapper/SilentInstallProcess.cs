@@ -167,7 +167,7 @@ namespace GalsaDex.RemoteEngine.Bootstrapper
 
             // Only this package's state is kept; detect results for other packages are logged and
             // ignored.
-            string packageId = "GalsaDex.RemoteEngine";
+            string packageId = "ORiN3.RemoteEngine";
             if (e.PackageId == packageId)
             {
                 _packageState = e.State;
@@ -199,7 +199,7 @@ namespace GalsaDex.RemoteEngine.Bootstrapper
             {
                 try
                 {
-                    return string.Equals(process.ProcessName, "galsadex.configurator", StringComparison.OrdinalIgnoreCase);
+                    return string.Equals(process.ProcessName, "orin3.configurator", StringComparison.OrdinalIgnoreCase);
                 }
                 catch { return false; }
             });

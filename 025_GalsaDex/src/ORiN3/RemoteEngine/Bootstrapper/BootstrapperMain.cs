@@ -1,9 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using ORiN3.RemoteEngine.Bootstrapper.Properties;
+using GalsaDex.RemoteEngine.Bootstrapper.Properties;
 using WixToolset.BootstrapperApplicationApi;
 
-namespace ORiN3.RemoteEngine.Bootstrapper
+namespace GalsaDex.RemoteEngine.Bootstrapper
 {
     /// <summary>
     /// WiX bootstrapper application that owns the engine handle, parses the command line and

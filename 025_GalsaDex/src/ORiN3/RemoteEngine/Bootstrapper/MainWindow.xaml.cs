@@ -3,11 +3,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using ORiN3.RemoteEngine.Bootstrapper.Panels;
-using ORiN3.RemoteEngine.Bootstrapper.Properties;
+using GalsaDex.RemoteEngine.Bootstrapper.Panels;
+using GalsaDex.RemoteEngine.Bootstrapper.Properties;
 using WixToolset.BootstrapperApplicationApi;
 
-namespace ORiN3.RemoteEngine.Bootstrapper
+namespace GalsaDex.RemoteEngine.Bootstrapper
 {
     public partial class MainWindow : Window
     {

@@ -1,6 +1,6 @@
 using WixToolset.BootstrapperApplicationApi;
 
-namespace ORiN3.RemoteEngine.Bootstrapper
+namespace GalsaDex.RemoteEngine.Bootstrapper
 {
     /// <summary>
     /// Entry point that hands the bootstrapper application to the WiX managed host.

@@ -1,4 +1,4 @@
-namespace ORiN3.RemoteEngine.Bootstrapper
+namespace GalsaDex.RemoteEngine.Bootstrapper
 {
     /// <summary>
     /// Display name and file of one provider; File values are what go into the Providers variable.

@@ -1,4 +1,3 @@
-using Galvolix.CommonUtilities.Helper;
 using Galvolix.CommonUtilities.IO.Persistence.Exceptions;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,9 @@
+using System;
+
+namespace Galvolix.CommonUtilities.Communications
+{
+    public interface IFramedDataBuilder
+    {
+        ReadOnlyMemory<byte> Build(ReadOnlyMemory<byte> source);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Galvolix.CommonUtilities.Communications
+{
+    public interface IFramedDataParser
+    {
+        FramedDataParseResult Parse(ReadOnlyMemory<byte> receivedData);
+    }
+}
