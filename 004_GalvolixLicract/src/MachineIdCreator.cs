@@ -4,7 +4,7 @@ namespace Galvolix.Licract;
 
 public static class MachineIdCreator
 {
-    public static string Get()
+    public static string Create()
     {
         var data = new DeviceIdBuilder().OnWindows(W =>W
             .AddProcessorId().
@@ -18,6 +18,6 @@ public static class MachineIdCreator
             .AddPlatformSerialNumber()
             ).ToString();
 
-        return new DeviceIdBuilder().AddString(data).ToString();
+        return new DeviceIdBuilder().AddComponent("MachineId", new DeviceId.Components.DeviceIdComponent(data)).ToString();
     }
 }

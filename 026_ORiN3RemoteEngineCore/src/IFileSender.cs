@@ -7,9 +7,9 @@ internal interface IFileSender
     /// HttpResponseを使用してファイルを送信を行う。
     /// <para>ファイルの終端到達を検知した場合は、送信処理を終了する。</para>
     /// </summary>
-    /// <param name="response">送信に使用されるHttpResponseインスタンス</param>
-    /// <param name="fileName">ファイルのフルパス</param>
+    /// <param name="httpResponse">送信に使用されるHttpResponseインスタンス</param>
+    /// <param name="fullFilePath">ファイルのフルパス</param>
     /// <param name="cancellationToken"></param>
     /// <returns></returns>
-    Task SendFileAsync(HttpResponse response, string fileName, CancellationToken cancellationToken);
+    Task SendFileAsync(HttpResponse httpResponse, string fullFilePath, CancellationToken cancellationToken);
 }

@@ -132,7 +132,7 @@ namespace Message.Client.ORiN3.Provider.V1
 
         public async Task WriteAsync(ReadOnlyMemory<byte> buffer, CancellationToken token = default)
         {
-            _ = await _writeCommand.ExecuteAsync(Id, buffer, token).ConfigureAwait(false);
+            await _writeCommand.ExecuteAsync(Id, buffer, token).ConfigureAwait(false);
         }
     }
 

@@ -4,7 +4,6 @@ using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Creator;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Project;
 
-using Design.ORiN3.Configurator.Model.Data.Project.Headers;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.Project;
 using Design.ORiN3.Configurator.Model.Persistence;
 using Design.ORiN3.Configurator.Model.Persistence.V1.Project.Docking;

@@ -77,6 +77,50 @@ public static class GalvolixLogger
         }
     }
 
+    /// <summary>
+    /// Names the calling class and method from the call stack. In an async method or a lambda the frame belongs to
+    /// compiler-generated code ("&lt;Method&gt;d__5", "&lt;Method&gt;b__0_0"), so the names are taken from the
+    /// enclosing class and the name in angle brackets.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static MethodCallLogger CreateMethodLogger()
+    {
+        var method = new System.Diagnostics.StackFrame(1, false).GetMethod();
+        var type = method?.DeclaringType;
+        var methodName = UnwrapGeneratedName(method?.Name ?? string.Empty);
+        while (type != null && type.DeclaringType != null && type.IsDefined(typeof(CompilerGeneratedAttribute), false))
+        {
+            if (UnwrapGeneratedName(type.Name) != type.Name)
+                methodName = UnwrapGeneratedName(type.Name);
+            type = type.DeclaringType;
+        }
+        return CreateMethodLogger(type?.Name ?? string.Empty, methodName);
+    }
+
+    public static MethodCallLogger CreateMethodLogger<T>([CallerMemberName] string methodName = "")
+    {
+        return CreateMethodLogger(typeof(T).Name, methodName);
+    }
+
+    /// <summary>
+    /// "&lt;Method&gt;d__5" gives "Method"; nested names such as "&lt;&lt;Main&gt;$&gt;d__0" are unwrapped to the
+    /// innermost one. Other names are returned as they are.
+    /// </summary>
+    private static string UnwrapGeneratedName(string name)
+    {
+        if (!name.StartsWith('<'))
+            return name;
+
+        var depth = 0;
+        for (var i = 0; i < name.Length; i++)
+        {
+            depth += name[i] == '<' ? 1 : name[i] == '>' ? -1 : 0;
+            if (depth == 0)
+                return i > 1 ? UnwrapGeneratedName(name[1..i]) : name;
+        }
+        return name;
+    }
+
     public static MethodCallLogger CreateMethodLogger(string className, [CallerMemberName] string methodName = "")
     {
         Func<string, Exception?, string> formatter;

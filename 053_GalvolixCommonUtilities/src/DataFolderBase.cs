@@ -28,6 +28,15 @@ namespace Galvolix.CommonUtilities
         }
 
         /// <summary>
+        /// The folder the environment variable names, if it is set; otherwise the special folder.
+        /// </summary>
+        protected static string GetBaseFolder(string environmentVariable, Environment.SpecialFolder specialFolder)
+        {
+            var value = Environment.GetEnvironmentVariable(environmentVariable);
+            return string.IsNullOrEmpty(value) ? Environment.GetFolderPath(specialFolder) : value;
+        }
+
+        /// <summary>
         /// システムドライブ文字列を返します。取得できない場合は"/"を返します。
         /// </summary>
         protected static string GetOSXRoot()

@@ -11,5 +11,10 @@ public enum ValidationResult
     InvalidSignature,
     NotSupportedHashAlgorithm,
     PackageIntegrityCheckFailed,
-    InvalidSigningTime
+    InvalidSigningTime,
+
+    /// <summary>
+    /// The name the installer (006) checks for: the same value as OK.
+    /// </summary>
+    Trusted = OK
 }

@@ -220,4 +220,19 @@ public partial class DataGridBehavior : Behavior<DataGrid>
         GetVisualChildCollection(parent as DependencyObject ?? throw new Exception(), visualCollection);
         return visualCollection;
     }
+
+    private static void GetVisualChildCollection<T>(DependencyObject parent, List<T> visualCollection) where T : Visual
+    {
+        // Depth-first over the visual tree, collecting every descendant of type T.
+        int count = VisualTreeHelper.GetChildrenCount(parent);
+        for (int i = 0; i < count; i++)
+        {
+            var child = VisualTreeHelper.GetChild(parent, i);
+            if (child is T visual)
+            {
+                visualCollection.Add(visual);
+            }
+            GetVisualChildCollection(child, visualCollection);
+        }
+    }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Frozen;
 using System.IO.Abstractions;
 using Galvolix.CommonUtilities.IO.Abstractions;
-using Galvolix.Licract.CommonUtilities;
 using ORiN3.RemoteEngined.Actions.Interfaces;
 using ORiN3.RemoteEngined.ConfigFiles;
 using Galvolix.Logging;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
-using Design.ORiN3.Provider.Core.Auth.V2;
 
 namespace ORiN3.RemoteEngined.Data
 {

@@ -1,4 +1,3 @@
-using Design.ORiN3.RemoteEngineEx.V2;
 using Microsoft.Extensions.Logging;
 using System.Net;
 using System.Text.Json.Serialization;

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text.Json;
 using Microsoft.Extensions.Logging;
-using ORiN3.RemoteEngined.Base;
 using ORiN3.RemoteEngined.Data;
 using ORiN3.RemoteEngined.Loggers;
 

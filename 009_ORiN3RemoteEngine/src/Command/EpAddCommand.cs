@@ -23,23 +23,23 @@ namespace ORiN3.RemoteEngine.Command
         /// port that depends on whether a certificate was supplied.
         /// </summary>
         private readonly System.CommandLine.Option<int> _portOption = new(
-            aliases: "--port",
+            name: "--port",
             getDefaultValue: () => 0,
             description: "Specify the port number of the endpoint"
         );
 
         private readonly System.CommandLine.Option<string> _pfxOption = new(
-            aliases: "--pfx",
+            name: "--pfx",
             description: $"Specify the path to the server certificate.{System.Environment.NewLine}If a certificate is specified, it is assumed to be an HTTPS endpoint")
         ;
 
         private readonly System.CommandLine.Option<string> _passwordOption = new(
-            aliases: "--password",
+            name: "--password",
             description: "If a password has been set for pfx, specify it here"
         );
 
         private readonly System.CommandLine.Option<bool> _clientAuthOption = new(
-            aliases: "--client-auth",
+            name: "--client-auth",
             description: "Enables client authentication."
         );
 

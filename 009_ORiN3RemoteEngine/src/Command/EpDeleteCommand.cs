@@ -21,7 +21,7 @@ namespace ORiN3.RemoteEngine.Command
         /// which skips validation and is sent as 0.
         /// </summary>
         private readonly System.CommandLine.Option<int> _portOption = new(
-            aliases: "--port",
+            name: "--port",
             description: "Specify the port number of the endpoint"
         );
 

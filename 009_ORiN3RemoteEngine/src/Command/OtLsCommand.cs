@@ -64,7 +64,7 @@ namespace ORiN3.RemoteEngine.Command
                 }
             }
 
-            IEnumerable<string[]> rows = items.Select(it =>
+            IEnumerable<string[]> rows = items.Select<ListOpenTelemetryResponse, string[]>(it =>
             {
                 var proxySetting = it.Proxy.Setting;
                 string proxy;

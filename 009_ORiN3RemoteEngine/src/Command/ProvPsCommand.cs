@@ -15,7 +15,7 @@ namespace ORiN3.RemoteEngine.Command;
 /// Lists running providers as one table, grouped under a "[path]" header line per install folder
 /// known to the remote engine, with an "Unknown" group for the rest.
 /// </summary>
-internal class ProvPsCommand :Command
+internal class ProvPsCommand :System.CommandLine.Command
 {
     private readonly IConnectionProvider _connectionProvider;
     private readonly Option<string> _nameOption = new Option<string>(new []{"--name", "-n"}, "Filters enumerating providers by the specified name");

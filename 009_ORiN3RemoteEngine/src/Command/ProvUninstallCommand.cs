@@ -13,7 +13,7 @@ namespace ORiN3.RemoteEngine.Command;
 /// Uninstalls a provider selected by exactly one of --name or --id, optionally narrowed by
 /// --version.
 /// </summary>
-internal class ProvUninstallCommand : Command
+internal class ProvUninstallCommand : System.CommandLine.Command
 {
     private readonly IConnectionProvider _connectionProvider;
     private readonly IInputHelper _inputHelper;

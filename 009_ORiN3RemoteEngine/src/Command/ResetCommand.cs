@@ -13,7 +13,7 @@ namespace ORiN3.RemoteEngine.Command;
 /// Hidden reset command; the key argument is passed to the engine unchanged, and the engine alone
 /// decides whether it is accepted.
 /// </summary>
-internal class ResetCommand : Command
+internal class ResetCommand : System.CommandLine.Command
 {
     private readonly IConnectionProvider _connectionProvider;
     private readonly IInputHelper _inputHelper;

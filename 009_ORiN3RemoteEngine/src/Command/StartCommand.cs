@@ -10,7 +10,7 @@ namespace ORiN3.RemoteEngine.Command;
 /// <summary>
 /// Starts the remote engine and echoes the progress messages it streams back.
 /// </summary>
-internal class StartCommand : Command
+internal class StartCommand : System.CommandLine.Command
 {
     private readonly IConnectionProvider _connectionProvider;
 

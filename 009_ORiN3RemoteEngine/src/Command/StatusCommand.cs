@@ -14,7 +14,7 @@ namespace ORiN3.RemoteEngine.Command;
 /// Prints the engine start time, its endpoints and any attached providers, merged from all streamed
 /// responses.
 /// </summary>
-internal class StatusCommand : Command
+internal class StatusCommand : System.CommandLine.Command
 {
     private readonly IConnectionProvider _connectionProvider;
 

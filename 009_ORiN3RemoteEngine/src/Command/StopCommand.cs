@@ -11,7 +11,7 @@ namespace ORiN3.RemoteEngine.Command;
 /// Stops the remote engine, mirroring start: every streamed message is shown, and failure is
 /// decided at the end.
 /// </summary>
-internal class StopCommand : Command
+internal class StopCommand : System.CommandLine.Command
 {
     private readonly IConnectionProvider _connectionProvider;
 

@@ -58,7 +58,7 @@ namespace Galvolix.Auth.Data
         /// </summary>
         /// <value>認可要素の期限切れ日時が絶対時間か否かの真偽値を含むタプル</value>
         [JsonIgnore]
-        public (DateTimeOffset, bool) AbsoluteExpirationDateTime => ConditionUtil.GetAbsoluteExpirationDateTime(ExpirationDatetime, CreatedDatetime);
+        public (DateTimeOffset Date, bool IsExclude) AbsoluteExpirationDateTime => ConditionUtil.GetAbsoluteExpirationDateTime(ExpirationDatetime, CreatedDatetime);
 
         /// <summary>
         /// ターゲットリスト

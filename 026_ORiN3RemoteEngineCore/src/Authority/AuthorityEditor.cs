@@ -1,5 +1,4 @@
 using Galvolix.Auth.Data;
-using Galvolix.Auth.Service;
 using Galvolix.Logging;
 
 using Grpc.Core;
@@ -14,6 +13,7 @@ using ORiN3.RemoteEngine.Exceptions;
 
 using AuthTarget = Galvolix.Auth.Data.AuthTarget;
 using AuthCondition = Galvolix.Auth.Data.AuthCondition;
+using ExpirationDatetime = Galvolix.Auth.Data.ExpirationDatetime;
 
 namespace ORiN3.RemoteEngine.Core.Authority;
 

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using ORiN3.RemoteEngine.Core.Configs;
-using ORiN3.RemoteEngine.Core.LogRotator;
 
 namespace ORiN3.RemoteEngine.Core.Lifetime;
 

@@ -14,5 +14,5 @@ internal interface IPfxEnumerator
     /// </summary>
     /// <param name="token"></param>
     /// <returns></returns>
-    Task<(PfxData[], RemoteEngineException[])> GetPfxsAsync(CancellationToken token);
+    Task<(PfxData[] Values, RemoteEngineException[] Errors)> GetPfxsAsync(CancellationToken token);
 }

@@ -14,7 +14,7 @@ internal interface IProviderEnumerator
     /// <param name="option"></param>
     /// <param name="token"></param>
     /// <returns></returns>
-    Task<(ProviderInformation[], RemoteEngineException[])> GetAvailableProvidersAsync(GetAvailableProvidersPathTypeOption option, CancellationToken token);
+    Task<(ProviderInformation[] providers, RemoteEngineException[] exception)> GetAvailableProvidersAsync(GetAvailableProvidersPathTypeOption option, CancellationToken token);
 
     /// <summary>
     /// 特定のProviderを列挙する

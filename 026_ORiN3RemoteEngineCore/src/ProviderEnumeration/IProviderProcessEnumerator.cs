@@ -8,5 +8,5 @@ interface IProviderProcessEnumerator
     /// Found processes and per-item errors come back together, so one failure need not abort the
     /// listing.
     /// </summary>
-    Task<(ProviderProcessInformation[], RemoteEngineException[])> ListProviderProcessAsync(string nameFilter, CancellationToken token);
+    Task<(ProviderProcessInformation[] Values, RemoteEngineException[] Errors)> ListProviderProcessAsync(string nameFilter, CancellationToken token);
 }

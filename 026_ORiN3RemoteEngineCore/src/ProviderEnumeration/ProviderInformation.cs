@@ -1,4 +1,3 @@
-using Galvolix.CommonUtilities.Windows;
 
 namespace ORiN3.RemoteEngine.Core.ProviderEnumeration;
 

@@ -237,7 +237,7 @@ internal class ProviderWakeupper : IProviderWakeupper
           GetTelemetryTypeFlag(it.Log, it.Metrics, it.Trace),
           it.ProxySetting,
           it.ProxyUri,
-          it.ProtocolType,
+          (TelemetryProtocolType)it.ProtocolType,
           Array.Empty<byte>()))
         .ToArray()
       : providerCoreStartupArgument.TelemetryOption.TelemetryEndpoints.Select(it =>

@@ -7,5 +7,5 @@ interface ITelemetryEnumerator
     /// <summary>
     /// Entries and collected errors are returned separately instead of failing on the first error.
     /// </summary>
-    Task<(TelemetryInformation[], RemoteEngineException[])> ListOpenTelemetry(CancellationToken token);
+    Task<(TelemetryInformation[] TelemetryInformationList, RemoteEngineException[] RemoteEngineExceptionList)> ListOpenTelemetry(CancellationToken token);
 }

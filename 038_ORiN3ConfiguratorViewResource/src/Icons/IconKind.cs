@@ -26,5 +26,7 @@ namespace ORiN3.Configurator.ViewResource.Icons
         Check,
         CheckBoldCircle,
         Close,
+        ProviderRootObject,
+        Add,
     }
 }

@@ -34,6 +34,8 @@ public static class IconStore
 			IconKind.CheckBoldCircle => (PackIconKind.CheckBoldCircle, Colors.Green),
 			IconKind.Close => (PackIconKind.Close, Colors.Black),
 			IconKind.ArrowUpBoldCircle => (PackIconKind.ArrowUpBoldCircle, Colors.Blue),
+			IconKind.ProviderRootObject => (PackIconKind.Database, Colors.Blue),
+			IconKind.Add => (PackIconKind.Plus, Colors.Green),
 			_ => throw new NotImplementedException(),
 		};
 		// A new brush and geometry are built on every call, and nothing is cached.

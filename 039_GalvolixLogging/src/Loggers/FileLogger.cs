@@ -14,7 +14,7 @@ namespace Galvolix.Logging.Loggers
     /// ILogger that writes through a private NLog LogFactory to GalvolixFileTarget. Until Setup is
     /// called, and whenever setup fails, log calls go to a null logger.
     /// </summary>
-    public class FileLogger : ILogger, IDisposable
+    public class FileLogger : Microsoft.Extensions.Logging.ILogger, IDisposable
     {
         private Logger? _logger;
         private Logger InternalLogger => _logger ??= _logFactory.CreateNullLogger();

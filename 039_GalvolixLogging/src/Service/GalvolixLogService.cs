@@ -110,7 +110,7 @@ namespace Galvolix.Logging.Service
                     responseStream.WriteAsync(new ReceiveLogResponse()
                     {
                         CreatedDateTime = log.CreatedDateTime.ToBinary(),
-                        LogLevel = log.LogLevel,
+                        LogLevel = log.LogLevel.ToLogLevelType(),
                         LogMessage = log.Message
                     }, cancellationToken).Wait(cancellationToken);
                 }

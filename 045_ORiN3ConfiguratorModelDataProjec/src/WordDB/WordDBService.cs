@@ -918,8 +918,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(EventNameChangedMessage message)
 		{
-			// Event messages map to EventController rows.
-			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.EventController).ConfigureAwait(false);
+			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.Event).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -928,7 +927,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(EventCommentChangedMessage message)
 		{
-			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.EventController).ConfigureAwait(false);
+			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.Event).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -973,9 +972,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(ModuleNameChangedMessage message)
 		{
-			// Module changes are written under the DotNet attribute. A module's row must be stored
-			// with that attribute for this update to reach it.
-			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.DotNet).ConfigureAwait(false);
+			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.Module).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -984,7 +981,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(ModuleCommentChangedMessage message)
 		{
-			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.DotNet).ConfigureAwait(false);
+			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.Module).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -993,8 +990,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(StreamNameChangedMessage message)
 		{
-			// Stream changes are written under the Http attribute.
-			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.Http).ConfigureAwait(false);
+			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.Stream).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -1003,7 +999,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(StreamCommentChangedMessage message)
 		{
-			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.Http).ConfigureAwait(false);
+			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.Stream).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -1012,8 +1008,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(VariableNameChangedMessage message)
 		{
-			// Variable changes are written under the ConfigurationParam attribute.
-			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.ConfigurationParam).ConfigureAwait(false);
+			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.Variable).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -1022,7 +1017,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(VariableCommentChangedMessage message)
 		{
-			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.ConfigurationParam).ConfigureAwait(false);
+			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.Variable).ConfigureAwait(false);
 		}
 
 		/// <summary>

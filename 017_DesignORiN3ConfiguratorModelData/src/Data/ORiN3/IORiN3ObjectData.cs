@@ -1,4 +1,3 @@
-using Design.ORiN3.Configurator.Model.Data.DiffKey;
 using System.ComponentModel.DataAnnotations;
 using System.Diagnostics.CodeAnalysis;
 

@@ -1,5 +1,4 @@
 using System;
-using Design.ORiN3.Configurator.Model.Data.DiffKey;
 
 namespace Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
 {
@@ -13,5 +12,10 @@ namespace Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
         /// Whether all of the objects are loaded; the vault may hold only part of them.
         /// </summary>
         bool IsFull { get; }
+
+        /// <summary>
+        /// When the objects were first created (kept in the project file).
+        /// </summary>
+        DateTime CreatedDateTime { get; }
     }
 }

@@ -1,4 +1,3 @@
-using Design.ORiN3.Configurator.Model.Data.DiffKey;
 using System;
 
 namespace Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3

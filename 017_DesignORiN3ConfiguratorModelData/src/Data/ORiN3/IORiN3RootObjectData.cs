@@ -1,4 +1,3 @@
-using Design.ORiN3.Configurator.Model.Data.DiffKey;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.Telemetry;
 using System;
 using System.Collections.Generic;

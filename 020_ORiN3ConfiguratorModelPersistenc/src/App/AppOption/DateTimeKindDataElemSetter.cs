@@ -22,7 +22,7 @@ internal class DateTimeKindDataElemSetter : ElemSetterBase<DateTimeKindElem>, ID
     /// </summary>
     public override IDataSetter<T> GetChildDataSetter<T>(DateTimeKindElem parentEnumElement)
     {
-        if (parentEnumElement == DateTimeKindElem.DateTimeKind)
+        if (parentEnumElement == DateTimeKindElem.DateTimeKindType)
         {
             return (IDataSetter<T>)this;
         }
@@ -31,7 +31,7 @@ internal class DateTimeKindDataElemSetter : ElemSetterBase<DateTimeKindElem>, ID
 
     public override void Set(DateTimeKindElem dataType, object value)
     {
-        if (dataType == DateTimeKindElem.DateTimeKind)
+        if (dataType == DateTimeKindElem.DateTimeKindType)
         {
             // Parsing ignores case, so "local" and "Local" both load; a name that is not an
             // AppDateTimeKind member throws ArgumentException.
@@ -45,7 +45,7 @@ internal class DateTimeKindDataElemSetter : ElemSetterBase<DateTimeKindElem>, ID
 
     public override void SetDefault(DateTimeKindElem dataType)
     {
-        if (dataType == DateTimeKindElem.DateTimeKind)
+        if (dataType == DateTimeKindElem.DateTimeKindType)
         {
             // Matches the constructor default so an absent element gives Local.
             DateTimeKind = AppDateTimeKind.Local;

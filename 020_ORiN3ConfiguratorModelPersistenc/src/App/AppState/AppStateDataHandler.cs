@@ -10,7 +10,6 @@ using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Creator;
 using Design.ORiN3.Configurator.Model.Data.App.AppState;
 using Design.ORiN3.Configurator.Model.Persistence;
 using Design.ORiN3.Configurator.Model.Persistence.App.AppState;
-using ORiN3.Configurator.Model.Persistence.V1;
 
 namespace ORiN3.Configurator.Model.Persistence.App.AppState
 {

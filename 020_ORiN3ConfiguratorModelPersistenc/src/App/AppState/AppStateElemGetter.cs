@@ -4,7 +4,6 @@ using Design.ORiN3.Configurator.Model.Data.App.AppState;
 using Design.ORiN3.Configurator.Model.Persistence.App.AppState;
 using System.Linq;
 using Galvolix.CommonUtilities.IO.Persistence;
-using ORiN3.Configurator.Model.Persistence.V1;
 
 namespace ORiN3.Configurator.Model.Persistence.App.AppState
 {
@@ -25,7 +24,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
         {
             switch (dataType)
             {
-                case AppStateElem.CreatedDateTime:
+                case AppStateElem.DataInformation:
                     {
                         // The enum's type name is passed as the data-information tag for this
                         // section.
@@ -61,9 +60,8 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
                     {
                         return new PackageSourceStateElemGetter(_appStateVault.PackageSourceState);
                     }
-                // Undefined and unknown keys throw instead of writing a default, so a key added to
+                // Unknown keys throw instead of writing a default, so a key added to
                 // the enum must also get a case here.
-                case AppStateElem.Undefined:
                 //fallthrough
                 default:
                     throw new DataSerializationException($"{nameof(AppStateElemGetter)} does not support {dataType}.");

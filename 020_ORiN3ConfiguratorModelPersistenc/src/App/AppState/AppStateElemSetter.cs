@@ -5,7 +5,6 @@ using Design.ORiN3.Configurator.Model.Persistence.App.AppState;
 using Design.ORiN3.Configurator.Model.Persistence.V1;
 using Galvolix.CommonUtilities.IO.Persistence;
 using Microsoft.Extensions.DependencyInjection;
-using ORiN3.Configurator.Model.Persistence.V1;
 
 namespace ORiN3.Configurator.Model.Persistence.App.AppState
 {
@@ -60,7 +59,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
         {
             switch (parentEnumElement)
             {
-                case AppStateElem.CreatedDateTime:
+                case AppStateElem.DataInformation:
                     {
                         return (IDataSetter<T>)DataInformationElemSetter;
                     }
@@ -97,9 +96,8 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
                     {
                         return (IDataSetter<T>)PackageSourceStateElemSetter;
                     }
-                // Undefined and unknown keys go to the base class, which decides whether they are
+                // Unknown keys go to the base class, which decides whether they are
                 // rejected or ignored.
-                case AppStateElem.Undefined:
                 default:
                     return base.GetChildDataSetter<T>(parentEnumElement);
             }

@@ -19,6 +19,16 @@ internal sealed class AppStateV1ToCurrentStepMigration : SettingsStepMigration
     private readonly AppVersionBundleCodec _targetCodec;
 
     /// <summary>
+    /// Migrates the settings written by the source codec's minor version (major 1) into the target codec's form.
+    /// </summary>
+    public AppStateV1ToCurrentStepMigration(AppVersionBundleCodec sourceCodec, AppVersionBundleCodec targetCodec)
+        : base(new VersionMigrationKey(1, sourceCodec.Minor))
+    {
+        _sourceCodec = sourceCodec;
+        _targetCodec = targetCodec;
+    }
+
+    /// <summary>
     /// Returns false with an error instead of throwing when loading or writing fails or the bundle
     /// has an unexpected type, so the caller can report the failure.
     /// </summary>

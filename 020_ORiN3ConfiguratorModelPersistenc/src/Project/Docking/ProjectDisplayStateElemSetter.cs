@@ -32,9 +32,9 @@ public class ProjectDisplayStateElemSetter : ElemSetterBase<ProjectDisplayStateE
     {
         switch (parentEnumElement)
         {
-            case ProjectDisplayStateElem.DataInformationElem:
+            case ProjectDisplayStateElem.DataInformation:
                 return (IDataSetter<T>?)DataInformationElemSetter;
-            case ProjectDisplayStateElem.DockStateElem:
+            case ProjectDisplayStateElem.DockItemStates:
                 // Each DockStateElem read adds a new setter, so the list holds one entry per saved
                 // panel in file order; an empty layout leaves it empty.
                 var dockStateElemSetter = new DockStateElemSetter();

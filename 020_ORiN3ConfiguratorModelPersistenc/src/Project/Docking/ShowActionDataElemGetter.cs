@@ -44,24 +44,24 @@ public class ShowActionDataElemGetter : IDataGetter<ShowActionDataElem>
             case ShowActionDataElem.Source:
                 tmp = _showActionData.Source;
                 break;
-            case ShowActionDataElem.ShowMethodType:
+            case ShowActionDataElem.ShowMethod:
                 tmp = _showActionData.ShowMethod.ToString()!;
                 break;
-            case ShowActionDataElem.DockPositionType:
+            case ShowActionDataElem.DockPosition:
                 tmp = _showActionData.DockPosition.ToString()!;
                 break;
-            case ShowActionDataElem.FloatingHeight:
+            case ShowActionDataElem.Height:
                 // The floating size, position and group number are written as their raw values,
                 // not as text.
                 tmp = _showActionData.FloatingData.Height;
                 break;
-            case ShowActionDataElem.FloatingWidth:
+            case ShowActionDataElem.Width:
                 tmp = _showActionData.FloatingData.Width;
                 break;
-            case ShowActionDataElem.FloatingTop:
+            case ShowActionDataElem.Top:
                 tmp = _showActionData.FloatingData.Top;
                 break;
-            case ShowActionDataElem.FloatingLeft:
+            case ShowActionDataElem.Left:
                 tmp = _showActionData.FloatingData.Left;
                 break;
             case ShowActionDataElem.FloatingGroupNo:

@@ -3,6 +3,7 @@ using Galvolix.CommonUtilities.Extension;
 using Galvolix.CommonUtilities.IO.Persistence;
 using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Data.Project.Monitoring.Data;
+using Design.ORiN3.Configurator.Model.Persistence.V1;
 using Design.ORiN3.Configurator.Model.Persistence.V1.Project.Monitoring;
 
 namespace ORiN3.Configurator.Model.Persistence.Project.Monitoring
@@ -32,7 +33,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Monitoring
                     // The single data information setter is reused for every request of this
                     // element.
                     return this.DataInformationElemSetter.AsType<IDataSetter<S>>();
-                case MonitoringDataElem.GroupMonitorings:
+                case MonitoringDataElem.MonitoringGroups:
                     // Every request adds a new group setter, so groups come back in the order they
                     // are read and one group is added per call.
                     var groupMonitoringElemSetter = new MonitoringGroupElemSetter();

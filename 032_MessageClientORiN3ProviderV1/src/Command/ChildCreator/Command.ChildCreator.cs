@@ -20,10 +20,10 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
       // reach the server. A null argument throws here, before any call is made.
       var request = new CreateFileRequest
       {
-        ParentItemId = id.ToByteString(),
-        ChildItemName = name.Trim(),
+        ParentId = id.ToByteString(),
+        Name = name.Trim(),
         TypeName = typeName.Trim(),
-        OptionalParams = option.Trim(),
+        Option = option.Trim(),
       };
       // ConfigureAwait(false) avoids resuming on the caller's context, which could deadlock if the
       // caller blocks on the task. The timeout held by the base class is not applied to this call
@@ -43,10 +43,10 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
       // the same child.
       var request = new CreateJobRequest
       {
-        ParentItemId = id.ToByteString(),
-        ChildItemName = name.Trim(),
+        ParentId = id.ToByteString(),
+        Name = name.Trim(),
         TypeName = typeName.Trim(),
-        OptionalParams = option.Trim(),
+        Option = option.Trim(),
       };
       var response = await this.Client.CreateJobAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
       return response;
@@ -63,10 +63,10 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
       // is made.
       var request = new CreateModuleRequest
       {
-        ParentItemId = id.ToByteString(),
-        ChildItemName = name.Trim(),
+        ParentId = id.ToByteString(),
+        Name = name.Trim(),
         TypeName = typeName.Trim(),
-        OptionalParams = option.Trim(),
+        Option = option.Trim(),
       };
       var response = await this.Client.CreateModuleAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
       return response;
@@ -86,10 +86,10 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
       // spaces.
       var request = new CreateStreamRequest
       {
-        ParentItemId = id.ToByteString(),
-        ChildItemName = name.Trim(),
+        ParentId = id.ToByteString(),
+        Name = name.Trim(),
         TypeName = typeName.Trim(),
-        OptionalParams = option.Trim(),
+        Option = option.Trim(),
       };
       var response = await this.Client.CreateStreamAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
       return response;
@@ -102,19 +102,13 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
 
     internal async Task<Tuple<CreateVariableResponse,ORiN3ValueType>> ExecuteAsync<T>(Guid id, string name, string typeName, string option, CancellationToken token)
     {
-      var request = new CreateVariableRequest
-      {
-        ParentItemId = id.ToByteString(),
-        ChildItemName = name.Trim(),
-        TypeName = typeName.Trim(),
-        OptionalParams = option.Trim(),
-      };
-      // The branch object wraps the request and is disposed when the method returns, so it remains
-      // active across the remote call.
-      using var _request = new CreateVariableRequestBranch(request);
+      // The branch builds the request with the value type of T.
+      var _request = new CreateVariableRequestBranch(id, name.Trim(), typeName.Trim(), option.Trim());
+      Message.ORiN3.Provider.V1.Branch.Switcher.TypeSwitcher.Execute(typeof(T), _request);
+      var request = _request.Request;
       var response = await this.Client.CreateVariableAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
-      // Unify pairs the response with its value type so the caller receives both.
-      return response.Unify();
+      // The response is paired with its value type so the caller receives both.
+      return Tuple.Create(response, request.ValueType);
     }
   }
 }

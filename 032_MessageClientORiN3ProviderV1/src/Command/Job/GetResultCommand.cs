@@ -24,7 +24,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.Job
             var request = new GetResultRequest()
             {
                 Common = new CommonRequest(),
-                Id = id
+                Id = GuidEx.ToByteString(id)
             };
             return await _client.GetResultAsync(request, CreateCallOptions(token)).ConfigureAwait(false);
         }

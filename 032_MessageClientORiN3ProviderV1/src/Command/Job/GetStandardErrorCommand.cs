@@ -25,7 +25,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.Job
             var request = new GetStandardErrorRequest()
             {
                 Common = new CommonRequest(),
-                Id = id
+                Id = GuidEx.ToByteString(id)
             };
             return await _client.GetStandardErrorAsync(request, CreateCallOptions(token)).ConfigureAwait(false);
         }

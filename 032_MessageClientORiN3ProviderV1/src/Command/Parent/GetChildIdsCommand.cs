@@ -24,7 +24,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.Parent
             var request = new GetChildIdsRequest()
             {
                 Common = new CommonRequest(),
-                ParentId = parentId
+                ParentId = GuidEx.ToByteString(parentId)
             };
             return await _client.GetChildIdsAsync(request, CreateCallOptions(token)).ConfigureAwait(false);
         }

@@ -24,7 +24,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.Parent
             var request = new GetChildInformationsRequest()
             {
                 Common = new CommonRequest(),
-                ParentId = parentId
+                ParentId = GuidEx.ToByteString(parentId)
             };
             return await _client.GetChildInformationsAsync(request, CreateCallOptions(token)).ConfigureAwait(false);
         }

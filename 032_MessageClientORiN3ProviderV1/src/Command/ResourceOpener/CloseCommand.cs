@@ -31,7 +31,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ResourceOpener
             var request = new CloseRequest()
             {
                 Common = new CommonRequest(),
-                Id = id
+                Id = GuidEx.ToByteString(id)
             };
             return await _client.CloseAsync(request, CreateCallOptions(token)).ConfigureAwait(false);
         }

@@ -43,7 +43,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Monitoring
         ///  MonitoringGroupInfoの自動監視の有無
         /// </summary>
         [BoolValue]
-        AutoSamping,
+        AutoSampling,
         /// <summary>
         ///  MonitoringGroupInfoの監視間隔
         /// </summary>

@@ -41,13 +41,13 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppOption.V1
             {
                 case AppOptionElem.DataInformation:
                     return (IDataSetter<T>)DataInformationElemSetter;
-                case AppOptionElem.ProxyData:
+                case AppOptionElem.Proxy:
                     return (IDataSetter<T>)ProxyDataElemSetter;
-                case AppOptionElem.EnvironmentData:
+                case AppOptionElem.Environment:
                     return (IDataSetter<T>)EnvironmentDataElemSetter;
-                case AppOptionElem.DateTimeKindData:
+                case AppOptionElem.DateTimeKind:
                     return (IDataSetter<T>)DateTimeKindElemSetter;
-                case AppOptionElem.DisplaySuppressibleDialogDataList:
+                case AppOptionElem.DisplaySuppressibleDialogData:
                     // Each dialog entry in the file gets a new setter, added in file order.
                     var suppressibleDialog = new DisplaySuppressibleDialogDataElemSetter();
                     DisplaySuppressibleDialogDataElemSetters.Add(suppressibleDialog);
@@ -65,8 +65,8 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppOption.V1
             switch (dataType)
             {
                 // その他の制御は、ElemSetterBase.SetDefaultで行う
-                case AppOptionElem.DateTimeKindData:
-                    DateTimeKindElemSetter.SetDefault(DateTimeKindElem.LocalTime);
+                case AppOptionElem.DateTimeKind:
+                    DateTimeKindElemSetter.SetDefault(DateTimeKindElem.DateTimeKindType);
                     break;
                 default:
                     base.SetDefault(dataType);

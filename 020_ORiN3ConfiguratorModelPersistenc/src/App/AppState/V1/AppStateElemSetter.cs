@@ -2,8 +2,10 @@ using Galvolix.CommonUtilities.IO.Persistence;
 using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Persistence.App.AppState;
 using Design.ORiN3.Configurator.Model.Persistence.App.AppState.V1;
+using AppStateElem = Design.ORiN3.Configurator.Model.Persistence.App.AppState.V1.AppStateElem;
+using IAppStateElemSetter = Design.ORiN3.Configurator.Model.Persistence.App.AppState.V1.IAppStateElemSetter;
+using IPackageSourceStateElemSetter = Design.ORiN3.Configurator.Model.Persistence.App.AppState.V1.IPackageSourceStateElemSetter;
 using Design.ORiN3.Configurator.Model.Persistence.V1;
-using ORiN3.Configurator.Model.Persistence.V1;
 
 namespace ORiN3.Configurator.Model.Persistence.App.AppState.V1;
 
@@ -53,8 +55,8 @@ public class AppStateElemSetter : ElemSetterBase<AppStateElem>, IAppStateElemSet
     {
         AppStateElem.DataInformation => (IDataSetter<T>)this.DataInformationElemSetter,
         AppStateElem.MainWindowState => (IDataSetter<T>)this.MainWindowStateElemSetter,
-        AppStateElem.LastProjectInformation => (IDataSetter<T>)this.LastUsedProjectElemSetter,
-        AppStateElem.ProjectInformation => new Func<IDataSetter<T>>(() =>
+        AppStateElem.LastUsedProject => (IDataSetter<T>)this.LastUsedProjectElemSetter,
+        AppStateElem.RecentlyUsedProjects => new Func<IDataSetter<T>>(() =>
         {
             // A fresh setter for each ProjectInformation element lets a list of projects load;
             // reusing one would keep only the last.

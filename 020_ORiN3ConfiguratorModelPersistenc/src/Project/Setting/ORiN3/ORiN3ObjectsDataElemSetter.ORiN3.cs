@@ -79,7 +79,6 @@ public class ORiN3ObjectsDataElemSetter : ElemSetterBase<ORiN3ObjectsDataElem>, 
     /// fails at run time if T does not match the setter type of that element.
     /// </summary>
     public override Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T> GetChildDataSetter<T>(ORiN3ObjectsDataElem parentEnumElement)
-        where T : default
     {
         switch (parentEnumElement)
         {

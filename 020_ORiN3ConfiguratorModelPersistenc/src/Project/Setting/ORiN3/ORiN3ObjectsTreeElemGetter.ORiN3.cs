@@ -26,18 +26,18 @@ public class ORiN3ObjectsTreeElemGetter : Galvolix.CommonUtilities.IO.Persistenc
         var objectsVault = projectsVault.GetORiN3Objects();
         switch (dataType)
         {
-            case ORiN3ObjectsTreeElem.ORiN3ObjectsTreeInformation:
+            case ORiN3ObjectsTreeElem.DataInformation:
                 // The information carries the vault's creation time, not the time of writing.
                 return new DataInformationElemGetter(objectsVault.CreatedDateTime, nameof(ORiN3ObjectsTreeElem));
-            case ORiN3ObjectsTreeElem.ORiN3ObjectsTree:
+            case ORiN3ObjectsTreeElem.Objects:
                 // ToArray runs the projection at once, so a child that is not IORiN3Data throws
                 // here, before anything is returned. Each item is keyed by its Id string and given
-                // ORiN3ObjectType.Unknown.
+                // ORiN3ObjectType.RemoteEngine.
                 return objectsVault.GetChildren().Select(it =>
                 {
                     if (it is IORiN3Data r)
                     {
-                        return new ORiN3ObjectsTreeItemElemGetter(r, r.Id.ToString(), ORiN3ObjectType.Unknown);
+                        return new ORiN3ObjectsTreeItemElemGetter(r, r.Id.ToString(), ORiN3ObjectType.RemoteEngine);
                     }
                     // The message names the element being read, not the type of the child that
                     // failed.

@@ -36,13 +36,12 @@ public class ORiN3ObjectsTreeElemSetter : ElemSetterBase<ORiN3ObjectsTreeElem>, 
     /// does not match the setter type.
     /// </summary>
     public override Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T> GetChildDataSetter<T>(ORiN3ObjectsTreeElem parentEnumElement)
-        where T : default
     {
         switch (parentEnumElement)
         {
-            case ORiN3ObjectsTreeElem.ORiN3ObjectsTreeInformation:
+            case ORiN3ObjectsTreeElem.DataInformation:
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)DataInformationElemSetter;
-            case ORiN3ObjectsTreeElem.ORiN3ObjectsTree:
+            case ORiN3ObjectsTreeElem.Objects:
                 var elem0 = new ORiN3ObjectsTreeItemElemSetter();
                 ORiN3ObjectsTreeItemElemSetters.Add(elem0);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem0;
@@ -59,10 +58,10 @@ public class ORiN3ObjectsTreeElemSetter : ElemSetterBase<ORiN3ObjectsTreeElem>, 
     {
         switch (dataType)
         {
-            case ORiN3ObjectsTreeElem.ORiN3ObjectsTreeInformation:
+            case ORiN3ObjectsTreeElem.DataInformation:
                 DataInformationElemSetter = new DataInformationElemSetter(nameof(ORiN3ObjectsTreeElem));
                 return;
-            case ORiN3ObjectsTreeElem.ORiN3ObjectsTree:
+            case ORiN3ObjectsTreeElem.Objects:
                 ORiN3ObjectsTreeItemElemSetters = new List<IORiN3ObjectsTreeItemElemSetter>();
                 return;
             default:

@@ -125,7 +125,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
                     ManualPortSpecified = false;
                     break;
                 case ORiN3RemoteEngineElem.Protocol:
-                    Protocol = ProtocolType.Tcp;
+                    Protocol = ProtocolType.Http;
                     break;
                 case ORiN3RemoteEngineElem.CertificateFile:
                     CertificateFile = string.Empty;

@@ -2,7 +2,6 @@ using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Objects;
 using Galvolix.CommonUtilities.IO.Persistence;
 using System;
-using Galvolix.CommonUtilities.Collection;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Exceptions;
 
 namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
@@ -28,7 +27,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3StreamElem.RequestId:
+                case ORiN3StreamElem.Id:
                     return _orin3StreamData.Id;
                 case ORiN3StreamElem.Name:
                     return _orin3StreamData.Name;

@@ -2,7 +2,6 @@ using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Objects;
 using Galvolix.CommonUtilities.IO.Persistence;
 using System;
-using Galvolix.CommonUtilities.Collection;
 
 namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
 {
@@ -68,7 +67,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3StreamElem.RequestId:
+                case ORiN3StreamElem.Id:
                     this.Id = ToGuid(value, dataType);
                     break;
                 case ORiN3StreamElem.Name:
@@ -104,7 +103,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3StreamElem.RequestId:
+                case ORiN3StreamElem.Id:
                     // A missing identifier gets a fresh one, so two loads of the same file give
                     // the object different identifiers.
                     this.Id = Guid.NewGuid();

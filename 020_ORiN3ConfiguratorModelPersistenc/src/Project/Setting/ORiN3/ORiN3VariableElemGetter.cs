@@ -2,7 +2,6 @@ using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Objects;
 using Galvolix.CommonUtilities.IO.Persistence;
 using System;
-using Galvolix.CommonUtilities.Collection;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Exceptions;
 
 namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
@@ -26,7 +25,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3VariableElem.RequestId:
+                case ORiN3VariableElem.Id:
                     return _orin3VariableData.Id;
                 case ORiN3VariableElem.Name:
                     return _orin3VariableData.Name;

@@ -3,7 +3,6 @@ using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Objects;
 using Galvolix.CommonUtilities.IO.Persistence;
 using System;
-using Galvolix.CommonUtilities.Collection;
 
 namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
 {
@@ -68,7 +67,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3VariableElem.RequestId:
+                case ORiN3VariableElem.Id:
                     this.Id = ToGuid(value, dataType);
                     break;
                 case ORiN3VariableElem.Name:
@@ -109,7 +108,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3VariableElem.RequestId:
+                case ORiN3VariableElem.Id:
                     // A missing identifier is replaced with a new one on every load.
                     this.Id = Guid.NewGuid();
                     break;

@@ -295,7 +295,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
             => this.InsertData(index, data, d => d!.Id);
 
         public void MoveORiN3RootObjectData(int oldIndex, int newIndex)
-            => this.MoveData(oldIndex, newIndex, d => d.Id);
+            => this.MoveData<IORiN3RootObjectData>(oldIndex, newIndex, d => d.Id);
 
         public void RemoveORiN3RootObjectData(IId<IORiN3RootObjectData> id)
             => this.RemoveData(id, d => d.Id);

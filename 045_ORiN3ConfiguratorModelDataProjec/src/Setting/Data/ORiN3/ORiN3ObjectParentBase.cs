@@ -77,10 +77,10 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
 
             // The word list entry takes its id, name, type and comment from the inserted object;
             // the parent id is its text form.
-            var parameterBranch = new Project.WordDB.ORiN3ObjectToWordDBParameterBranch();
+            var parameterBranch = new WordDB.ORiN3ObjectToWordDBParameterBranch();
             ORiN3ObjectTypeSwitcher.Execute(parameterBranch, data);
             var wordDBParameter = parameterBranch.RetValue;
-            Messenger.Send<Project.WordDB.Messages.AddORiN3ObjectWordMessage>(
+            Messenger.Send<WordDB.Messages.AddORiN3ObjectWordMessage>(
                 new(
                     wordDBParameter.Id,
                     Id.ToString()!,
@@ -176,7 +176,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
             Messenger.Send<ChildrenRemovedMessage<T, S>>(new(Id, id));
             Messenger.Send<ChildrenRemovedMessage<S>>(new(id));
 
-            Messenger.Send<Project.WordDB.Messages.RemoveORiN3ObjectWordMessage>(new(id.ToString()!));
+            Messenger.Send<WordDB.Messages.RemoveORiN3ObjectWordMessage>(new(id.ToString()!));
         }
 
         #endregion メソッド

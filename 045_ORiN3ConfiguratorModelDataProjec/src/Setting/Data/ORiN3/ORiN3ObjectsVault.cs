@@ -13,7 +13,7 @@ using Design.ORiN3.Configurator.Model.Data.Project.Setting.Messages.ORiN3Objects
 
 namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
 {
-    internal class ORiN3ObjectsVault : ObservableRecipientBase,
+    internal partial class ORiN3ObjectsVault : ObservableRecipientBase,
         IRecipient<CurrentProjectChangedMessage>,
         IRecipient<CurrentProjectSavedMessage>,
         IORiN3ObjectsVault,

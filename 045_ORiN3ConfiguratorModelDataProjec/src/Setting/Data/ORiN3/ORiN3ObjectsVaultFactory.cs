@@ -50,7 +50,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
                 diffKeyDataCreator: _diffKeyDataCreator,
                 id: id,
                 diffKey: diffKey,
-                changeLogMaxCount: _appStateVault.TreeItemState.MaxCount,
+                maxObjectCount: _appStateVault.TreeItemState.MaxCount,
                 createdDatetime: createdDatetime);
         }
     }

@@ -58,7 +58,7 @@ internal class ORiN3RootObjectData : ORiN3ObjectParentBase<IORiN3RootObjectData>
             true,
             true,
             Enum.GetName(typeof(ORiN3LogLevel), ORiN3LogLevel.Information) ?? string.Empty,
-            ProtocolType.Tcp,
+            ProtocolType.Http,
             false,
             string.Empty,
             string.Empty,

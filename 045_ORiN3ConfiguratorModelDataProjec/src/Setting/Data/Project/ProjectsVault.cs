@@ -373,7 +373,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.Project
 
             await _wordDBService.ReplaceNodeAsync(parameter.Id, parentId, parameter.Name, parameter.Type, parameter.Comment, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 
-            foreach (var childOrin3Object in parameter.Children)
+            foreach (var childOrin3Object in parameter.ChildrenDataArray)
             {
                 // The child's parent is this node's id, so the index mirrors the object tree.
                 await RefreshWordDBNodeAsync(parameter.Id, childOrin3Object, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);

@@ -14,10 +14,10 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
 
         }
 
-        public Int32ValueAttribute(int min, int max)
+        public Int32ValueAttribute(int minValue, int maxValue)
         {
-            Min = min;
-            Max = max;
+            Min = minValue;
+            Max = maxValue;
         }
 
         public override void ValueToSetter<T>(Serializer serializer, IDataSetter<T> setter, T key, object value)

@@ -20,9 +20,9 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
         public StringValueAttribute() : this(int.MinValue) { }
 
         /// <inheritdoc />
-        public StringValueAttribute(int length)
+        public StringValueAttribute(int maxLength)
         {
-            Length = length;
+            Length = maxLength;
         }
 
         /// <inheritdoc />

@@ -28,7 +28,7 @@ namespace Message.Client.ORiN3.Provider.Command.Executable
 
             // ConfigureAwait(false) keeps the continuation off the caller's synchronization
             // context; the per-call timeout comes from the base command.
-            return await Client.ExecuteAsync(request, new GrpcMetodOption(TimeoutIntervalMilliseconds), token)
+            return await Client.ExecuteAsync(request, CreateCallOptions(token))
                 .ConfigureAwait(false);
         }
     }
