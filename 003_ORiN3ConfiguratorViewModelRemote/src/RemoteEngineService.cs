@@ -1,7 +1,6 @@
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.ViewModel.ProviderConfiguration;
 using Design.ORiN3.Configurator.ViewModel.RemoteEngineService;
-using Design.ORiN3.Configurator.ViewModel.RemoteEngineService.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using ORiN3.Configurator.ViewModel.ProviderConfiguration;

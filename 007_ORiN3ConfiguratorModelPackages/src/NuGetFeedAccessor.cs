@@ -26,7 +26,7 @@ class NuGetFeedAccessor : IPackageFeedAccessor
 
     public NuGetFeedAccessor(string source, string? accessToken = null)
     {
-        var pkgsrc = new PackageSource(source);
+        var pkgsrc = new NuGet.Configuration.PackageSource(source);
         if (string.IsNullOrEmpty(accessToken) == false)
         {
             pkgsrc.Credentials = new PackageSourceCredential(string.Empty, "userName", accessToken, true, null);

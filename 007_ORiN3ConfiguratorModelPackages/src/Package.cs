@@ -67,12 +67,12 @@ class Package : IPackage
                     Path.GetFileNameWithoutExtension(providerData.ProviderConfig.ProviderPath) ?? providerData.ProviderConfig.UniqueId,
             Version = string.IsNullOrEmpty(providerData.PackageInfo.Version) ? providerData.ProviderConfig.Version : providerData.PackageInfo.Version,
             Description = providerData.PackageInfo.Description,
-            Authors = [.. providerData.PackageInfo.Authors],
+            Authors = [.. providerData.PackageInfo.Authors.Split(',', StringSplitOptions.TrimEntries)],
             IconUrl = providerData.PackageInfo.Icon,
             LicenseUrl = providerData.PackageInfo.License,
             ProjectUrl = providerData.PackageInfo.ProjectUrl,
-            Tags = [.. providerData.PackageInfo.Tags],
-            Details = GetInitialized([.. PackageDetail.CreateFrom(providerData)]),
+            Tags = [.. providerData.PackageInfo.Tags.Split(' ', StringSplitOptions.RemoveEmptyEntries)],
+            Details = GetInitialized([PackageDetail.CreateFrom(providerData)]),
         };
     }
 

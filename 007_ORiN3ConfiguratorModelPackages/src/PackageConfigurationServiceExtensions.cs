@@ -1,5 +1,4 @@
 using Design.ORiN3.Configurator.Model.Packages;
-using Design.ORiN3.Configurator.Model.Persistence.Persistence;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;

@@ -60,7 +60,7 @@ internal class ObjectConfigurationDialogService : IObjectConfigurationDialogServ
     {
         var parentRootObjectData = _projectsVault.GetORiN3Objects().GetORiN3RootObject(parentId);
         // A provider root can only take controllers, so no controller type is passed.
-        var parameter = new AddORiN3ObjectDialogViewModel.AddORiN3ObjectDialogParameter(parentRootObjectData.ProviderId, parentRootObjectData.Version, isController: true, controllerType: string.Empty);
+        var parameter = new AddORiN3ObjectDialogViewModel.AddORiN3ObjectDialogParameter(parentRootObjectData.ProviderId, parentRootObjectData.Version, ParentIsRoot: true, Type: string.Empty);
         return ShowAddORiN3ObjectDialog(parameter, out result);
     }
 
@@ -72,7 +72,7 @@ internal class ObjectConfigurationDialogService : IObjectConfigurationDialogServ
         var parentRootObjectData = _projectsVault.GetORiN3Objects().GetORiN3RootObjects().Single(it => it.GetORiN3Controllers().Contains(parentController));
         // The parent's type is passed as controllerType so the dialog can offer children that suit
         // that parent.
-        var parameter = new AddORiN3ObjectDialogViewModel.AddORiN3ObjectDialogParameter(parentRootObjectData.ProviderId, parentRootObjectData.Version, isController: false, controllerType: parentController.Type);
+        var parameter = new AddORiN3ObjectDialogViewModel.AddORiN3ObjectDialogParameter(parentRootObjectData.ProviderId, parentRootObjectData.Version, ParentIsRoot: false, Type: parentController.Type);
         return ShowAddORiN3ObjectDialog(parameter, out result);
     }
 
@@ -80,7 +80,7 @@ internal class ObjectConfigurationDialogService : IObjectConfigurationDialogServ
     {
         var parentModule = _projectsVault.GetORiN3Objects().GetORiN3Module(parentId);
         var parentRootObjectData = _projectsVault.GetORiN3Objects().GetORiN3RootObjects().Single(it => it.GetORiN3Modules().Contains(parentModule));
-        var parameter = new AddORiN3ObjectDialogViewModel.AddORiN3ObjectDialogParameter(parentRootObjectData.ProviderId, parentRootObjectData.Version, isController: false, controllerType: parentModule.Type);
+        var parameter = new AddORiN3ObjectDialogViewModel.AddORiN3ObjectDialogParameter(parentRootObjectData.ProviderId, parentRootObjectData.Version, ParentIsRoot: false, Type: parentModule.Type);
         return ShowAddORiN3ObjectDialog(parameter, out result);
     }
 
@@ -142,7 +142,7 @@ internal class ObjectConfigurationDialogService : IObjectConfigurationDialogServ
             return true;
         }
 
-        if (!_objectValueDeserializer.TryToObject(ORiN3ValueType.JsonStringDictionary, dictionaryString, out var objectValue))
+        if (!_objectValueDeserializer.TryToObject(ORiN3ValueType.ObjectDictionary, dictionaryString, out var objectValue))
         {
             // Answering Yes discards the invalid text and opens the editor empty; No cancels the
             // edit.
@@ -171,7 +171,7 @@ internal class ObjectConfigurationDialogService : IObjectConfigurationDialogServ
     {
         // Blank text skips parsing and opens the editor empty. Both object and array roots are
         // checked as JsonObjectArray here.
-        if (!string.IsNullOrWhiteSpace(value) && !_objectValueDeserializer.TryToObject(ORiN3ValueType.JsonObjectArray, value, out _))
+        if (!string.IsNullOrWhiteSpace(value) && !_objectValueDeserializer.TryToObject(ORiN3ValueType.ObjectArray, value, out _))
         {
             if (_messageBoxService.Show(string.Format(Resources.Message_InvalidJsonOption, rootObjectType == ObjectEditorDialogRootObjectType.Array ? Resources.DisplayName_ObjectArrayEditor : Resources.DisplayName_ObjectEditor), MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
             {

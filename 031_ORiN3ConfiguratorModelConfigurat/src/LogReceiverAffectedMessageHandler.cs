@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Messaging;
-using Design.ORiN3.Configurator.Core.Messages;
 using Design.ORiN3.Configurator.Model.ConfiguratorLog;
 using Design.ORiN3.Configurator.Model.ConfiguratorLog.Messages;
 using Design.ORiN3.Configurator.Model.Data;
@@ -240,7 +239,7 @@ namespace ORiN3.Configurator.Model.ConfiguratorLog
             var orin3Data = orin3Objects.GetORiN3(id);
             var builder = new UriBuilder()
             {
-                Scheme = orin3Data.Protocol == ProtocolType.HTTP ? Uri.UriSchemeHttp : Uri.UriSchemeHttps,
+                Scheme = orin3Data.Protocol == ProtocolType.Http ? Uri.UriSchemeHttp : Uri.UriSchemeHttps,
                 Host = orin3Data.Host,
                 Port = orin3Data.Port,
             };

@@ -1,3 +1,4 @@
+using Design.ORiN3.Configurator.Model.Project;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace ORiN3.Configurator.Model.Project;

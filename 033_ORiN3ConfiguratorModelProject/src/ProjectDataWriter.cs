@@ -140,7 +140,7 @@ internal class ProjectDataWriter : IProjectDataWriter, IDisposable
 
             // 各書出処理を一時ディレクトリを対象に実行
             // 実行完了は結果の集約から得られるため集約の前処理で全完了を待つ
-            await Helper.MergeResultsAsync(writeAction.Invoke(tempDirPath, linkedTokenSource.Token)).ConfigureAwait(false);
+            result = await Helper.MergeResultsAsync(writeAction.Invoke(tempDirPath, linkedTokenSource.Token)).ConfigureAwait(false);
 
             // ファイル移動前にファイル移動先のファイルがロックされていないことを確認
             foreach (var sourceFile in projectTempDir.EnumerateFiles("*", SearchOption.AllDirectories))

@@ -1,3 +1,4 @@
+using Design.ORiN3.Configurator.Model.Project;
 using System;
 using System.IO.Abstractions;
 using System.Threading;

@@ -15,11 +15,11 @@ class Program
         // ship with the same Major.Minor as the engine whose settings it removes.
         var ver = Assembly.GetExecutingAssembly().GetName().Version;
 
-        var remoteEnginedSettingFolder = new SettingFolder("Sample Devices",
+        var remoteEnginedSettingFolder = new SettingFolder("VALDERIA IoT",
             "1674FE1FA77C4C6083D31C4B38BCB9C1", "ORiN3.RemoteEngined")
             .GetDirectoryInfo();
 
-        var coreSettingFolder = new SettingFolder("Sample Devices",
+        var coreSettingFolder = new SettingFolder("VALDERIA IoT",
             "1674FE1FA77C4C6083D31C4B38BCB9C1", "ORiN3.RemoteEngine.Core")
             .GetDirectoryInfo();
 

@@ -22,8 +22,8 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking
                         ShowAsDockPositionAction showAction = new ShowAsDockPositionAction();
 
                         showAction.Source = showActionData.Source;
-                        showAction.ShowMethod = showActionData.ShowMethod;
-                        showAction.DockPosition = showActionData.DockPosition;
+                        showAction.ShowMethod = showActionData.ShowMethod.ToDockItemShowMethod();
+                        showAction.DockPosition = showActionData.DockPosition.ToDockPosition();
 
                         return showAction;
                     }
@@ -32,11 +32,11 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking
                     {
                         ShowAsSidePaneAction showAction = new ShowAsSidePaneAction();
                         showAction.Source = showActionData.Source;
-                        showAction.ShowMethod = showActionData.ShowMethod;
-                        showAction.Side = showActionData.Side;
+                        showAction.ShowMethod = showActionData.ShowMethod.ToDockItemShowMethod();
+                        showAction.Side = showActionData.Side.ToDock();
                         // Size and its unit type are joined into one SplitterDistance, for example
                         // a size of 200 with a pixel unit type.
-                        showAction.Size = new SplitterDistance(showActionData.Size, showActionData.SizeType);
+                        showAction.Size = new SplitterDistance(showActionData.Size, showActionData.SizeType.ToDevZestSplitterUnitType());
                         showAction.Target = showActionData.Target;
                         showAction.IsAutoHide = showActionData.IsAutoHide;
 
@@ -47,7 +47,7 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking
                         ShowAsTabbedAction showAction = new ShowAsTabbedAction();
 
                         showAction.Source = showActionData.Source;
-                        showAction.ShowMethod = showActionData.ShowMethod;
+                        showAction.ShowMethod = showActionData.ShowMethod.ToDockItemShowMethod();
                         showAction.Index = showActionData.Index;
                         showAction.Target = showActionData.Target;
 
@@ -58,14 +58,12 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking
                     {
                         ShowAsFloatingAction showAction = new ShowAsFloatingAction();
 
-                        showAction.ShowMethod = showActionData.ShowMethod;
+                        showAction.ShowMethod = showActionData.ShowMethod.ToDockItemShowMethod();
                         showAction.Source = showActionData.Source;
-                        // Floating placement needs all four values; if any of height, width, top
-                        // or left is null, Value throws InvalidOperationException.
-                        showAction.Height = showActionData.FloatingData.Height!.Value;
-                        showAction.Width = showActionData.FloatingData.Width!.Value;
-                        showAction.Top = showActionData.FloatingData.Top!.Value;
-                        showAction.Left = showActionData.FloatingData.Left!.Value;
+                        showAction.Height = showActionData.FloatingData.Height;
+                        showAction.Width = showActionData.FloatingData.Width;
+                        showAction.Top = showActionData.FloatingData.Top;
+                        showAction.Left = showActionData.FloatingData.Left;
 
                         return showAction;
                     }

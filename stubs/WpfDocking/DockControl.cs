@@ -227,6 +227,11 @@ public class DockPane : Control
 
     internal void SetSize(SplitterDistance size)
     {
+        // A zero distance leaves the pane to size itself.
+        if (size.Value <= 0)
+        {
+            return;
+        }
         var parent = DockControl;
         switch (Position)
         {
@@ -284,6 +289,7 @@ public class FloatingWindow : Window
         Content = pane;
         Closing += (s, e) =>
         {
+            IsClosing = true;
             foreach (var item in pane.Items.ToList())
             {
                 item.Close();
@@ -299,6 +305,8 @@ public class FloatingWindow : Window
     public IList<DockPane> VisiblePanes => _panes.Where(p => p.Items.Count > 0).ToList();
 
     internal DockPane Pane => _panes[0];
+
+    internal bool IsClosing { get; private set; }
 }
 
 /// <summary>Content that can be shown in a dock control's panes or floating windows.</summary>
@@ -442,7 +450,7 @@ public class DockItem : ContentControl
         DockPosition = DockPosition.Hidden;
         RaiseStateChanged(DockItemStateChangeMethod.Hide, oldPosition, DockPosition.Hidden, _showAction, null);
         DockControl = null;
-        if (pane?.FloatingWindow != null && pane.Items.Count == 0 && pane.FloatingWindow.IsLoaded)
+        if (pane?.FloatingWindow != null && pane.Items.Count == 0 && pane.FloatingWindow.IsLoaded && !pane.FloatingWindow.IsClosing)
         {
             pane.FloatingWindow.Close();
         }
@@ -468,7 +476,7 @@ public class DockItem : ContentControl
         {
             var oldPane = _pane;
             oldPane.Remove(this);
-            if (oldPane.FloatingWindow != null && oldPane.Items.Count == 0)
+            if (oldPane.FloatingWindow != null && oldPane.Items.Count == 0 && !oldPane.FloatingWindow.IsClosing)
             {
                 oldPane.FloatingWindow.Close();
             }

@@ -11,7 +11,6 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 
 using Galvolix.CommonUtilities.IO.Abstractions;
-using Galvolix.CommonUtilities.Windows.Wpf.CommonDialog.Filter;
 
 using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.Model.Logging;

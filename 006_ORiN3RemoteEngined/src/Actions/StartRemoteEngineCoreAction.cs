@@ -14,6 +14,8 @@ using ORiN3.RemoteEngined.Managers;
 using ORiN3.RemoteEngined.Options;
 using Microsoft.Extensions.Options;
 using ProxySettingData = ORiN3.RemoteEngine.Core.Configs.ProxySettingData;
+using Endpoint = ORiN3.RemoteEngine.Core.Configs.Endpoint;
+using PfxData = ORiN3.RemoteEngine.Core.Configs.PfxData;
 using ORiN3.RemoteEngined.Actions.Interfaces;
 using ORiN3.RemoteEngine.Core.Arguments;
 
@@ -61,23 +63,23 @@ namespace ORiN3.RemoteEngined.Actions
             var binaryPfxKeyPair = await sd.ExecuteAsync(cancellationToken).ConfigureAwait(false);
 
             var remoteEngineConfig = new RemoteEngineConfig(
-                name: data.Name,
-                addedProviderRoots: [.. data.AddedProviderRoots],
-                addedProviders: [.. data.AddedProviders],
-                discoveryServicePort: data.DiscoveryServicePort,
-                endpoints: data.EndPoints.Select(it => new Endpoint(it.Protocol, it.IPAddress, it.Port, it.Pfx, it.EnableClientAuthentication)).ToArray(),
-                manualEndPoints: data.ManualEndPoints.Select(it => new Endpoint(it.Protocol, it.IPAddress, it.Port, it.Pfx, false)).ToArray(),
-                providerEndPoint: data.ProviderEndPoints.Select(it => new ProviderEndpoint(it.IPAddress, it.Pfx)).ToArray(),
-                openTelemetryEndpoints: data.TelemetryUris.Select(it =>
+                Name: data.Name,
+                AddedProviderRoots: [.. data.AddedProviderRoots],
+                AddedProviders: [.. data.AddedProviders],
+                DiscoveryPort: data.DiscoveryServicePort,
+                Endpoints: data.EndPoints.Select(it => new Endpoint(it.Protocol, it.IPAddress, it.Port, it.Pfx, it.EnableClientAuthentication)).ToArray(),
+                ManualEndpoints: data.ManualEndPoints.Select(it => new Endpoint(it.Protocol, it.IPAddress, it.Port, it.Pfx, false)).ToArray(),
+                ProviderEndpoints: data.ProviderEndPoints.Select(it => new ProviderEndpoint(it.IPAddress, it.Pfx)).ToArray(),
+                OpenTelemetryEndpoints: data.TelemetryUris.Select(it =>
                 {
                     if (!Enum.TryParse<TelemetryProtocolType>(it.Protocol, out TelemetryProtocolType protocolType))
                     {
                         protocolType = default;
                     }
 
-                    return new OpenTelemetryEndpoint(it.Uri, it.Metrics, it.Log, it.Trace, new ProxySettingData(it.Proxy.Setting, it.Proxy.Uri), protocolType);
+                    return new OpenTelemetryEndpoint(it.Uri, it.Metrics, it.Log, it.Trace, new ProxySettingData(it.Proxy.Setting ?? default, it.Proxy.Uri), protocolType);
                 }).ToArray(),
-                logLevel: data.LogLevel);
+                LogLevel: data.LogLevel);
 
             var pfxConfig = new PfxConfig([.. binaryPfxKeyPair.Select(it => new PfxData(it.Id.ToString(), it.Binary, it.Password))]);
 

@@ -293,7 +293,7 @@ internal class ProviderProcessManager : IProviderProcessManager
             using var channel = GrpcChannel.ForAddress(info.MaintenanceEndpoint);
             // The process is first asked to shut down gracefully over its maintenance endpoint,
             // with a 30000 ms attach timeout.
-            using var rootObject = await ORiN3RootObject.AttachAsync(channel, timeout: 30_000, token).ConfigureAwait(false);
+            using var rootObject = await ORiN3RootObject.AttachAsync(channel, timeoutIntervalMilliseconds: 30_000, token).ConfigureAwait(false);
             await rootObject.ShutdownAsync(token).ConfigureAwait(false);
         }
         catch (OperationCanceledException) when (token.IsCancellationRequested)

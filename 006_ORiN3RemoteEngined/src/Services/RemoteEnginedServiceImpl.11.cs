@@ -97,7 +97,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
                         Detail = ex.Message,
                     },
                     Path = string.Empty,
-                    PathType = ListProviderResponse.Types.ProviderPathType.Unknown,
+                    PathType = ListProviderResponse.Types.ProviderPathType.None,
                     ProviderConfig = string.Empty,
                 }).ConfigureAwait(false);
             }

@@ -152,7 +152,7 @@ namespace ORiN3.RemoteEngined.Services
             }
         }
 
-        public override async Task<RestartResponse> Restart(Empty request, ServerCallContext context)
+        public override async Task<RestartResponse> Restart(RestartRequest request, ServerCallContext context)
         {
             using var __method_logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(Restart));
             using var __ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);

@@ -274,6 +274,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
 
     #endregion IEndpoints
 
+#if false // competing version of AddOpenTelemetry (Url/Protocol/Token/Interval stand not in the descriptor; .4 is built), kept out
     #region IOpenTelemetry
 
     public override async Task<AddOpenTelemetryResponse> AddOpenTelemetry(AddOpenTelemetryRequest request, ServerCallContext context)
@@ -310,4 +311,5 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
     }
 
     #endregion IOpenTelemetry
+#endif
 }

@@ -132,7 +132,7 @@ namespace ORiN3.RemoteEngined.Services
                 // The stop sequence is enumerated to the end before start begins, so the core is
                 // fully stopped before the new one starts. With killAnyway set, the stop goes
                 // ahead even if a clean shutdown does not happen.
-                await stopAction.ExecuteAsync(killAnyway: true, timeoutToken).ToArrayAsync(timeoutToken).ConfigureAwait(false);
+                await stopAction.ExecuteAsync(removeRunning: true, timeoutToken).ToArrayAsync(timeoutToken).ConfigureAwait(false);
                 // If the stop fails or the ten minutes run out, this line is skipped and the core
                 // stays stopped.
                 await startAction.ExecuteAsync(timeoutToken).ToArrayAsync(timeoutToken).ConfigureAwait(false);

@@ -18,7 +18,7 @@ namespace ORiN3.RemoteEngined.Services
         /// Streams every authority the service knows of, one message per authority, from
         /// configuration and then from activated licenses.
         /// </summary>
-        public override async Task GetAuthorities(Empty request, IServerStreamWriter<GetAuthoritiesResponse> responseStream, ServerCallContext context)
+        public override async Task GetAuthorities(GetAuthoritiesRequest request, IServerStreamWriter<GetAuthoritiesResponse> responseStream, ServerCallContext context)
         {
             using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetAuthorities));
 
@@ -82,7 +82,7 @@ namespace ORiN3.RemoteEngined.Services
         /// Describes each value of AuthorityName with its display texts, methods and conditions,
         /// one message per name, regardless of whether any authority uses it.
         /// </summary>
-        public override async Task GetAuthorityResources(Empty request, IServerStreamWriter<GetAuthorityResourcesResponse> responseStream, ServerCallContext context)
+        public override async Task GetAuthorityResources(GetAuthorityResourcesRequest request, IServerStreamWriter<GetAuthorityResourcesResponse> responseStream, ServerCallContext context)
         {
             using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetAuthorityResources));
 
@@ -147,7 +147,7 @@ namespace ORiN3.RemoteEngined.Services
         /// Returns this machine's identity key; unlike the streaming calls, a failure comes back as
         /// the single response carrying the result code.
         /// </summary>
-        public override async Task<GetIdentityKeyResponse> GetIdentityKey(Empty request, ServerCallContext context)
+        public override async Task<GetIdentityKeyResponse> GetIdentityKey(GetIdentityKeyRequest request, ServerCallContext context)
         {
             using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetIdentityKey));
 
@@ -178,10 +178,11 @@ namespace ORiN3.RemoteEngined.Services
             }
         }
         
+#if false // competing version of GetLicenses (its IdentityKey/ExpandedAt stand neither in the descriptor nor in ActivatedLicenseEx; GetLicensesAsync in .7 is built), kept out
         /// <summary>
         /// Lists every stored license, activated or not, one message per license.
         /// </summary>
-        public override async Task GetLicenses(Empty request, IServerStreamWriter<GetLicensesResponse> responseStream, ServerCallContext context)
+        public override async Task GetLicenses(GetLicensesRequest request, IServerStreamWriter<GetLicensesResponse> responseStream, ServerCallContext context)
         {
             using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetLicenses));
 
@@ -224,5 +225,6 @@ namespace ORiN3.RemoteEngined.Services
                 }, context.CancellationToken).ConfigureAwait(false);
             }
         }
+#endif
     }
 }

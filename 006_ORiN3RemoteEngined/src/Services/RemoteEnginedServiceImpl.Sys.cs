@@ -202,6 +202,7 @@ internal partial class RemoteEnginedServiceImpl
         }
     }
 
+#if false // competing version of DeleteOpenTelemetry (IDeleteOpenTelemetryAction takes the index; .5 is built), kept out
     /// <summary>
     /// Deletes the telemetry settings. The request carries no fields that are used.
     /// </summary>
@@ -234,4 +235,5 @@ internal partial class RemoteEnginedServiceImpl
             };
         }
     }
+#endif
 }

@@ -242,7 +242,7 @@ public partial class DictionaryEditorDialogViewModel : ObservableObject, IDialog
         /// </summary>
         private string _value = value;
 
-        public bool IsORiN3Object => ValueType == Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3.ORiN3ValueType.ORiN3ObjectArray;
+        public bool IsORiN3Object => ValueType == Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3.ORiN3ValueType.ObjectArray;
 
         public bool IsNull => ValueType == Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3.ORiN3ValueType.Null;
 

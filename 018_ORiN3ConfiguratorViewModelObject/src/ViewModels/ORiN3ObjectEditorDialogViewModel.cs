@@ -39,7 +39,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
             _onPropertyChanged = onPropertyChanged;
             _parent = parent;
             _canChangeObjectType = canChangeObjectType;
-            _valueType = ORiN3ValueType.INT;
+            _valueType = ORiN3ValueType.Int32;
             _value = "0";
             _objectValueSerializer = objectValueSerializer;
             _objectValueDeserializer = objectValueDeserializer;
@@ -69,7 +69,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
             // unused.
             if (value == ObjectType.Value)
             {
-                ValueType = ORiN3ValueType.INT;
+                ValueType = ORiN3ValueType.Int32;
                 Value = "0";
                 Children.Clear();
             }
@@ -120,7 +120,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
 
         public bool CanAdd => ObjectType == ObjectType.Array;
 
-        public bool NotNull => ValueType != ORiN3ValueType.NULL;
+        public bool NotNull => ValueType != ORiN3ValueType.Null;
 
         public bool CanChangeObjectType => _canChangeObjectType;
 
@@ -314,7 +314,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
             // root rather than shown as an error.
             try
             {
-                var obj = _objectValueDeserializer.ToObject(ORiN3ValueType.JSON, json);
+                var obj = _objectValueDeserializer.ToObject(ORiN3ValueType.ObjectArray, json);
                 CreateRootNode(obj, canChangeRootObjectType);
             }
             catch
@@ -365,7 +365,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
         // array branch and makes the object[] cast below hold; any other type becomes a single
         // value root.
         var serialized = _objectValueSerializer.FromObject(obj);
-        if (serialized.Type == ORiN3ValueType.JSON)
+        if (serialized.Type == ORiN3ValueType.ObjectArray)
         {
             // The root keeps the caller's canChangeObjectType only when it is an array; a value
             // root below is always changeable.
@@ -397,7 +397,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
             var serialized = _objectValueSerializer.FromObject(item);
             // The JSON type again marks a nested array, which is recursed into with this element
             // as parent.
-            if (serialized.Type == ORiN3ValueType.JSON)
+            if (serialized.Type == ORiN3ValueType.ObjectArray)
             {
                 // array
                 var child = new ObjectElement(_objectValueSerializer, _objectValueDeserializer, OnPropertyChanged, element)

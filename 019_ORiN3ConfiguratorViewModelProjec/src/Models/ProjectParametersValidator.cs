@@ -19,7 +19,7 @@ namespace ORiN3.Configurator.ViewModel.Project.Models
             dialogParameters.Clear();
 
             // The name is checked before the location; each validator adds its own errors.
-            new[] {
+            new IProjectParameterValidator[] {
                 ProjectNameValidator(projectName),
                 LocationValidator(location),
             }

@@ -30,6 +30,7 @@ using ORiN3.RemoteEngine.Core.PfxEnumeration;
 using ORiN3.RemoteEngine.Core.Serializers;
 using ORiN3.RemoteEngine.Core.TelemetryEnumeration;
 using ORiN3.RemoteEngine.Exceptions;
+using ORiN3.RemoteEngined.Converters;
 
 namespace ORiN3.RemoteEngine.Core.ProviderLaunch;
 
@@ -237,7 +238,7 @@ internal class ProviderWakeupper : IProviderWakeupper
           GetTelemetryTypeFlag(it.Log, it.Metrics, it.Trace),
           it.ProxySetting,
           it.ProxyUri,
-          (TelemetryProtocolType)it.ProtocolType,
+          it.ProtocolType,
           Array.Empty<byte>()))
         .ToArray()
       : providerCoreStartupArgument.TelemetryOption.TelemetryEndpoints.Select(it =>
@@ -294,7 +295,7 @@ internal class ProviderWakeupper : IProviderWakeupper
           (TelemetryTypeFlag)it.TelemetryTypeFlag,
           (ProxySetting)it.ProxySetting,
           it.ProxyUri,
-          it.ProtocolType,
+          (TelemetryProtocolType)it.ProtocolType,
           Array.Empty<byte>());
       }).ToArray();
 

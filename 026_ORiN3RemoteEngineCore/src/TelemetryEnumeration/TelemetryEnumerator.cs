@@ -1,3 +1,4 @@
+using Grpc.Core;
 using Microsoft.Extensions.Configuration;
 using ORiN3.RemoteEngine.Exceptions;
 

@@ -33,6 +33,16 @@ namespace ORiN3.Configurator.Model.ORiN3s.Containers
 
         private int _lastStatus;
 
+        protected ORiN3Container(IMessenger messenger, IORiN3Containers orin3Containers, IId<T> id, T data, IObjectValueSerializer objectValueSerializer, IObjectValueDeserializer objectValueDeserializer)
+        {
+            _messenger = messenger;
+            _containers = orin3Containers;
+            _id = id;
+            _data = data;
+            _objectValueSerializer = objectValueSerializer;
+            _objectValueDeserializer = objectValueDeserializer;
+        }
+
         public abstract bool CanCreate { get; }
         protected abstract Task<S> CreateCoreAsync(CancellationToken token);
         protected abstract string GetTagData();
@@ -81,7 +91,7 @@ namespace ORiN3.Configurator.Model.ORiN3s.Containers
         {
             var tags = GetTagData();
             if (string.IsNullOrEmpty(tags)) return;
-            if (!_objectValueDeserializer.TryToObject(ORiN3ValueType.TreeNode, tags, out var tagsObj)) return;
+            if (!_objectValueDeserializer.TryToObject(ORiN3ValueType.ObjectDictionary, tags, out var tagsObj)) return;
             if (tagsObj is not IEnumerable<KeyValuePair<string, object>> tagsObj2) return;
 
             foreach (var it in tagsObj2)

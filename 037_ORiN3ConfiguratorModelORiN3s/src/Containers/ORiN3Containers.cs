@@ -143,7 +143,7 @@ public class ORiN3Containers :
 		return (ORiN3ModuleContainer)result;
 	}
 
-	public IORiN3ContainerAttachable<Design.ORiN3.Provider.V1.IEvent> GetORiN3Event(IId<IORiN3EventData> id)
+	public IORiN3EventContainer GetORiN3Event(IId<IORiN3EventData> id)
 	{
 		return GetORiN3EventImpl(id);
 	}

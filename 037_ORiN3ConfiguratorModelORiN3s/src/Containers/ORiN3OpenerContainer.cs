@@ -50,7 +50,7 @@ namespace ORiN3.Configurator.Model.ORiN3s.Containers
         {
             // Text that does not deserialize to a dictionary falls back to an empty argument set
             // rather than failing.
-            var argument2 = _objectValueDeserializer.ToObject(ORiN3ValueType.Dictionary, argument) as IDictionary<string, object> ?? new Dictionary<string, object>();
+            var argument2 = _objectValueDeserializer.ToObject(ORiN3ValueType.ObjectDictionary, argument) as IDictionary<string, object> ?? new Dictionary<string, object>();
             await OpenCoreAsync(argument2, token).ConfigureAwait(false);
             await UpdateStatusAsync(token).ConfigureAwait(false);
         }
@@ -63,7 +63,7 @@ namespace ORiN3.Configurator.Model.ORiN3s.Containers
 
         public async Task CloseAsync(string argument, CancellationToken token)
         {
-            var argument2 = _objectValueDeserializer.ToObject(ORiN3ValueType.Dictionary, argument) as IDictionary<string, object> ?? new Dictionary<string, object>();
+            var argument2 = _objectValueDeserializer.ToObject(ORiN3ValueType.ObjectDictionary, argument) as IDictionary<string, object> ?? new Dictionary<string, object>();
             await CloseCoreAsync(argument2, token).ConfigureAwait(false);
             await UpdateStatusAsync(token).ConfigureAwait(false);
         }

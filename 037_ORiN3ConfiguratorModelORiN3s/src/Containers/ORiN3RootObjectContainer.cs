@@ -30,6 +30,22 @@ internal class ORiN3RootObjectContainer : ORiN3Container<IORiN3RootObjectData, I
 
     public System.Uri? _lastAttachedUri = null;
 
+    public ORiN3RootObjectContainer(
+        CommunityToolkit.Mvvm.Messaging.IMessenger messenger,
+        IORiN3Containers orin3Containers,
+        IRemoteEngineGetter remoteEngineGetter,
+        IORiN3RootObjectData data,
+        IGrpcChannelPool channelPool,
+        Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization.IObjectValueSerializer objectValueSerializer,
+        Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization.IObjectValueDeserializer objectValueDeserializer,
+        IProviderDataSelector providerDataSelector)
+        : base(messenger, orin3Containers, data.Id, data, objectValueSerializer, objectValueDeserializer)
+    {
+        _remoteEngineGetter = remoteEngineGetter;
+        _channelPool = channelPool;
+        _providerDataSelector = providerDataSelector;
+    }
+
     /// <summary>
     /// アタッチされていない時に作成可能である
     /// </summary>

@@ -1,9 +1,10 @@
 using CommunityToolkit.Mvvm.Messaging;
-using ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
-using ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
-using ORiN3.Provider.V1;
-using ORiN3.Provider.V1.Base;
-using ORiN3.Provider.V1.Characteristic;
+using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
+using Design.ORiN3.Configurator.Model.ORiN3s.Containers;
+using Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
+using Design.ORiN3.Provider.V1;
+using Design.ORiN3.Provider.V1.Base;
+using Design.ORiN3.Provider.V1.Characteristic;
 using System.Diagnostics.CodeAnalysis;
 
 namespace ORiN3.Configurator.Model.ORiN3s.Containers;

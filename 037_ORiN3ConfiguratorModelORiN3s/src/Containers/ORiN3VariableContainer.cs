@@ -10,7 +10,6 @@ using Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
 using Design.ORiN3.Provider.V1;
 using Design.ORiN3.Provider.V1.Base;
 using Design.ORiN3.Provider.V1.Characteristic;
-using Design.ORiN3.Provider.V1.Characteristic.Traceable;
 
 namespace ORiN3.Configurator.Model.ORiN3s.Containers;
 
@@ -216,112 +215,112 @@ internal partial class ORiN3VariableContainer
     {
         switch (_data.ValueType)
         {
-            case ORiN3VariableValueType.BOOL:
+            case ORiN3VariableValueType.Bool:
                 return new _Wrapper<bool>(this, _createChild(), _data, _valueSerializer.FromBoolean, _valueDeserializer.ToBoolean);
-            case ORiN3VariableValueType.INT8:
+            case ORiN3VariableValueType.Int8:
                 return new _Wrapper<sbyte>(this, _createChild(), _data, _valueSerializer.FromInt8, _valueDeserializer.ToInt8);
-            case ORiN3VariableValueType.UINT8:
+            case ORiN3VariableValueType.UInt8:
                 return new _Wrapper<byte>(this, _createChild(), _data, _valueSerializer.FromUInt8, _valueDeserializer.ToUInt8);
-            case ORiN3VariableValueType.INT16:
+            case ORiN3VariableValueType.Int16:
                 return new _Wrapper<Int16>(this, _createChild(), _data, _valueSerializer.FromInt16, _valueDeserializer.ToInt16);
-            case ORiN3VariableValueType.UINT16:
+            case ORiN3VariableValueType.UInt16:
                 return new _Wrapper<UInt16>(this, _createChild(), _data, _valueSerializer.FromUInt16, _valueDeserializer.ToUInt16);
-            case ORiN3VariableValueType.INT32:
+            case ORiN3VariableValueType.Int32:
                 return new _Wrapper<Int32>(this, _createChild(), _data, _valueSerializer.FromInt32, _valueDeserializer.ToInt32);
-            case ORiN3VariableValueType.UINT32:
+            case ORiN3VariableValueType.UInt32:
                 return new _Wrapper<UInt32>(this, _createChild(), _data, _valueSerializer.FromUInt32, _valueDeserializer.ToUInt32);
-            case ORiN3VariableValueType.INT64:
+            case ORiN3VariableValueType.Int64:
                 return new _Wrapper<Int64>(this, _createChild(), _data, _valueSerializer.FromInt64, _valueDeserializer.ToInt64);
-            case ORiN3VariableValueType.UINT64:
+            case ORiN3VariableValueType.UInt64:
                 return new _Wrapper<UInt64>(this, _createChild(), _data, _valueSerializer.FromUInt64, _valueDeserializer.ToUInt64);
-            case ORiN3VariableValueType.Single:
+            case ORiN3VariableValueType.Float:
                 return new _Wrapper<Single>(this, _createChild(), _data, _valueSerializer.FromSingle, _valueDeserializer.ToSingle);
             case ORiN3VariableValueType.Double:
                 return new _Wrapper<Double>(this, _createChild(), _data, _valueSerializer.FromDouble, _valueDeserializer.ToDouble);
-            case ORiN3VariableValueType.DATE:
+            case ORiN3VariableValueType.DateTime:
                 return new _Wrapper<DateTime>(this, _createChild(), _data, _valueSerializer.FromDateTime, _valueDeserializer.ToDateTime);
-            case ORiN3VariableValueType.STRING:
+            case ORiN3VariableValueType.String:
                 return new _Wrapper<string>(this, _createChild(), _data, _valueSerializer.FromString, _valueDeserializer.ToString);
-            case ORiN3VariableValueType.BOOL_ARRAY:
+            case ORiN3VariableValueType.BoolArray:
                 return new _Wrapper<bool[]>(this, _createChild(), _data, _valueSerializer.FromBooleanArray, _valueDeserializer.ToBooleanArray);
-            case ORiN3VariableValueType.INT8_ARRAY:
+            case ORiN3VariableValueType.Int8Array:
                 return new _Wrapper<sbyte[]>(this, _createChild(), _data, _valueSerializer.FromInt8Array, _valueDeserializer.ToInt8Array);
-            case ORiN3VariableValueType.UINT8_ARRAY:
+            case ORiN3VariableValueType.UInt8Array:
                 return new _Wrapper<byte[]>(this, _createChild(), _data, _valueSerializer.FromUInt8Array, _valueDeserializer.ToUInt8Array);
-            case ORiN3VariableValueType.INT16_ARRAY:
+            case ORiN3VariableValueType.Int16Array:
                 return new _Wrapper<Int16[]>(this, _createChild(), _data, _valueSerializer.FromInt16Array, _valueDeserializer.ToInt16Array);
-            case ORiN3VariableValueType.UINT16_ARRAY:
+            case ORiN3VariableValueType.UInt16Array:
                 return new _Wrapper<UInt16[]>(this, _createChild(), _data, _valueSerializer.FromUInt16Array, _valueDeserializer.ToUInt16Array);
-            case ORiN3VariableValueType.INT32_ARRAY:
+            case ORiN3VariableValueType.Int32Array:
                 return new _Wrapper<Int32[]>(this, _createChild(), _data, _valueSerializer.FromInt32Array, _valueDeserializer.ToInt32Array);
-            case ORiN3VariableValueType.UINT32_ARRAY:
+            case ORiN3VariableValueType.UInt32Array:
                 return new _Wrapper<UInt32[]>(this, _createChild(), _data, _valueSerializer.FromUInt32Array, _valueDeserializer.ToUInt32Array);
-            case ORiN3VariableValueType.INT64_ARRAY:
+            case ORiN3VariableValueType.Int64Array:
                 return new _Wrapper<Int64[]>(this, _createChild(), _data, _valueSerializer.FromInt64Array, _valueDeserializer.ToInt64Array);
-            case ORiN3VariableValueType.UINT64_ARRAY:
+            case ORiN3VariableValueType.UInt64Array:
                 return new _Wrapper<UInt64[]>(this, _createChild(), _data, _valueSerializer.FromUInt64Array, _valueDeserializer.ToUInt64Array);
-            case ORiN3VariableValueType.Single_ARRAY:
+            case ORiN3VariableValueType.FloatArray:
                 return new _Wrapper<Single[]>(this, _createChild(), _data, _valueSerializer.FromSingleArray, _valueDeserializer.ToSingleArray);
-            case ORiN3VariableValueType.Double_ARRAY:
+            case ORiN3VariableValueType.DoubleArray:
                 return new _Wrapper<Double[]>(this, _createChild(), _data, _valueSerializer.FromDoubleArray, _valueDeserializer.ToDoubleArray);
-            case ORiN3VariableValueType.DATE_ARRAY:
+            case ORiN3VariableValueType.DateTimeArray:
                 return new _Wrapper<DateTime[]>(this, _createChild(), _data, _valueSerializer.FromDateTimeArray, _valueDeserializer.ToDateTimeArray);
-            case ORiN3VariableValueType.STRING_ARRAY:
+            case ORiN3VariableValueType.StringArray:
                 return new _Wrapper<string[]>(this, _createChild(), _data, _valueSerializer.FromStringArray, _valueDeserializer.ToStringArray);
-            case ORiN3VariableValueType.NBOOL:
+            case ORiN3VariableValueType.NullableBool:
                 return new _Wrapper<bool?>(this, _createChild(), _data, _valueSerializer.FromNullableBoolean, _valueDeserializer.ToNullableBoolean);
-            case ORiN3VariableValueType.NINT8:
+            case ORiN3VariableValueType.NullableInt8:
                 return new _Wrapper<sbyte?>(this, _createChild(), _data, _valueSerializer.FromNullableInt8, _valueDeserializer.ToNullableInt8);
-            case ORiN3VariableValueType.NUINT8:
+            case ORiN3VariableValueType.NullableUInt8:
                 return new _Wrapper<byte?>(this, _createChild(), _data, _valueSerializer.FromNullableUInt8, _valueDeserializer.ToNullableUInt8);
-            case ORiN3VariableValueType.NINT16:
+            case ORiN3VariableValueType.NullableInt16:
                 return new _Wrapper<Int16?>(this, _createChild(), _data, _valueSerializer.FromNullableInt16, _valueDeserializer.ToNullableInt16);
-            case ORiN3VariableValueType.NUINT16:
+            case ORiN3VariableValueType.NullableUInt16:
                 return new _Wrapper<UInt16?>(this, _createChild(), _data, _valueSerializer.FromNullableUInt16, _valueDeserializer.ToNullableUInt16);
-            case ORiN3VariableValueType.NINT32:
+            case ORiN3VariableValueType.NullableInt32:
                 return new _Wrapper<Int32?>(this, _createChild(), _data, _valueSerializer.FromNullableInt32, _valueDeserializer.ToNullableInt32);
-            case ORiN3VariableValueType.NUINT32:
+            case ORiN3VariableValueType.NullableUInt32:
                 return new _Wrapper<UInt32?>(this, _createChild(), _data, _valueSerializer.FromNullableUInt32, _valueDeserializer.ToNullableUInt32);
-            case ORiN3VariableValueType.NINT64:
+            case ORiN3VariableValueType.NullableInt64:
                 return new _Wrapper<Int64?>(this, _createChild(), _data, _valueSerializer.FromNullableInt64, _valueDeserializer.ToNullableInt64);
-            case ORiN3VariableValueType.NUINT64:
+            case ORiN3VariableValueType.NullableUInt64:
                 return new _Wrapper<UInt64?>(this, _createChild(), _data, _valueSerializer.FromNullableUInt64, _valueDeserializer.ToNullableUInt64);
-            case ORiN3VariableValueType.NSingle:
+            case ORiN3VariableValueType.NullableFloat:
                 return new _Wrapper<Single?>(this, _createChild(), _data, _valueSerializer.FromNullableSingle, _valueDeserializer.ToNullableSingle);
-            case ORiN3VariableValueType.NDouble:
+            case ORiN3VariableValueType.NullableDouble:
                 return new _Wrapper<Double?>(this, _createChild(), _data, _valueSerializer.FromNullableDouble, _valueDeserializer.ToNullableDouble);
-            case ORiN3VariableValueType.NDATE:
+            case ORiN3VariableValueType.NullableDateTime:
                 return new _Wrapper<DateTime?>(this, _createChild(), _data, _valueSerializer.FromNullableDateTime, _valueDeserializer.ToNullableDateTime);
-            case ORiN3VariableValueType.NBOOL_ARRAY:
+            case ORiN3VariableValueType.NullableBoolArray:
                 return new _Wrapper<bool?[]>(this, _createChild(), _data, _valueSerializer.FromNullableBooleanArray, _valueDeserializer.ToNullableBooleanArray);
-            case ORiN3VariableValueType.NINT8_ARRAY:
+            case ORiN3VariableValueType.NullableInt8Array:
                 return new _Wrapper<sbyte?[]>(this, _createChild(), _data, _valueSerializer.FromNullableInt8Array, _valueDeserializer.ToNullableInt8Array);
-            case ORiN3VariableValueType.NUINT8_ARRAY:
+            case ORiN3VariableValueType.NullableUInt8Array:
                 return new _Wrapper<byte?[]>(this, _createChild(), _data, _valueSerializer.FromNullableUInt8Array, _valueDeserializer.ToNullableUInt8Array);
-            case ORiN3VariableValueType.NINT16_ARRAY:
+            case ORiN3VariableValueType.NullableInt16Array:
                 return new _Wrapper<Int16?[]>(this, _createChild(), _data, _valueSerializer.FromNullableInt16Array, _valueDeserializer.ToNullableInt16Array);
-            case ORiN3VariableValueType.NUINT16_ARRAY:
+            case ORiN3VariableValueType.NullableUInt16Array:
                 return new _Wrapper<UInt16?[]>(this, _createChild(), _data, _valueSerializer.FromNullableUInt16Array, _valueDeserializer.ToNullableUInt16Array);
-            case ORiN3VariableValueType.NINT32_ARRAY:
+            case ORiN3VariableValueType.NullableInt32Array:
                 return new _Wrapper<Int32?[]>(this, _createChild(), _data, _valueSerializer.FromNullableInt32Array, _valueDeserializer.ToNullableInt32Array);
-            case ORiN3VariableValueType.NUINT32_ARRAY:
+            case ORiN3VariableValueType.NullableUInt32Array:
                 return new _Wrapper<UInt32?[]>(this, _createChild(), _data, _valueSerializer.FromNullableUInt32Array, _valueDeserializer.ToNullableUInt32Array);
-            case ORiN3VariableValueType.NINT64_ARRAY:
+            case ORiN3VariableValueType.NullableInt64Array:
                 return new _Wrapper<Int64?[]>(this, _createChild(), _data, _valueSerializer.FromNullableInt64Array, _valueDeserializer.ToNullableInt64Array);
-            case ORiN3VariableValueType.NUINT64_ARRAY:
+            case ORiN3VariableValueType.NullableUInt64Array:
                 return new _Wrapper<UInt64?[]>(this, _createChild(), _data, _valueSerializer.FromNullableUInt64Array, _valueDeserializer.ToNullableUInt64Array);
-            case ORiN3VariableValueType.NSingle_ARRAY:
+            case ORiN3VariableValueType.NullableFloatArray:
                 return new _Wrapper<Single?[]>(this, _createChild(), _data, _valueSerializer.FromNullableSingleArray, _valueDeserializer.ToNullableSingleArray);
-            case ORiN3VariableValueType.NDouble_ARRAY:
+            case ORiN3VariableValueType.NullableDoubleArray:
                 return new _Wrapper<Double?[]>(this, _createChild(), _data, _valueSerializer.FromNullableDoubleArray, _valueDeserializer.ToNullableDoubleArray);
-            case ORiN3VariableValueType.NDATE_ARRAY:
+            case ORiN3VariableValueType.NullableDateTimeArray:
                 return new _Wrapper<DateTime?[]>(this, _createChild(), _data, _valueSerializer.FromNullableDateTimeArray, _valueDeserializer.ToNullableDateTimeArray);
-            case ORiN3VariableValueType.OBJECT:
+            case ORiN3VariableValueType.JsonObject:
                 // Free-form object values travel as JSON text: reads take the serialized Value,
                 // and writes parse the text as JSON before sending.
                 return new _Wrapper<object?>(this, _createChild(), _data,
                     value => _objectValueSerializer.FromObject(value).Value,
-                    value => _objectValueDeserializer.ToObject(ORiN3ValueType.JSON, value));
+                    value => _objectValueDeserializer.ToObject(ORiN3ValueType.ObjectArray, value));
             default:
                 // Reached for any value type not listed above; adding a new value type requires a
                 // matching case here.

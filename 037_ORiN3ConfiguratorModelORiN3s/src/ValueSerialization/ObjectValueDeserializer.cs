@@ -104,8 +104,8 @@ internal class ObjectValueDeserializer : IObjectValueDeserializer
             ORiN3ValueType.NullableDoubleArray => this._valueDeserializer.ToNullableDoubleArray(value),
             ORiN3ValueType.NullableDateTimeArray => this._valueDeserializer.ToNullableDateTimeArray(value),
             ORiN3ValueType.Null => null,
-            ORiN3ValueType.Object => value.Trim().StartsWith('[') ? this.ToObjectArray(value) : this.ToObject(value),
-            ORiN3ValueType.Dictionary => this.ToObjectDictionary(value),
+            ORiN3ValueType.ObjectArray => value.Trim().StartsWith('[') ? this.ToObjectArray(value) : this.ToObject(value),
+            ORiN3ValueType.ObjectDictionary => this.ToObjectDictionary(value),
             _ => throw new System.InvalidOperationException(),
         };
     }

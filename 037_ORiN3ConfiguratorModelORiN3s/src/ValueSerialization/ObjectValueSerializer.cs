@@ -50,20 +50,20 @@ namespace ORiN3.Configurator.Model.ORiN3s.ValueSerialization
             {
                 if (value.GetType() == typeof(byte[]))
                 {
-                    return new ObjectSerialized(ORiN3ValueType.byte_a, _valueSerializer.FromUInt8Array((byte[])value));
+                    return new ObjectSerialized(ORiN3ValueType.UInt8Array, _valueSerializer.FromUInt8Array((byte[])value));
                 }
                 if (value.GetType() == typeof(UInt16[]))
                 {
-                    return new ObjectSerialized(ORiN3ValueType.ui2_a, _valueSerializer.FromUInt16Array((UInt16[])value));
+                    return new ObjectSerialized(ORiN3ValueType.UInt16Array, _valueSerializer.FromUInt16Array((UInt16[])value));
                 }
 
                 if (value.GetType() == typeof(UInt32[]))
                 {
-                    return new ObjectSerialized(ORiN3ValueType.ui4_a, _valueSerializer.FromUInt32Array((UInt32[])value));
+                    return new ObjectSerialized(ORiN3ValueType.UInt32Array, _valueSerializer.FromUInt32Array((UInt32[])value));
                 }
                 if (value.GetType() == typeof(UInt64[]))
                 {
-                    return new ObjectSerialized(ORiN3ValueType.ui8_a, _valueSerializer.FromUInt64Array((UInt64[])value));
+                    return new ObjectSerialized(ORiN3ValueType.UInt64Array, _valueSerializer.FromUInt64Array((UInt64[])value));
                 }
             }
 
@@ -72,90 +72,90 @@ namespace ORiN3.Configurator.Model.ORiN3s.ValueSerialization
                 // Null is tagged nil with an empty value text; this case must stay before any type
                 // pattern, which null never matches.
                 case null:
-                    return new ObjectSerialized(ORiN3ValueType.nil, string.Empty);
+                    return new ObjectSerialized(ORiN3ValueType.Null, string.Empty);
 
                 case bool it:
-                    return new ObjectSerialized(ORiN3ValueType.boolean, _valueSerializer.FromBoolean(it));
+                    return new ObjectSerialized(ORiN3ValueType.Boolean, _valueSerializer.FromBoolean(it));
                 case sbyte it:
-                    return new ObjectSerialized(ORiN3ValueType.i1, _valueSerializer.FromInt8(it));
+                    return new ObjectSerialized(ORiN3ValueType.Int8, _valueSerializer.FromInt8(it));
                 case byte it:
-                    return new ObjectSerialized(ORiN3ValueType.ui1, _valueSerializer.FromUInt8(it));
+                    return new ObjectSerialized(ORiN3ValueType.UInt8, _valueSerializer.FromUInt8(it));
                 case short it:
-                    return new ObjectSerialized(ORiN3ValueType.i2, _valueSerializer.FromInt16(it));
+                    return new ObjectSerialized(ORiN3ValueType.Int16, _valueSerializer.FromInt16(it));
                 case UInt16 it:
-                    return new ObjectSerialized(ORiN3ValueType.ui2, _valueSerializer.FromUInt16(it));
+                    return new ObjectSerialized(ORiN3ValueType.UInt16, _valueSerializer.FromUInt16(it));
                 case int it:
-                    return new ObjectSerialized(ORiN3ValueType.i4, _valueSerializer.FromInt32(it));
+                    return new ObjectSerialized(ORiN3ValueType.Int32, _valueSerializer.FromInt32(it));
                 case uint it:
-                    return new ObjectSerialized(ORiN3ValueType.ui4, _valueSerializer.FromUInt32(it));
+                    return new ObjectSerialized(ORiN3ValueType.UInt32, _valueSerializer.FromUInt32(it));
                 case long it:
-                    return new ObjectSerialized(ORiN3ValueType.i8, _valueSerializer.FromInt64(it));
+                    return new ObjectSerialized(ORiN3ValueType.Int64, _valueSerializer.FromInt64(it));
                 case ulong it:
-                    return new ObjectSerialized(ORiN3ValueType.ui8, _valueSerializer.FromUInt64(it));
+                    return new ObjectSerialized(ORiN3ValueType.UInt64, _valueSerializer.FromUInt64(it));
                 case float it:
-                    return new ObjectSerialized(ORiN3ValueType.r4, _valueSerializer.FromSingle(it));
+                    return new ObjectSerialized(ORiN3ValueType.Single, _valueSerializer.FromSingle(it));
                 case double it:
-                    return new ObjectSerialized(ORiN3ValueType.r8, _valueSerializer.FromDouble(it));
+                    return new ObjectSerialized(ORiN3ValueType.Double, _valueSerializer.FromDouble(it));
                 case DateTime it:
-                    return new ObjectSerialized(ORiN3ValueType.datetime, _valueSerializer.FromDateTime(it));
+                    return new ObjectSerialized(ORiN3ValueType.DateTime, _valueSerializer.FromDateTime(it));
                 case string it:
-                    return new ObjectSerialized(ORiN3ValueType.str, _valueSerializer.FromString(it));
+                    return new ObjectSerialized(ORiN3ValueType.String, _valueSerializer.FromString(it));
 
                 case bool[] it:
-                    return new ObjectSerialized(ORiN3ValueType.boolean_a, _valueSerializer.FromBooleanArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.BooleanArray, _valueSerializer.FromBooleanArray(it));
                 case sbyte[] it:
-                    return new ObjectSerialized(ORiN3ValueType.i1_a, _valueSerializer.FromInt8Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.Int8Array, _valueSerializer.FromInt8Array(it));
                 case short[] it:
-                    return new ObjectSerialized(ORiN3ValueType.i2_a, _valueSerializer.FromInt16Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.Int16Array, _valueSerializer.FromInt16Array(it));
                 case int[] it:
-                    return new ObjectSerialized(ORiN3ValueType.i4_a, _valueSerializer.FromInt32Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.Int32Array, _valueSerializer.FromInt32Array(it));
                 case long[] it:
-                    return new ObjectSerialized(ORiN3ValueType.i8_a, _valueSerializer.FromInt64Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.Int64Array, _valueSerializer.FromInt64Array(it));
                 case float[] it:
-                    return new ObjectSerialized(ORiN3ValueType.r4_a, _valueSerializer.FromSingleArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.SingleArray, _valueSerializer.FromSingleArray(it));
                 case double[] it:
-                    return new ObjectSerialized(ORiN3ValueType.r8_a, _valueSerializer.FromDoubleArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.DoubleArray, _valueSerializer.FromDoubleArray(it));
                 case DateTime[] it:
-                    return new ObjectSerialized(ORiN3ValueType.datetime_a, _valueSerializer.FromDateTimeArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.DateTimeArray, _valueSerializer.FromDateTimeArray(it));
                 case string[] it:
-                    return new ObjectSerialized(ORiN3ValueType.str_a, _valueSerializer.FromStringArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.StringArray, _valueSerializer.FromStringArray(it));
 
                 // Nullable arrays get their own _null tags so null elements survive; a plain
                 // bool[] never reaches here because bool[] is matched first.
                 case bool?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.boolean_a_null, _valueSerializer.FromNullableBooleanArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableBooleanArray, _valueSerializer.FromNullableBooleanArray(it));
                 case sbyte?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.i1_a_null, _valueSerializer.FromNullableInt8Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableInt8Array, _valueSerializer.FromNullableInt8Array(it));
                 case byte?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.ui1_a_null, _valueSerializer.FromNullableUInt8Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableUInt8Array, _valueSerializer.FromNullableUInt8Array(it));
                 case short?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.i2_a_null, _valueSerializer.FromNullableInt16Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableInt16Array, _valueSerializer.FromNullableInt16Array(it));
                 case UInt16?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.ui2_a_null, _valueSerializer.FromNullableUInt16Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableUInt16Array, _valueSerializer.FromNullableUInt16Array(it));
                 case int?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.i4_a_null, _valueSerializer.FromNullableInt32Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableInt32Array, _valueSerializer.FromNullableInt32Array(it));
                 case UInt32?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.ui4_a_null, _valueSerializer.FromNullableUInt32Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableUInt32Array, _valueSerializer.FromNullableUInt32Array(it));
                 case long?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.i8_a_null, _valueSerializer.FromNullableInt64Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableInt64Array, _valueSerializer.FromNullableInt64Array(it));
                 case UInt64?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.ui8_a_null, _valueSerializer.FromNullableUInt64Array(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableUInt64Array, _valueSerializer.FromNullableUInt64Array(it));
                 case float?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.r4_a_null, _valueSerializer.FromNullableSingleArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableSingleArray, _valueSerializer.FromNullableSingleArray(it));
                 case double?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.r8_a_null, _valueSerializer.FromNullableDoubleArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableDoubleArray, _valueSerializer.FromNullableDoubleArray(it));
                 case DateTime?[] it:
-                    return new ObjectSerialized(ORiN3ValueType.datetime_a_null, _valueSerializer.FromNullableDateTimeArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.NullableDateTimeArray, _valueSerializer.FromNullableDateTimeArray(it));
 
                 // Matches only arrays whose runtime element type is a reference type, so a
                 // string[] is already taken above; each element is tagged on its own, e.g. { 1,
                 // "a" } becomes a JSON array of an i4 entry and a str entry.
                 case object[] it:
-                    return new ObjectSerialized(ORiN3ValueType.obj_a, FromObjectArray(it));
+                    return new ObjectSerialized(ORiN3ValueType.ObjectArray, FromObjectArray(it));
                 // Keys stay as given and each value is tagged on its own; a null value becomes a
                 // nil entry rather than being dropped.
                 case IDictionary<string, object> it:
-                    return new ObjectSerialized(ORiN3ValueType.obj_dic, FromDictionary(it));
+                    return new ObjectSerialized(ORiN3ValueType.ObjectDictionary, FromDictionary(it));
 
                 default:
                     throw new NotSupportedException();
@@ -178,7 +178,7 @@ namespace ORiN3.Configurator.Model.ORiN3s.ValueSerialization
         public IObjectSerialized FromObjectToObjectArray(object value)
         {
             var objectSerialized = FromObject(value);
-            return new ObjectSerialized(ORiN3ValueType.obj_a,
+            return new ObjectSerialized(ORiN3ValueType.ObjectArray,
                 System.Text.Json.JsonSerializer.Serialize(objectSerialized, ValueSerializationOptions.JsonSerializerOptions));
         }
 

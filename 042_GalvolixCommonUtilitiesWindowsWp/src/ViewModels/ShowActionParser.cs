@@ -17,13 +17,13 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking.ViewModels
 
             // Source and show method are kept for every kind of action.
             parsed.SetSource(showAction.Source);
-            parsed.SetShowMethod(showAction.ShowMethod);
+            parsed.SetShowMethod(showAction.ShowMethod.ToDockItemShowMethodType());
 
             // Each branch sets Type last, after the fields for that kind; an action of any other
             // kind keeps only source and show method, with Type left at its default.
             if (showAction is ShowAsDockPositionAction dockPositionAction)
             {
-                parsed.SetDockPosition(dockPositionAction.DockPosition);
+                parsed.SetDockPosition(dockPositionAction.DockPosition.ToDockPositionType());
                 parsed.SetType(ShowActionType.AsDockPosition);
             }
             else if (showAction is ShowAsFloatingAction floatingAction)
@@ -46,9 +46,9 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking.ViewModels
                 // The SplitterDistance is split into its value and unit type, which ToShowAction
                 // joins again.
                 parsed.SetSize(sidePaneAction.Size.Value);
-                parsed.SetSizeType(sidePaneAction.Size.UnitType);
+                parsed.SetSizeType(sidePaneAction.Size.UnitType.ToSplitterUnitType());
                 parsed.SetIsAutoHide(sidePaneAction.IsAutoHide);
-                parsed.SetSide(sidePaneAction.Side);
+                parsed.SetSide(sidePaneAction.Side.ToDockType());
                 parsed.SetType(ShowActionType.AsSidePane);
             }
 

@@ -28,14 +28,14 @@ namespace ORiN3.Configurator.Model.CodeGenerator.Generators
             // equal the one the provider reports.
             var rootURIBuilder = new UriBuilder()
             {
-                Scheme = rootObjectData.Protocol == ProtocolType.HTTPS ? Uri.UriSchemeHttps : Uri.UriSchemeHttp,
+                Scheme = rootObjectData.Protocol == ProtocolType.Https ? Uri.UriSchemeHttps : Uri.UriSchemeHttp,
                 Host = rootObjectData.Host,
                 Port = rootObjectData.PortAutoAllocationEnabled ? 0 : rootObjectData.Port,
             };
             // Client certificate code is emitted only when the remote engine is not plain HTTP and
             // a certificate file is set. The same flag also decides whether the provider channel
             // may reuse remoteEngineGrpcOptions.
-            var remoteEngineWithSecureAndClientCert = orin3Data.Protocol != ProtocolType.HTTP && !string.IsNullOrEmpty(orin3Data.CertificateFile);
+            var remoteEngineWithSecureAndClientCert = orin3Data.Protocol != ProtocolType.Http && !string.IsNullOrEmpty(orin3Data.CertificateFile);
 
             // Braces are doubled inside this interpolated verbatim string so that literal braces
             // survive into the output, and quotes are doubled to produce one quote. Every
@@ -94,7 +94,7 @@ await rootObject.ShutdownAsync(cts.Token).ConfigureAwait(false);";
         {
             var remoteEngineUriBuilder = new UriBuilder()
             {
-                Scheme = orin3Data.Protocol == ProtocolType.HTTPS ? Uri.UriSchemeHttps : Uri.UriSchemeHttp,
+                Scheme = orin3Data.Protocol == ProtocolType.Https ? Uri.UriSchemeHttps : Uri.UriSchemeHttp,
                 Host = orin3Data.Host,
                 Port = orin3Data.Port
             };
@@ -127,14 +127,14 @@ using var remoteEngineChannel = Grpc.Net.Client.GrpcChannel.ForAddress(""{remote
         {
             var rootURIBuilder = new UriBuilder()
             {
-                Scheme = rootObjectData.Protocol == ProtocolType.HTTPS ? Uri.UriSchemeHttps : Uri.UriSchemeHttp,
+                Scheme = rootObjectData.Protocol == ProtocolType.Https ? Uri.UriSchemeHttps : Uri.UriSchemeHttp,
                 Host = rootObjectData.Host,
                 Port = rootObjectData.PortAutoAllocationEnabled ? 0 : rootObjectData.Port,
             };
 
             // When the provider itself is plain HTTP, no handler is attached, even if the remote
             // engine uses a client certificate.
-            if (rootObjectData.Protocol != ProtocolType.HTTP && remoteEngineWithSecureAndClientCert)
+            if (rootObjectData.Protocol != ProtocolType.Http && remoteEngineWithSecureAndClientCert)
             {
                 if (rootObjectData.SpecifyCertificate && !string.IsNullOrEmpty(rootObjectData.CertificateFile))
                 {
@@ -399,57 +399,57 @@ await variableObject.DeleteAsync(cts.Token).ConfigureAwait(false);";
             // that would not compile.
             switch (valueType)
             {
-                case ORiN3VariableValueType.Boolean: return "bool";
-                case ORiN3VariableValueType.Sbyte: return "sbyte";
-                case ORiN3VariableValueType.Byte: return "byte";
-                case ORiN3VariableValueType.Short: return "short";
-                case ORiN3VariableValueType.Ushort: return "ushort";
-                case ORiN3VariableValueType.Int: return "int";
-                case ORiN3VariableValueType.Uint: return "uint";
-                case ORiN3VariableValueType.Long: return "long";
-                case ORiN3VariableValueType.Ulong: return "ulong";
+                case ORiN3VariableValueType.Bool: return "bool";
+                case ORiN3VariableValueType.Int8: return "sbyte";
+                case ORiN3VariableValueType.UInt8: return "byte";
+                case ORiN3VariableValueType.Int16: return "short";
+                case ORiN3VariableValueType.UInt16: return "ushort";
+                case ORiN3VariableValueType.Int32: return "int";
+                case ORiN3VariableValueType.UInt32: return "uint";
+                case ORiN3VariableValueType.Int64: return "long";
+                case ORiN3VariableValueType.UInt64: return "ulong";
                 case ORiN3VariableValueType.Float: return "float";
                 case ORiN3VariableValueType.Double: return "double";
                 case ORiN3VariableValueType.DateTime: return "DateTime";
                 case ORiN3VariableValueType.String: return "string";
-                case ORiN3VariableValueType.Object: return "object";
-                case ORiN3VariableValueType.BooleanNullable: return "bool?";
-                case ORiN3VariableValueType.SbyteNullable: return "sbyte?";
-                case ORiN3VariableValueType.ByteNullable: return "byte?";
-                case ORiN3VariableValueType.ShortNullable: return "short?";
-                case ORiN3VariableValueType.UshortNullable: return "ushort?";
-                case ORiN3VariableValueType.IntNullable: return "int?";
-                case ORiN3VariableValueType.UintNullable: return "uint?";
-                case ORiN3VariableValueType.LongNullable: return "long?";
-                case ORiN3VariableValueType.UlongNullable: return "ulong?";
-                case ORiN3VariableValueType.FloatNullable: return "float?";
-                case ORiN3VariableValueType.DoubleNullable: return "double?";
-                case ORiN3VariableValueType.DateTimeNullable: return "DateTime?";
-                case ORiN3VariableValueType.BooleanArray: return "bool[]";
-                case ORiN3VariableValueType.SbyteArray: return "sbyte[]";
-                case ORiN3VariableValueType.ByteArray: return "byte[]";
-                case ORiN3VariableValueType.ShortArray: return "short[]";
-                case ORiN3VariableValueType.UshortArray: return "ushort[]";
-                case ORiN3VariableValueType.IntArray: return "int[]";
-                case ORiN3VariableValueType.UintArray: return "uint[]";
-                case ORiN3VariableValueType.LongArray: return "long[]";
-                case ORiN3VariableValueType.UlongArray: return "ulong[]";
+                case ORiN3VariableValueType.JsonObject: return "object";
+                case ORiN3VariableValueType.NullableBool: return "bool?";
+                case ORiN3VariableValueType.NullableInt8: return "sbyte?";
+                case ORiN3VariableValueType.NullableUInt8: return "byte?";
+                case ORiN3VariableValueType.NullableInt16: return "short?";
+                case ORiN3VariableValueType.NullableUInt16: return "ushort?";
+                case ORiN3VariableValueType.NullableInt32: return "int?";
+                case ORiN3VariableValueType.NullableUInt32: return "uint?";
+                case ORiN3VariableValueType.NullableInt64: return "long?";
+                case ORiN3VariableValueType.NullableUInt64: return "ulong?";
+                case ORiN3VariableValueType.NullableFloat: return "float?";
+                case ORiN3VariableValueType.NullableDouble: return "double?";
+                case ORiN3VariableValueType.NullableDateTime: return "DateTime?";
+                case ORiN3VariableValueType.BoolArray: return "bool[]";
+                case ORiN3VariableValueType.Int8Array: return "sbyte[]";
+                case ORiN3VariableValueType.UInt8Array: return "byte[]";
+                case ORiN3VariableValueType.Int16Array: return "short[]";
+                case ORiN3VariableValueType.UInt16Array: return "ushort[]";
+                case ORiN3VariableValueType.Int32Array: return "int[]";
+                case ORiN3VariableValueType.UInt32Array: return "uint[]";
+                case ORiN3VariableValueType.Int64Array: return "long[]";
+                case ORiN3VariableValueType.UInt64Array: return "ulong[]";
                 case ORiN3VariableValueType.FloatArray: return "float[]";
                 case ORiN3VariableValueType.DoubleArray: return "double[]";
                 case ORiN3VariableValueType.DateTimeArray: return "DateTime[]";
                 case ORiN3VariableValueType.StringArray: return "string[]";
-                case ORiN3VariableValueType.BooleanNullableArray: return "bool?[]";
-                case ORiN3VariableValueType.SbyteNullableArray: return "sbyte?[]";
-                case ORiN3VariableValueType.ByteNullableArray: return "byte?[]";
-                case ORiN3VariableValueType.ShortNullableArray: return "short?[]";
-                case ORiN3VariableValueType.UshortNullableArray: return "ushort?[]";
-                case ORiN3VariableValueType.IntNullableArray: return "int?[]";
-                case ORiN3VariableValueType.UintNullableArray: return "uint?[]";
-                case ORiN3VariableValueType.LongNullableArray: return "long?[]";
-                case ORiN3VariableValueType.UlongNullableArray: return "ulong?[]";
-                case ORiN3VariableValueType.FloatNullableArray: return "float?[]";
-                case ORiN3VariableValueType.DoubleNullableArray: return "double?[]";
-                case ORiN3VariableValueType.DateTimeNullableArray: return "DateTime?[]";
+                case ORiN3VariableValueType.NullableBoolArray: return "bool?[]";
+                case ORiN3VariableValueType.NullableInt8Array: return "sbyte?[]";
+                case ORiN3VariableValueType.NullableUInt8Array: return "byte?[]";
+                case ORiN3VariableValueType.NullableInt16Array: return "short?[]";
+                case ORiN3VariableValueType.NullableUInt16Array: return "ushort?[]";
+                case ORiN3VariableValueType.NullableInt32Array: return "int?[]";
+                case ORiN3VariableValueType.NullableUInt32Array: return "uint?[]";
+                case ORiN3VariableValueType.NullableInt64Array: return "long?[]";
+                case ORiN3VariableValueType.NullableUInt64Array: return "ulong?[]";
+                case ORiN3VariableValueType.NullableFloatArray: return "float?[]";
+                case ORiN3VariableValueType.NullableDoubleArray: return "double?[]";
+                case ORiN3VariableValueType.NullableDateTimeArray: return "DateTime?[]";
                 default: throw new NotImplementedException();
             }
         }

@@ -23,6 +23,7 @@ using Design.ORiN3.Provider.V1.Base;
 using Design.ORiN3.Provider.V1.Characteristic;
 using Microsoft.Extensions.Configuration;
 using ORiN3.Configurator.ViewModel.ObjectEditor.Properties;
+using ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels.Extensions;
 using Prism.Services.Dialogs;
 
 namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels;
@@ -86,6 +87,10 @@ public partial class ExecuteTabViewModel<T> : ObservableRecipientBase, IDisposab
         _timeoutMilliseconds = configuration.GetValue<int?>("Application:TimeoutMilliseconds:Default") ?? 300_000;
         _busyDialogService = busyDialogService;
     }
+
+    public void Receive(ObjectAttachedMessage<T> message) => this.OnReceived(message.Id, _dispatcherWrapper, () => AttachCanEdit = _orin3Container.Attached);
+
+    public void Receive(ObjectDetachedMessage<T> message) => this.OnReceived(message.Id, _dispatcherWrapper, () => AttachCanEdit = false);
 
     /// <inheritdoc />
     public bool Initialized => true;

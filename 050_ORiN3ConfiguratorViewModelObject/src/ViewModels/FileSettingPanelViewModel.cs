@@ -13,6 +13,8 @@ using CommunityToolkit.Mvvm.Messaging.Messages;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
 using Galvolix.CommonUtilities.Windows.Wpf;
 using Galvolix.CommonUtilities.Windows.Wpf.Undo;
+using Galvolix.CommonUtilities.Windows.Wpf.Windows;
+using Prism.Services.Dialogs;
 using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Data.App.AppOption;
@@ -228,6 +230,10 @@ public partial class FileSettingPanelViewModel
     private async Task OpenAsync()
     {
         await OpenCoreAsync(async t => await Container.OpenAsync(OpenArguments, t).ConfigureAwait(false)).ConfigureAwait(false);
+        if (!Container.Opened)
+        {
+            return;
+        }
 
         // Seeking 0 from End returns the file length and leaves the position at the end. The first
         // read seeks absolutely, because _readEndPos + 1 is 1 and differs from a start of 0.
@@ -240,6 +246,20 @@ public partial class FileSettingPanelViewModel
             IsVisibleOptions = DefaultBufferSize < length;
             ShowReadResult();
         });
+    }
+
+    /// <summary>
+    /// Opens the file behind the busy dialog; a failure is shown with its exception and leaves the file closed.
+    /// </summary>
+    private Task OpenCoreAsync(Func<CancellationToken, Task> openAction)
+    {
+        var dialogResult = _busyDialogService.Show(openAction);
+        if (dialogResult.Result == ButtonResult.Abort)
+        {
+            _messageBoxService.ShowError(Resources.Message_FailedToOpenFile, dialogResult.Parameters.GetData<Exception>());
+        }
+        RefreshStatus();
+        return Task.CompletedTask;
     }
 
     [RelayCommand]

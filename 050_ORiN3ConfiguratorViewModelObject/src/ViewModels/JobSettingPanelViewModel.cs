@@ -4,6 +4,8 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
 using Galvolix.CommonUtilities.Windows.Wpf.Undo;
+using Galvolix.CommonUtilities.Windows.Wpf.Windows;
+using Prism.Services.Dialogs;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels.Extensions;
@@ -19,6 +21,7 @@ using Design.ORiN3.Configurator.Model.ORiN3s.Messages;
 using Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
 using Design.ORiN3.Configurator.ViewModel.ObjectConfiguration;
 using Design.ORiN3.Provider.V1;
+using Design.ORiN3.Provider.V1.Base;
 using System.Threading;
 using NuGet.Versioning;
 using Design.ORiN3.Configurator.Model.Data.Project;
@@ -168,6 +171,37 @@ public partial class JobSettingPanelViewModel : ORiN3SettingPanelViewModel<IORiN
   private void EditCloseArguments()
   {
     CloseArguments = EditArgument(CloseArguments);
+  }
+
+  [RelayCommand(CanExecute = nameof(CanStart))]
+  private void Start()
+  {
+    // The job is started with the open arguments; its output is polled once it runs.
+    var dialogResult = _busyDialogService.Show(async token => await Container.OpenAsync(OpenArguments, token).ConfigureAwait(false));
+    if (dialogResult.Result == ButtonResult.Abort)
+    {
+      _messageBoxService.ShowError(Resources.Message_FailedToStartJob, dialogResult.Parameters.GetData<Exception>());
+    }
+    RefreshStatus();
+    if (Container.Attached && Container.Opened && _cts is null)
+    {
+      ReadAsync();
+    }
+  }
+
+  [RelayCommand(CanExecute = nameof(CanStop))]
+  private void Stop()
+  {
+    var dialogResult = _busyDialogService.Show(async token => await Container.CloseAsync(CloseArguments, token).ConfigureAwait(false));
+    if (dialogResult.Result == ButtonResult.Abort)
+    {
+      _messageBoxService.ShowError(Resources.Message_FailedToStopJob, dialogResult.Parameters.GetData<Exception>());
+    }
+    RefreshStatus();
+    if (!Container.Opened)
+    {
+      _cts?.Cancel();
+    }
   }
 
   private async Task ReadAsync()

@@ -58,7 +58,7 @@ public abstract partial class ORiN3SettingPanelViewModel<T> : DockItemPanelViewM
         IDispatcherWrapper dispatcherWrapper,
         IConfiguration configuration,
         ILogger<PropertyTabViewModel<T>> propertyLogger,
-        IAppOptionVault appOption)
+        IAppOptionVault appOption) : base(messenger)
     {
         ProjectsVault = projectsVault;
         _messenger = messenger;

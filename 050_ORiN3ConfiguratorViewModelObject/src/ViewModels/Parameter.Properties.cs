@@ -33,7 +33,7 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
         partial void OnValueTypeChanged(ORiN3ValueType value)
         {
             propertyChangedCallback();
-            IsORiN3Object = ValueType == ORiN3ValueType.ORiN3Object;
+            IsORiN3Object = ValueType == ORiN3ValueType.ObjectArray;
             // Setting IsNull here is what makes the Value setter start ignoring writes once the
             // type becomes Null.
             IsNull = ValueType == ORiN3ValueType.Null;

@@ -8,6 +8,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.Core.Base;
 using Design.ORiN3.Configurator.Model.Data;
+using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data;
 using Design.ORiN3.Configurator.Model.Data.App.AppOption;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.Model.ORiN3s;
@@ -17,7 +18,6 @@ using Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
 using Design.ORiN3.Configurator.ViewModel.ObjectConfiguration;
 using Design.ORiN3.Provider.V1.Base;
 using Microsoft.Extensions.Configuration;
-using ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels.Confirm;
 using ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels.Extensions;
 using Prism.Services.Dialogs;
 using Galvolix.CommonUtilities.Windows.Wpf.Windows;
@@ -232,7 +232,7 @@ public partial class PropertyTabViewModel<T> :
             // duplicated pair are marked.
             tag.HasError = string.IsNullOrWhiteSpace(tag.Key)
                 || Tags.Count(it => it.Key == tag.Key) != 1
-                || !_objectValueDeserializer.TryToObject(tag.ValueType, tag.Value, ref obj);
+                || !_objectValueDeserializer.TryToObject(tag.ValueType, tag.Value, out obj);
         }
 
         // Called after every check, because SetTags may only run while no tag is in error.
@@ -354,9 +354,9 @@ public partial class PropertyTabViewModel<T> :
 
         public IEnumerable<ORiN3ValueType> ORiN3ValueTypes { get; }
 
-        public bool IsORiN3Object => ValueType == ORiN3ValueType.ORiN3Object;
+        public bool IsORiN3Object => ValueType == ORiN3ValueType.ObjectArray;
 
-        public bool IsNull => ValueType == ORiN3ValueType.ORiN3Null;
+        public bool IsNull => ValueType == ORiN3ValueType.Null;
 
         public ORiN3Tag(string key, ORiN3ValueType valueType, string value, System.Action onPropertyChanged, IObjectConfigurationDialogService objectConfigurationDialogService)
         {
@@ -373,7 +373,7 @@ public partial class PropertyTabViewModel<T> :
             ORiN3ValueTypes = typeof(ORiN3ValueType)
                 .GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
                 .OrderBy(f => f.GetCustomAttribute<System.ComponentModel.DataAnnotations.DisplayAttribute>()?.Order ?? int.MaxValue)
-                .Select(f => (ORiN3ValueType?)f.GetValue(null) ?? ORiN3ValueType.Unknown);
+                .Select(f => (ORiN3ValueType?)f.GetValue(null) ?? default);
         }
 
         [RelayCommand]

@@ -37,6 +37,11 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
         IRecipient<RemoteEngineConnectionStatusChangedMessage>,
         IRecipient<RemoteEngineInstanceChangedMessage>
     {
+        /// <summary>
+        /// The ORiN3 engine is no ORiN3 object: it has no container, so its panel shows no property or execute tab.
+        /// </summary>
+        protected override IORiN3Container<Design.ORiN3.Provider.V1.Base.IORiN3Object> ORiN3ObjectContainer => throw new NotSupportedException();
+
         private readonly IRemoteEngineDialogService remoteEngineDialogService;
         private readonly IRemoteEngineConnectionStatus remoteEngineConnectionStatus;
 

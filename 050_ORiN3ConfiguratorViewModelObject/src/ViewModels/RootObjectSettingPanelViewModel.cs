@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.IO;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -534,7 +535,7 @@ public partial class RootObjectSettingPanelViewModel : ORiN3SettingPanelViewMode
         // Client certificate settings are enabled only when the protocol is SecureGrpc and a
         // certificate is specified. Both handlers recompute this so the order of the two changes
         // does not matter.
-        IsSecure = newValue == ProtocolType.SecureGrpc;
+        IsSecure = newValue == ProtocolType.Https;
         IsEnableClientCertificateSettings = IsSecure && SpecifyCertificate;
     }
 

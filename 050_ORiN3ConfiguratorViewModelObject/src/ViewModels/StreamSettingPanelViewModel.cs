@@ -11,13 +11,12 @@ using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.Project;
 using Design.ORiN3.Configurator.Model.ORiN3s.Containers;
 using Design.ORiN3.Configurator.Model.ORiN3s.Messages;
 using Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
+using ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels.Extensions;
 using Design.ORiN3.Configurator.ViewModel.ObjectConfiguration;
 using System.Text;
 using System.Windows;
 using Galvolix.CommonUtilities.Windows.Wpf.Undo;
-using Design.ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels.Extensions;
 using CommunityToolkit.Mvvm.Messaging;
-using Design.ORiN3.Configurator.Core.Exceptions;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
 using Design.ORiN3.Provider.V1;
 using Microsoft.Extensions.Configuration;
@@ -146,7 +145,7 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
         {
             // The init lock is held while the fields below are loaded from the data. Setting Type,
             // Option and Tag here runs their change handlers.
-            using var _ = _initLock.Lock();
+            using var __ = _initLock.Lock();
 
             // Undo history is keyed per stream id, so each stream panel keeps its own history.
             UndoServiceKey = id.ToString() ?? string.Empty;

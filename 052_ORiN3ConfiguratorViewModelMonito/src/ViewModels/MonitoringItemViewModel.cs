@@ -123,7 +123,7 @@ public partial class MonitoringItemViewModel
         Comment = variable.Comment;
         // Only a row that was unset or unknown moves to NotWatch; a row already being watched
         // keeps its status.
-        if (Status == MonitoringStatus.UnknownItem || Status == MonitoringStatus.Unset) // 未設定
+        if (Status == MonitoringStatus.UnknownItem || Status == MonitoringStatus.None) // 未設定
         {
             Status = MonitoringStatus.NotWatch; // 未監視
             _monitoringTarget.SetName(value);

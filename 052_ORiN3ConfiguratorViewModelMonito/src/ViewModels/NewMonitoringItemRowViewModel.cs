@@ -60,6 +60,14 @@ class NewMonitoringItemRowViewModel : IMonitoringItemViewModel, INotifyPropertyC
     readonly Action _itemNameCommitted;
 
     /// <summary>
+    /// The callback runs whenever a name is typed into the row.
+    /// </summary>
+    public NewMonitoringItemRowViewModel(Action itemNameCommitted)
+    {
+        _itemNameCommitted = itemNameCommitted;
+    }
+
+    /// <summary>
     /// Clears the row after a commit by writing the field directly, so the commit callback does not
     /// fire again; change events are raised by hand because the properties do not raise them.
     /// </summary>

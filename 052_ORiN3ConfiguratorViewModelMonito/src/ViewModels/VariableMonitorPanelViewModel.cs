@@ -196,7 +196,7 @@ public partial class VariableMonitorPanelViewModel : DockItemPanelViewModelBase,
             {
                 var results = await _wordDBService.FindFullNameRecordByIdAsync(variable.Id.ToString(),
                 [
-                    NodeAttributeType.ORiN3Variable,
+                    NodeAttributeType.Variable,
                 ], cts.Token).ConfigureAwait(true);
                 // A name is added only when the id maps to exactly one record; zero or several
                 // matches are silently ignored.
@@ -328,8 +328,8 @@ public partial class VariableMonitorPanelViewModel : DockItemPanelViewModelBase,
         if (idAndAttributeResult.Length == 1)
         {
             var idAndAttribute = idAndAttributeResult.Single();
-            var selfFile = await wordDBService.FindRecordByIdAsync(idAndAttribute.Id).ConfigureAwait(true);
-            var variables = await wordDBService.FindVariablesByIdAsync(idAndAttribute.Id).ConfigureAwait(true);
+            var selfFile = await wordDBService.FindRecordByIdAsync(idAndAttribute.Id, [idAndAttribute.Attribute]).ConfigureAwait(true);
+            var variables = await wordDBService.FindRecordByParentIdAsync(idAndAttribute.Id, [NodeAttributeType.Variable]).ConfigureAwait(true);
             results.UnionWith(
 #pragma warning disable CS8603 // Null 参照戻り値である可能性があります。
                 selfFile.Concat(variables)
@@ -344,7 +344,7 @@ public partial class VariableMonitorPanelViewModel : DockItemPanelViewModelBase,
         {
             var monitoringTargetNamesResult = await wordDBService.FindFullNameRecordByNameAsync(hint.Trim(),
             [
-                NodeAttributeType.ORiN3Variable,
+                NodeAttributeType.Variable,
             ]).ConfigureAwait(true);
             results.UnionWith(monitoringTargetNamesResult
                 .Select(result => new FindWordResult(result.FullName, result.Comment)));

@@ -24,6 +24,7 @@ using DevZest.Windows.Docking;
 using Microsoft.Extensions.DependencyInjection;
 using static Galvolix.Logging.GalvolixLogger;
 using Dock = System.Windows.Controls.Dock;
+using Galvolix.CommonUtilities.Windows.Wpf.Docking.Extensions;
 
 namespace Galvolix.CommonUtilities.Windows.Wpf.Docking.ViewModels.Bases;
 

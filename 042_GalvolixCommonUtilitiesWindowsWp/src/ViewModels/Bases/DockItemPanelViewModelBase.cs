@@ -1,7 +1,6 @@
 using System.Windows;
 
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
-using Galvolix.CommonUtilities.Windows.Docking.Models.Exceptions;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Messages;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Types;
 using Galvolix.CommonUtilities.Windows.Wpf.Docking.Models.Messages;
@@ -229,7 +228,7 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking.ViewModels.Bases
 
             if (e.ShowMethod.HasValue)
             {
-                ShowMethod = e.ShowMethod.Value;
+                ShowMethod = e.ShowMethod.Value.ToDockItemShowMethodType();
             }
 
             // Returning here leaves the previous and current positions untouched for this event.
@@ -238,8 +237,8 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking.ViewModels.Bases
                 return;
             }
 
-            BeforeDockPosition = e.OldDockPosition;
-            MainDockPosition = e.NewDockPosition;
+            BeforeDockPosition = e.OldDockPosition.ToDockPositionType();
+            MainDockPosition = e.NewDockPosition.ToDockPositionType();
 
             if (e.OldDockPosition == DockPosition.Document)
             {

@@ -67,5 +67,26 @@ namespace Galvolix.CommonUtilities.IO.Abstractions
             SafeCreate(info);
             return Task.CompletedTask;
         }
+
+        /// <summary>
+        /// Copies the files of <paramref name="info"/> into <paramref name="destination"/> (created if missing),
+        /// and with <paramref name="recursive"/> its sub-directories too.
+        /// </summary>
+        public static void CopyContentsTo(this IDirectoryInfo info, IDirectoryInfo destination, bool overwrite, bool recursive)
+        {
+            destination.SafeCreate();
+            foreach (var file in info.GetFiles())
+            {
+                file.CopyTo(destination.FileSystem.Path.Combine(destination.FullName, file.Name), overwrite);
+            }
+            if (!recursive)
+            {
+                return;
+            }
+            foreach (var subDir in info.GetDirectories())
+            {
+                subDir.CopyContentsTo(destination.FileSystem.DirectoryInfo.New(destination.FileSystem.Path.Combine(destination.FullName, subDir.Name)), overwrite, recursive);
+            }
+        }
     }
 }

@@ -88,40 +88,40 @@ public class ORiN3ObjectsDataElemSetter : ElemSetterBase<ORiN3ObjectsDataElem>, 
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)this.DataInformationElemSetter;
             case ORiN3ObjectsDataElem.DiffKey:
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)this.DiffKeyElemSetter;
-            case ORiN3ObjectsDataElem.ORiN3RemoteEngine:
+            case ORiN3ObjectsDataElem.RemoteEngines:
                 // Only remote engines and root objects receive the crypto service.
                 var elem0 = new ORiN3RemoteEngineElemSetter(cryptoService);
                 this.ORiN3RemoteEngineElemSetters.Add(elem0);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem0;
-            case ORiN3ObjectsDataElem.ORiN3RootObject:
+            case ORiN3ObjectsDataElem.RootObjects:
                 var elem1 = new ORiN3RootObjectElemSetter(cryptoService);
                 ORiN3RootObjectElemSetters.Add(elem1);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem1;
-            case ORiN3ObjectsDataElem.ORiN3Controller:
+            case ORiN3ObjectsDataElem.Controllers:
                 var elem2 = new ORiN3ControllerElemSetter();
                 ORiN3ControllerElemSetters.Add(elem2);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem2;
-            case ORiN3ObjectsDataElem.ORiN3Module:
+            case ORiN3ObjectsDataElem.Modules:
                 var elem3 = new ORiN3ModuleElemSetter();
                 ORiN3ModuleElemSetters.Add(elem3);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem3;
-            case ORiN3ObjectsDataElem.ORiN3Variable:
+            case ORiN3ObjectsDataElem.Variables:
                 var elem4 = new ORiN3VariableElemSetter();
                 ORiN3VariableElemSetters.Add(elem4);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem4;
-            case ORiN3ObjectsDataElem.ORiN3Event:
+            case ORiN3ObjectsDataElem.Events:
                 var elem5 = new ORiN3EventElemSetter();
                 ORiN3EventElemSetters.Add(elem5);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem5;
-            case ORiN3ObjectsDataElem.ORiN3File:
+            case ORiN3ObjectsDataElem.Files:
                 var elem6 = new ORiN3FileElemSetter();
                 ORiN3FileElemSetters.Add(elem6);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem6;
-            case ORiN3ObjectsDataElem.ORiN3Job:
+            case ORiN3ObjectsDataElem.Jobs:
                 var elem7 = new ORiN3JobElemSetter();
                 ORiN3JobElemSetters.Add(elem7);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem7;
-            case ORiN3ObjectsDataElem.ORiN3Stream:
+            case ORiN3ObjectsDataElem.Streams:
                 var elem8 = new ORiN3StreamElemSetter();
                 ORiN3StreamElemSetters.Add(elem8);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem8;
@@ -164,33 +164,33 @@ public class ORiN3ObjectsDataElemSetter : ElemSetterBase<ORiN3ObjectsDataElem>, 
             case ORiN3ObjectsDataElem.Id:
                 Id = Guid.NewGuid();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3RemoteEngine:
+            case ORiN3ObjectsDataElem.RemoteEngines:
                 // Replaces the list with a new empty one rather than clearing it, so a reference
                 // taken earlier keeps any setters already added.
                 ORiN3RemoteEngineElemSetters = new List<IORiN3RemoteEngineElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3RootObject:
+            case ORiN3ObjectsDataElem.RootObjects:
                 ORiN3RootObjectElemSetters = new List<IORiN3RootObjectElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3Controller:
+            case ORiN3ObjectsDataElem.Controllers:
                 ORiN3ControllerElemSetters = new List<IORiN3ControllerElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3Module:
+            case ORiN3ObjectsDataElem.Modules:
                 ORiN3ModuleElemSetters = new List<IORiN3ModuleElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3Variable:
+            case ORiN3ObjectsDataElem.Variables:
                 ORiN3VariableElemSetters = new List<IORiN3VariableElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3Event:
+            case ORiN3ObjectsDataElem.Events:
                 ORiN3EventElemSetters = new List<IORiN3EventElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3File:
+            case ORiN3ObjectsDataElem.Files:
                 ORiN3FileElemSetters = new List<IORiN3FileElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3Job:
+            case ORiN3ObjectsDataElem.Jobs:
                 ORiN3JobElemSetters = new List<IORiN3JobElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.ORiN3Stream:
+            case ORiN3ObjectsDataElem.Streams:
                 ORiN3StreamElemSetters = new List<IORiN3StreamElemSetter>();
                 return;
             default:

@@ -14,7 +14,7 @@ namespace ORiN3.RemoteEngined.Migration.Files.AyConfig.V1;
 internal class AyConfigFileManager : ConfigFileManagerBase<AyConfigData>
 {
     /// <inheritdoc />
-    protected override string Key { get; } = "<AYCONFIG_ENCRYPTION_KEY>";
+    protected override string Key { get; } = "<AY_CONFIG_ENCRYPTION_KEY>";
 
     /// <inheritdoc />
     public override IFileInfo ConfigFileInfo { get; }

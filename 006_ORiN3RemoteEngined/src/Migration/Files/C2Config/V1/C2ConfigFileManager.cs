@@ -15,7 +15,7 @@ namespace ORiN3.RemoteEngined.Migration.Files.C2Config.V1;
 /// </summary>
 internal class C2ConfigFileManager : ConfigFileManagerBase<C2ConfigData>
 {
-    protected override string Key => "ENCRYPTION_KEY_PLACEHOLDER";
+    protected override string Key => "<C2_CONFIG_ENCRYPTION_KEY>";
 
     /// <inheritdoc />
     public override IFileInfo ConfigFileInfo { get; }
