@@ -70,6 +70,11 @@ namespace ORiN3.Configurator.ViewModel.Project.Properties
             get { return ResourceManager.GetString("Message_WarningOccurredWhileSaving", resourceCulture); }
         }
 
+        internal static string Message_SaveChangesConfirmation
+        {
+            get { return ResourceManager.GetString("Message_SaveChangesConfirmation", resourceCulture); }
+        }
+
         internal static string ValidateMessage_ProjectNameContainsInvalidChars
         {
             get { return ResourceManager.GetString("ValidateMessage_ProjectNameContainsInvalidChars", resourceCulture); }

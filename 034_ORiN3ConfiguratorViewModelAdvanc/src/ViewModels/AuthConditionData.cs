@@ -1,4 +1,3 @@
-using Galvolix.CommonUtilities.Windows.Wpf.Extensions;
 using ORiN3.Configurator.ViewModel.AdvancedSetting.Properties;
 using Prism.Mvvm;
 

@@ -5,6 +5,7 @@ using CommunityToolkit.Mvvm.Input;
 using Design.ORiN3.Common;
 using Design.ORiN3.Configurator;
 using Design.ORiN3.RemoteEngine.Internal.V1;
+using ActionType = Design.ORiN3.RemoteEngine.Internal.V1.ActionType;
 using ORiN3.Configurator.ViewModel.AdvancedSetting.Properties;
 using ORiN3.Provider.Config;
 using Prism.Services.Dialogs;

@@ -185,7 +185,7 @@ internal partial class AuthoritySettingDialogViewModel : ObservableObject, IDial
             // The index is captured before the busy dialog runs, so the delete targets the row
             // that was selected when the operator confirmed.
             await remoteEngine.DeleteAuthorityAsync(AuthorityDataList[currentIndex].Id, cancellationToken).ConfigureAwait(false);
-        }, withProgress: false);
+        }, showErrorMessage: false);
 
         // Cancel and Abort both leave the local list as it was. Only a completed engine call
         // changes it, so the list matches what the engine holds.
@@ -267,7 +267,7 @@ internal partial class AuthoritySettingDialogViewModel : ObservableObject, IDial
                             : resultData.Targets.Select(x => new AuthTarget() { Name = x.Name, Type = AuthorityTargetType.Provider }).ToArray(),
                 },
                 cancellationToken).ConfigureAwait(false);
-        }, withProgress: false);
+        }, showErrorMessage: false);
 
         switch (result.Result)
         {
@@ -324,7 +324,7 @@ internal partial class AuthoritySettingDialogViewModel : ObservableObject, IDial
                             : resultData.Targets.Select(x => new AuthTarget() { Name = x.Name, Type = AuthorityTargetType.Provider }).ToArray(),
                 },
                  cancellationToken).ConfigureAwait(false);
-        }, withProgress: true);
+        }, showErrorMessage: false);
 
         switch (result.Result)
         {

@@ -103,7 +103,10 @@ public class CoreServiceTests : IClassFixture<EngineFixture>
         var authorities = await WithInternalAsync(async (re, token) => await re.GetAuthoritiesAsync(token).ToArrayAsync(token));
         var resources = await WithInternalAsync(async (re, token) => await re.GetAuthorityResourcesAsync(token).ToArrayAsync(token));
 
+        // The daemon's default authorities (one per authority name, loopback only).
+        Assert.NotEmpty(authorities);
         Assert.All(authorities, authority => Assert.False(string.IsNullOrEmpty(authority.Id)));
+        Assert.All(authorities, authority => Assert.Contains(authority.Conditions, condition => condition.Value == "127.0.0.1"));
         Assert.NotEmpty(resources);
         Assert.All(resources, resource => Assert.False(string.IsNullOrEmpty(resource.Name)));
     }

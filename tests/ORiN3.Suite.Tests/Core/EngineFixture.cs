@@ -22,6 +22,9 @@ public sealed class EngineFixture : IAsyncLifetime
     internal const uint CallTimeoutMilliseconds = 30_000;
 
     private Process _daemon;
+    private readonly object _logLock = new();
+    private StreamWriter _log;
+    private bool _logClosed;
 
     public string Folder { get; } = Path.Combine(Path.GetTempPath(), "orin3-core-tests", Guid.NewGuid().ToString("N"));
     public string AppFolder => Path.Combine(Folder, "app");
@@ -37,7 +40,7 @@ public sealed class EngineFixture : IAsyncLifetime
 
     public async Task InitializeAsync()
     {
-        CopyFolder(Environment.GetEnvironmentVariable("SCRATCH_DAEMON") ?? OutputOf("006_ORiN3RemoteEngined", "ORiN3.RemoteEngined.dll"), AppFolder); // SCRATCH
+        CopyFolder(OutputOf("006_ORiN3RemoteEngined", "ORiN3.RemoteEngined.dll"), AppFolder);
         Assert.True(File.Exists(Path.Combine(AppFolder, "ORiN3.RemoteEngine.Core.dll")), "the core is not built beside the daemon");
         Directory.CreateDirectory(DataFolder);
 
@@ -50,21 +53,20 @@ public sealed class EngineFixture : IAsyncLifetime
             ["MaxProviderStartupArgumentLength"] = 8000,
         }.ToJsonString());
 
-        var startInfo = new ProcessStartInfo(DotNet)
+        // The daemon holds a machine-wide named mutex: while a daemon of another test run is up, this
+        // one ends at once with "already running"; it is tried again until that one has ended.
+        var deadline = DateTime.UtcNow + TimeSpan.FromMinutes(3);
+        while (true)
         {
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-            UseShellExecute = false,
-            WorkingDirectory = AppFolder,
-        };
-        startInfo.ArgumentList.Add(Path.Combine(AppFolder, "ORiN3.RemoteEngined.dll"));
-        startInfo.Environment["GALVOLIX_COMMON_APPLICATION_DATA"] = DataFolder;
-        _daemon = Process.Start(startInfo)!;
-        var log = new StreamWriter(DaemonLog) { AutoFlush = true };
-        _daemon.OutputDataReceived += (_, e) => { lock (log) { if (e.Data != null) log.WriteLine(e.Data); } };
-        _daemon.ErrorDataReceived += (_, e) => { lock (log) { if (e.Data != null) log.WriteLine(e.Data); } };
-        _daemon.BeginOutputReadLine();
-        _daemon.BeginErrorReadLine();
+            var logStart = ReadDaemonLog().Length;
+            _daemon = StartDaemon();
+            if (!await EndsAsAlreadyRunningAsync(_daemon, logStart) || DateTime.UtcNow > deadline)
+            {
+                break;
+            }
+            _daemon.Dispose();
+            await Task.Delay(1000);
+        }
 
         try
         {
@@ -125,6 +127,11 @@ public sealed class EngineFixture : IAsyncLifetime
         finally
         {
             _daemon?.Dispose();
+            lock (_logLock)
+            {
+                _logClosed = true;
+                _log?.Dispose();
+            }
             try
             {
                 Directory.Delete(Folder, true);
@@ -136,6 +143,53 @@ public sealed class EngineFixture : IAsyncLifetime
             {
             }
         }
+    }
+
+    private Process StartDaemon()
+    {
+        var startInfo = new ProcessStartInfo(DotNet)
+        {
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+            WorkingDirectory = AppFolder,
+        };
+        startInfo.ArgumentList.Add(Path.Combine(AppFolder, "ORiN3.RemoteEngined.dll"));
+        startInfo.Environment["GALVOLIX_COMMON_APPLICATION_DATA"] = DataFolder;
+        var daemon = Process.Start(startInfo)!;
+        _log ??= new StreamWriter(new FileStream(DaemonLog, FileMode.Append, FileAccess.Write, FileShare.ReadWrite)) { AutoFlush = true };
+        daemon.OutputDataReceived += (_, e) => WriteLog(e.Data);
+        daemon.ErrorDataReceived += (_, e) => WriteLog(e.Data);
+        daemon.BeginOutputReadLine();
+        daemon.BeginErrorReadLine();
+        return daemon;
+    }
+
+    private void WriteLog(string line)
+    {
+        lock (_logLock)
+        {
+            if (line != null && !_logClosed)
+            {
+                _log.WriteLine(line);
+            }
+        }
+    }
+
+    private async Task<bool> EndsAsAlreadyRunningAsync(Process daemon, int logStart)
+    {
+        // Either the daemon ends at once (another one holds the mutex) or its port opens.
+        using var cts = new CancellationTokenSource(StartTimeout);
+        while (!daemon.HasExited && !IsListening(DaemonPort) && !cts.IsCancellationRequested)
+        {
+            await Task.Delay(100);
+        }
+        if (!daemon.HasExited)
+        {
+            return false;
+        }
+        await daemon.WaitForExitAsync();
+        return ReadDaemonLog()[logStart..].Contains("already running");
     }
 
     /// <summary>The daemon's shipped settings with this test's daemon port, core maintenance URL and data folder.</summary>

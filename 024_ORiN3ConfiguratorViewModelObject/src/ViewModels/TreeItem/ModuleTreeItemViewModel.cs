@@ -4,7 +4,7 @@ using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Messages.ORiN3Objects;
 using Design.ORiN3.Configurator.Model.ORiN3s.Containers;
-using Design.ORiN3.Configurator.ViewModel.ObjectExplorer.ViewModels.ContextMenu;
+using ORiN3.Configurator.ViewModel.ObjectExplorer.ViewModels.ContextMenu;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.Project;
 using Design.ORiN3.Configurator.Model.ORiN3s.Messages;
 using Design.ORiN3.Configurator.ViewModel.ObjectConfiguration;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using Galvolix.CommonUtilities.ObjectModel;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Creator;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Types;
 using Galvolix.CommonUtilities.Windows.Docking.ViewModels;

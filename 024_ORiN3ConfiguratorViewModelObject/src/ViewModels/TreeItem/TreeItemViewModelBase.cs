@@ -8,7 +8,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Design.ORiN3.Configurator.Core.Base;
-using Design.ORiN3.Configurator.Model;
 using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Data.App;
 using Design.ORiN3.Configurator.Model.ORiN3s;

@@ -1,7 +1,7 @@
-using Design.GalsaDex.Configurator.ViewModel.AdvancedSetting;
+using Design.ORiN3.Configurator.ViewModel.AdvancedSetting;
 using Microsoft.Extensions.DependencyInjection;
 
-namespace GalsaDex.Configurator.ViewModel.AdvancedSetting;
+namespace ORiN3.Configurator.ViewModel.AdvancedSetting;
 
 /// <summary>
 /// Extensions for registering AdvancedSetting-related dependency services.

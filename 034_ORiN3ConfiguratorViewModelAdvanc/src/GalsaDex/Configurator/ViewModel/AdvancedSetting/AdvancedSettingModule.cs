@@ -1,9 +1,9 @@
-using GalsaDex.Configurator.ViewModel.AdvancedSetting.Views;
+using ORiN3.Configurator.ViewModel.AdvancedSetting.Views;
 using Prism.Ioc;
 using Prism.Modularity;
 using Prism.Regions;
 
-namespace GalsaDex.Configurator.ViewModel.AdvancedSetting;
+namespace ORiN3.Configurator.ViewModel.AdvancedSetting;
 
 /// <summary>
 /// The authority setting module.

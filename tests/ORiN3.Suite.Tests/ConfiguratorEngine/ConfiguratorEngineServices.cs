@@ -1,0 +1,187 @@
+using System.IO.Abstractions;
+using System.Reflection;
+using CommunityToolkit.Mvvm.Messaging;
+using Design.ORiN3.Configurator;
+using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
+using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.Project;
+using Design.ORiN3.Configurator.Model.Persistence;
+using Design.ORiN3.Configurator.ViewModel.Docking;
+using Galvolix.CommonUtilities.Crypto;
+using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
+using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Creator;
+using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Project;
+using Grpc.Net.Client;
+using Message.Client.ORiN3.RemoteEngine.Internal.V1;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using ORiN3.Configurator.Model.Data;
+using ORiN3.Configurator.Model.Data.Project;
+using ORiN3.Configurator.Model.Data.Project.Monitoring;
+using ORiN3.Configurator.Model.Logging;
+using ORiN3.Configurator.Model.ORiN3s;
+using ORiN3.Configurator.Model.Packages;
+using ORiN3.Configurator.Model.Persistence;
+using ORiN3.RemoteEngine.Client;
+using ORiN3.Suite.Tests.ConfiguratorModel;
+using ORiN3.Suite.Tests.Core;
+using ORiN3.Suite.Tests.Provider;
+using Xunit;
+
+namespace ORiN3.Suite.Tests.ConfiguratorEngine;
+
+/// <summary>
+/// The Configurator's model services joined as App.CreateContainerExtension (012) joins them, for the net10.0
+/// parts: the package feed file of the user folder read into the configuration (App.AddAppConfiguration), the
+/// project data (045), the ORiN3 objects and remote engine getter (037), the engine client (023), the packages
+/// (007, registered in the app by AddRemoteEngineDialogServices) and the system log (043). The project holds one
+/// remote engine, at the core the test started. The WPF docking services (042) cannot load on net10.0: two small
+/// doubles stand in for the project layout the project vault keeps.
+/// </summary>
+internal sealed class ConfiguratorEngineServices : IDisposable
+{
+    private static readonly Version AppVersion = new(1, 2);
+
+    private readonly TestRootDirectoryLocationProvider _location = new(AppVersion);
+
+    public ConfiguratorEngineServices(int corePort, Action<string> writePackageFeed = null)
+    {
+        var fileSystem = new FileSystem();
+        // As App.LoadAppOption, the application settings come from a short-lived provider first.
+        IFileInfo packageFeedFile;
+        using (var initialization = new ServiceCollection()
+            .AddSingleton<IFileSystem>(fileSystem)
+            .AddSingleton<IRootDirectoryLocationProvider>(_location)
+            .AddAppPersistenceService()
+            .BuildServiceProvider(true))
+        {
+            packageFeedFile = initialization.GetRequiredService<IApplicationSetting>().GetPackageFeedFileInfo();
+        }
+        packageFeedFile.Directory!.Create();
+        writePackageFeed?.Invoke(packageFeedFile.FullName);
+        var configuration = new ConfigurationBuilder().AddPackageFeed(packageFeedFile).Build();
+
+        Services = new ServiceCollection()
+            .AddLogging()
+            .AddSingleton<IConfiguration>(configuration)
+            .BindPackageFeed(configuration)
+            .AddSingleton<IFileSystem>(fileSystem)
+            .AddSingleton<IRootDirectoryLocationProvider>(_location)
+            .AddSingleton<IMessenger>(new WeakReferenceMessenger())
+            .AddSingleton<ICryptoService, CryptoService>()
+            .AddAppPersistenceService()
+            .AddSingleton<IProjectDisplayStateCreator, ProjectDisplayStateCreatorDouble>()
+            .AddSingleton<IProjectDisplayStateBuilder, ProjectDisplayStateBuilderDouble>()
+            .AddORiN3sServices()
+            .AddProjectDataServices()
+            .AddRemoteEngineClientServices()
+            .AddDataServices()
+            .AddPackageConfigurationServices()
+            .AddLoggingServices()
+            .AddMonitoringServices()
+            .BuildServiceProvider(true);
+
+        // The object containers follow the project tree through messages, as in the app where the explorer resolves them first.
+        Services.GetRequiredService<Design.ORiN3.Configurator.Model.ORiN3s.Containers.IORiN3Containers>();
+
+        Vault = Services.GetRequiredService<IProjectsVault>();
+        var objects = Vault.GetORiN3Objects();
+        Engine = objects.CreateORiN3("Engine1");
+        Engine.Host = "127.0.0.1";
+        Engine.Port = corePort;
+        objects.AddORiN3Data(Engine);
+    }
+
+    public ServiceProvider Services { get; }
+
+    public IProjectsVault Vault { get; }
+
+    public IORiN3Data Engine { get; }
+
+    public string UserFolder => _location.Root;
+
+    /// <summary>
+    /// Adds to the project a root object of the stand-in provider (auto-allocated port on 127.0.0.1), a controller
+    /// under it and a double variable under that, as the object explorer adds them.
+    /// </summary>
+    public (IORiN3RootObjectData Root, IORiN3ControllerData Controller, IORiN3VariableData Variable) AddStandInObjects()
+    {
+        var objects = Vault.GetORiN3Objects();
+        var root = objects.CreateRootObject("Root1");
+        root.ProviderId = StandInProvider.UniqueId;
+        root.Version = "1.0.0";
+        Engine.AddORiN3RootObjectData(root);
+        var controller = objects.CreateController("Controller1");
+        controller.Type = "StandIn.Controller";
+        root.AddORiN3ControllerData(controller);
+        var variable = objects.CreateVariable("Variable1");
+        variable.Type = "StandIn.Double";
+        variable.ValueType = ORiN3VariableValueType.Double;
+        controller.AddORiN3VariableData(variable);
+        return (root, controller, variable);
+    }
+
+    public void Dispose()
+    {
+        Services.Dispose();
+        _location.Dispose();
+    }
+
+    /// <summary>As the application's CryptoService (012).</summary>
+    private sealed class CryptoService : ICryptoService
+    {
+        private readonly DataCrypter _crypter = new("ORiN3.Configurator", 1000);
+        public byte[] Decrypt(byte[] encryptedData) => _crypter.Decrypt(encryptedData);
+        public byte[] Decrypt(string encryptedText) => _crypter.Decrypt(encryptedText);
+        public string DecryptString(byte[] encryptedData) => _crypter.DecryptString(encryptedData);
+        public string DecryptString(string encryptedText) => _crypter.DecryptString(encryptedText);
+        public byte[] Encrypt(byte[] plainData) => _crypter.Encrypt(plainData);
+        public byte[] Encrypt(string plainText) => _crypter.Encrypt(plainText);
+        public string EncryptString(byte[] plainData) => _crypter.EncryptString(plainData);
+        public string EncryptString(string plainText) => _crypter.EncryptString(plainText);
+    }
+
+    /// <summary>An empty default layout.</summary>
+    private sealed class ProjectDisplayStateBuilderDouble : IProjectDisplayStateBuilder
+    {
+        public List<IDockState> BuildProjectDisplayState() => new();
+    }
+
+    /// <summary>The layout vault is only kept by the project vault here; no test reads it.</summary>
+    private sealed class ProjectDisplayStateCreatorDouble : IProjectDisplayStateCreator
+    {
+        public IProjectDisplayStateVault Create(IEnumerable<IDockState> defaultDockStates) => DispatchProxy.Create<IProjectDisplayStateVault, UnusedLayout>();
+    }
+
+    public class UnusedLayout : DispatchProxy
+    {
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+            => targetMethod?.Name == nameof(IDisposable.Dispose) ? null : throw new NotSupportedException($"{targetMethod?.Name} is not used by these tests.");
+    }
+}
+
+/// <summary>
+/// A daemon and the core it starts (EngineFixture), with the stand-in provider's package installed into the engine
+/// (unsigned, so its bad signature is accepted) before the tests run.
+/// </summary>
+public sealed class StandInEngineFixture : IAsyncLifetime
+{
+    public EngineFixture Engine { get; } = new();
+
+    public async Task InitializeAsync()
+    {
+        await Engine.InitializeAsync();
+        try
+        {
+            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(120));
+            using var remoteEngine = await RemoteEngineInternal.AttachAsync(GrpcChannel.ForAddress(Engine.CoreUri), EngineFixture.CallTimeoutMilliseconds, cts.Token);
+            await remoteEngine.InstallProviderAsync(false, false, true, false, File.ReadAllBytes(StandInProvider.Pack()), cts.Token);
+        }
+        catch
+        {
+            await Engine.DisposeAsync();
+            throw;
+        }
+    }
+
+    public Task DisposeAsync() => Engine.DisposeAsync();
+}

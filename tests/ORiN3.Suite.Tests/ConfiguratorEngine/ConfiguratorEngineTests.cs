@@ -1,0 +1,141 @@
+using System.IO.Compression;
+using System.Net;
+using System.Runtime.InteropServices;
+using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
+using Design.ORiN3.Configurator.Model.Logging;
+using Design.ORiN3.Configurator.Model.ORiN3s;
+using Design.ORiN3.Configurator.Model.ORiN3s.Attaching;
+using Design.ORiN3.Configurator.Model.ORiN3s.Containers;
+using Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
+using Design.ORiN3.Provider.V1.Characteristic;
+using Message.Client.Galvolix.Logging.V1;
+using Microsoft.Extensions.DependencyInjection;
+using ORiN3.Suite.Tests.Core;
+using ORiN3.Suite.Tests.Provider;
+using Xunit;
+
+namespace ORiN3.Suite.Tests.ConfiguratorEngine;
+
+/// <summary>
+/// The Configurator's model parts against a running engine (daemon 006 + core 026 on 127.0.0.1) with the stand-in
+/// provider installed: the connection, the project's objects attached to the live provider, the variable monitor's
+/// path, and the engine and system logs.
+/// </summary>
+[Collection(RemoteEnginedCollection.Name)]
+public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
+{
+    private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(120);
+
+    private readonly EngineFixture _engine;
+
+    public ConfiguratorEngineTests(StandInEngineFixture fixture) => _engine = fixture.Engine;
+
+    private static async Task WaitUntilAsync(Func<bool> condition, CancellationToken token)
+    {
+        while (!condition())
+        {
+            await Task.Delay(100, token);
+        }
+    }
+
+    [Fact(Timeout = 180_000)]
+    public async Task ThePojectsEngine_IsConnected_StatusAndAvailableProvidersAreRead()
+    {
+        using var cts = new CancellationTokenSource(Timeout);
+        using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
+        var services = configurator.Services;
+
+        // The health checker polls the engine the project names and keeps its status.
+        var connection = services.GetRequiredService<IRemoteEngineConnectionStatus>();
+        await WaitUntilAsync(() => connection.Connected, cts.Token);
+        var status = connection.Status;
+        Assert.NotNull(status);
+        Assert.Equal(Dns.GetHostName(), status.Host);
+        Assert.Equal(OSPlatform.Linux, status.OSPlatform);
+        Assert.True(Guid.TryParse(status.InstanceId, out _), status.InstanceId);
+
+        var getter = services.GetRequiredService<IRemoteEngineGetter>();
+        Assert.Equal("127.0.0.1", getter.Host);
+        Assert.Equal(_engine.CorePort, getter.Port);
+        using (var remoteEngine = await getter.GetAsync(cts.Token))
+        {
+            Assert.Equal(status.InstanceId, (await remoteEngine.GetStatusAsync(cts.Token)).InstanceId);
+        }
+
+        // The installed stand-in, with its provider config and its package's information.
+        var providers = await services.GetRequiredService<IAvailableProvidersStore>().GetAsync(cts.Token);
+        var standIn = Assert.Single(providers);
+        Assert.Equal(StandInProvider.UniqueId, standIn.ProviderConfig.UniqueId);
+        Assert.Equal("1.0.0", standIn.ProviderConfig.Version);
+        Assert.False(standIn.Attached);
+        Assert.Equal(StandInProvider.Name, standIn.PackageInfo.Id);
+        Assert.Equal("1.0.0", standIn.PackageInfo.Version);
+        Assert.Same(standIn.ProviderConfig, Assert.Single(await services.GetRequiredService<IAvailableProvidersStore>().GetCacheAsync(cts.Token)).ProviderConfig);
+    }
+
+    [Fact(Timeout = 180_000)]
+    public async Task TheProjectsObjects_AreCreatedOnTheStandIn_ValueSetAndGot_Executed_TagsRead()
+    {
+        using var cts = new CancellationTokenSource(Timeout);
+        using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
+        var services = configurator.Services;
+        var (rootData, controllerData, variableData) = configurator.AddStandInObjects();
+        controllerData.Tag = """{"site":"line 1","axis":3}""";
+        var containers = services.GetRequiredService<IORiN3Containers>();
+        var root = containers.GetORiN3RootObject(rootData.Id);
+        var controller = containers.GetORiN3Controller(controllerData.Id);
+        var variable = containers.GetORiN3Variable(variableData.Id);
+        Assert.False(controller.CanCreate);
+
+        // Create all (the explorer's "create"): the engine wakes the provider up, the root object is attached at the
+        // port the provider took, then the controller is created and opened and the variable created under it.
+        await root.CreateAllAsync(cts.Token);
+        try
+        {
+            Assert.True(root.Attached);
+            Assert.NotEqual(0, rootData.Port);
+            Assert.True(controller.Attached);
+            Assert.True(controller.Opened);
+            Assert.True(variable.Attached);
+
+            await variable.SetValueAsync("12.5", cts.Token);
+            Assert.Equal("12.5", await variable.GetValueAsync(cts.Token));
+
+            // A command as the execute tab runs it, with its arguments and results in the serialized form.
+            var deserializer = services.GetRequiredService<IObjectValueDeserializer>();
+            var serializer = services.GetRequiredService<IObjectValueSerializer>();
+            var results = await ((IExecutable)controller.Object).ExecuteAsync("Echo",
+                new Dictionary<string, object> { ["speed"] = deserializer.ToObject(ORiN3ValueType.Int32, "7")! }, cts.Token);
+            var echoed = serializer.FromObject(Assert.Single(results).Value);
+            Assert.Equal(ORiN3ValueType.Int32, echoed.Type);
+            Assert.Equal("7", echoed.Value);
+
+            // The project's tag was set at creation; one more is set through the container.
+            await controller.SetTagAsync("owner", ORiN3ValueType.String, "cell 2", cts.Token);
+            var tags = await controller.GetTagsAsync(cts.Token).ToArrayAsync(cts.Token);
+            Assert.Equal(new[] { "axis", "owner", "site" }, tags.Select(it => it.Key));
+            Assert.Equal("cell 2", tags.Single(it => it.Key == "owner").Value);
+            Assert.Equal("line 1", tags.Single(it => it.Key == "site").Value);
+            await controller.RemoveTagAsync("owner", cts.Token);
+            Assert.Equal(new[] { "axis", "site" }, await controller.GetTagKeysAsync(cts.Token));
+
+            // Detached and attached again (the attach dialog's way to a running provider): found by name and option.
+            var attacher = services.GetRequiredService<IORiN3Attacher>();
+            await attacher.DetachAsync(rootData, cts.Token);
+            Assert.False(root.Attached);
+            Assert.False(variable.Attached);
+            await attacher.AttachAsync(rootData, root is IORiN3RootObjectContainer r ? r.LastAttachedUri!.ToString() : null, cts.Token);
+            await attacher.RefreshChildrenCacheAsync(rootData, cts.Token);
+            await controller.AttachAsync(cts.Token);
+            await attacher.RefreshChildrenCacheAsync(controllerData, cts.Token);
+            await variable.AttachAsync(cts.Token);
+            Assert.Equal("12.5", await variable.GetValueAsync(cts.Token));
+        }
+        finally
+        {
+            // Deleting the root object shuts the provider down.
+            await root.DeleteAsync(CancellationToken.None);
+        }
+        Assert.False(root.Attached);
+    }
+}
