@@ -84,7 +84,7 @@ public sealed class DaemonFixture : IAsyncLifetime
                 break;
             }
             _daemon.WaitForExit();
-            Assert.True(Log.Contains("already running") && DateTime.UtcNow < startUntil, $"the daemon ended: {Log}");
+            Assert.True(Log.Contains("already running") && DateTime.UtcNow < startUntil, $"the daemon ended (exit code {_daemon.ExitCode}): {Log}");
             _daemon.Dispose();
             _daemon = null;
             lock (_log)

@@ -8,6 +8,7 @@ using Design.ORiN3.Configurator.Model.Persistence;
 using Design.ORiN3.Configurator.ViewModel.Docking;
 using Galvolix.CommonUtilities.Crypto;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
+using Galvolix.CommonUtilities.Windows.Docking.Models.Data.App;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Creator;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Project;
 using Grpc.Net.Client;
@@ -15,6 +16,8 @@ using Message.Client.ORiN3.RemoteEngine.Internal.V1;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using ORiN3.Configurator.Model.Data;
+using ORiN3.Configurator.Model.Data.App.AppOption;
+using ORiN3.Configurator.Model.Data.App.AppState;
 using ORiN3.Configurator.Model.Data.Project;
 using ORiN3.Configurator.Model.Data.Project.Monitoring;
 using ORiN3.Configurator.Model.Logging;
@@ -34,8 +37,8 @@ namespace ORiN3.Suite.Tests.ConfiguratorEngine;
 /// parts: the package feed file of the user folder read into the configuration (App.AddAppConfiguration), the
 /// project data (045), the ORiN3 objects and remote engine getter (037), the engine client (023), the packages
 /// (007, registered in the app by AddRemoteEngineDialogServices) and the system log (043). The project holds one
-/// remote engine, at the core the test started. The WPF docking services (042) cannot load on net10.0: two small
-/// doubles stand in for the project layout the project vault keeps.
+/// remote engine, at the core the test started. The WPF docking services (042) cannot load on net10.0: small
+/// doubles stand in for the layout the app state and the project vault keep.
 /// </summary>
 internal sealed class ConfiguratorEngineServices : IDisposable
 {
@@ -68,7 +71,10 @@ internal sealed class ConfiguratorEngineServices : IDisposable
             .AddSingleton<IRootDirectoryLocationProvider>(_location)
             .AddSingleton<IMessenger>(new WeakReferenceMessenger())
             .AddSingleton<ICryptoService, CryptoService>()
+            .AddAppOptionService()
             .AddAppPersistenceService()
+            .AddAppStateService()
+            .AddSingleton<IDockControlStateCreator, DockControlStateCreatorDouble>()
             .AddSingleton<IProjectDisplayStateCreator, ProjectDisplayStateCreatorDouble>()
             .AddSingleton<IProjectDisplayStateBuilder, ProjectDisplayStateBuilderDouble>()
             .AddORiN3sServices()
@@ -138,6 +144,12 @@ internal sealed class ConfiguratorEngineServices : IDisposable
         public byte[] Encrypt(string plainText) => _crypter.Encrypt(plainText);
         public string EncryptString(byte[] plainData) => _crypter.EncryptString(plainData);
         public string EncryptString(string plainText) => _crypter.EncryptString(plainText);
+    }
+
+    /// <summary>The splitter positions are only kept by the app state here; no test reads them.</summary>
+    private sealed class DockControlStateCreatorDouble : IDockControlStateCreator
+    {
+        public IDockControlState CreateDockControlState() => DispatchProxy.Create<IDockControlState, UnusedLayout>();
     }
 
     /// <summary>An empty default layout.</summary>

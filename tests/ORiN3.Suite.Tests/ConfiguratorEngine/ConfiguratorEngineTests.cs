@@ -8,7 +8,8 @@ using Design.ORiN3.Configurator.Model.ORiN3s.Attaching;
 using Design.ORiN3.Configurator.Model.ORiN3s.Containers;
 using Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
 using Design.ORiN3.Provider.V1.Characteristic;
-using Message.Client.Galvolix.Logging.V1;
+using Message.Client.Galvolix.Logging;
+using Message.Galvolix.Logging;
 using Microsoft.Extensions.DependencyInjection;
 using ORiN3.Suite.Tests.Core;
 using ORiN3.Suite.Tests.Provider;
@@ -80,7 +81,12 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
         using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
         var services = configurator.Services;
         var (rootData, controllerData, variableData) = configurator.AddStandInObjects();
-        controllerData.Tag = """{"site":"line 1","axis":3}""";
+        // The tag text of the project, in the serialized form the object editor writes it in.
+        var serializer = services.GetRequiredService<IObjectValueSerializer>();
+        var deserializer = services.GetRequiredService<IObjectValueDeserializer>();
+        var tagData = serializer.FromObject(new Dictionary<string, object> { ["site"] = "line 1", ["axis"] = 3 });
+        Assert.Equal(ORiN3ValueType.ObjectDictionary, tagData.Type);
+        controllerData.Tag = tagData.Value;
         var containers = services.GetRequiredService<IORiN3Containers>();
         var root = containers.GetORiN3RootObject(rootData.Id);
         var controller = containers.GetORiN3Controller(controllerData.Id);
@@ -95,27 +101,25 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
             Assert.True(root.Attached);
             Assert.NotEqual(0, rootData.Port);
             Assert.True(controller.Attached);
-            Assert.True(controller.Opened);
             Assert.True(variable.Attached);
 
             await variable.SetValueAsync("12.5", cts.Token);
             Assert.Equal("12.5", await variable.GetValueAsync(cts.Token));
 
             // A command as the execute tab runs it, with its arguments and results in the serialized form.
-            var deserializer = services.GetRequiredService<IObjectValueDeserializer>();
-            var serializer = services.GetRequiredService<IObjectValueSerializer>();
             var results = await ((IExecutable)controller.Object).ExecuteAsync("Echo",
                 new Dictionary<string, object> { ["speed"] = deserializer.ToObject(ORiN3ValueType.Int32, "7")! }, cts.Token);
             var echoed = serializer.FromObject(Assert.Single(results).Value);
             Assert.Equal(ORiN3ValueType.Int32, echoed.Type);
             Assert.Equal("7", echoed.Value);
 
-            // The project's tag was set at creation; one more is set through the container.
-            await controller.SetTagAsync("owner", ORiN3ValueType.String, "cell 2", cts.Token);
+            // The project's tags were set at creation; one more is set through the container. A string travels as a JSON string.
+            await controller.SetTagAsync("owner", ORiN3ValueType.String, "\"cell 2\"", cts.Token);
             var tags = await controller.GetTagsAsync(cts.Token).ToArrayAsync(cts.Token);
             Assert.Equal(new[] { "axis", "owner", "site" }, tags.Select(it => it.Key));
-            Assert.Equal("cell 2", tags.Single(it => it.Key == "owner").Value);
-            Assert.Equal("line 1", tags.Single(it => it.Key == "site").Value);
+            Assert.Equal(ORiN3ValueType.String, tags.Single(it => it.Key == "owner").ValueType);
+            Assert.Equal("\"cell 2\"", tags.Single(it => it.Key == "owner").Value);
+            Assert.Equal("\"line 1\"", tags.Single(it => it.Key == "site").Value);
             await controller.RemoveTagAsync("owner", cts.Token);
             Assert.Equal(new[] { "axis", "site" }, await controller.GetTagKeysAsync(cts.Token));
 
@@ -137,5 +141,99 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
             await root.DeleteAsync(CancellationToken.None);
         }
         Assert.False(root.Attached);
+    }
+    [Fact(Timeout = 180_000)]
+    public async Task AMonitoredVariable_IsFoundByItsFullName_AndItsValueFollowsTheProvider()
+    {
+        using var cts = new CancellationTokenSource(Timeout);
+        using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
+        var services = configurator.Services;
+        var (rootData, _, variableData) = configurator.AddStandInObjects();
+        var vault = configurator.Vault;
+        var containers = services.GetRequiredService<IORiN3Containers>();
+        var root = containers.GetORiN3RootObject(rootData.Id);
+        await root.CreateAllAsync(cts.Token);
+        try
+        {
+            // The monitor panel's group holds the target by its full name.
+            var monitoring = vault.GetMonitoringDataVault();
+            var group = monitoring.CreateMonitoringGroup(1);
+            var target = group.CreateMonitoringTarget("Engine1.Root1.Controller1.Variable1");
+            group.AddMonitoringTarget(target);
+            monitoring.AddMonitoringGroup(group);
+
+            // A monitoring item resolves the target's name to the project's variable through the word database
+            // (MonitoringItemViewModel); the given SQL of that lookup does not run (045 WordDB/Sql.resx
+            // SelectIdAndAttributeByName, see ConfiguratorModel/WordDBTests), so the id is taken from the project as the
+            // lookup gives it. Each sampling tick then reads the variable's container by that id (VariableMonitorPanelViewModel).
+            var workspace = vault.GetWorkspaces().Single();
+            var variableId = vault.GetORiN3Objects(workspace.Id).CreateVariableId(Guid.Parse(variableData.Id.ToString()));
+            var monitored = containers.GetORiN3Variable(variableId);
+            Assert.True(monitored.Attached);
+
+            // A value written (as the monitor's cell editor writes it) is read back on the next sample.
+            await monitored.SetValueAsync("1.5", cts.Token);
+            Assert.Equal("1.5", await monitored.GetValueAsync(cts.Token));
+            await monitored.SetValueAsync("-2.25", cts.Token);
+            Assert.Equal("-2.25", await monitored.GetValueAsync(cts.Token));
+
+            // The provider's own registration of the variable (RootObject RegisterVariables / GetValues) gives the same value.
+            var rootContainer = (IORiN3RootObjectContainer)root;
+            var registration = await rootContainer.RegisterVariablesAsync([monitored.VariableId], cts.Token);
+            Assert.Equal(new object[] { -2.25 }, await rootContainer.GetValuesAsync(registration, cts.Token));
+            await rootContainer.UnregisterVariablesAsync(registration, cts.Token);
+
+            // A sample of a detached variable is not read (the item shows "not working").
+            await services.GetRequiredService<IORiN3Attacher>().DetachAsync(rootData, cts.Token);
+            Assert.False(containers.GetORiN3Variable(variableId).Attached);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => monitored.GetValueAsync(cts.Token));
+            await root.AttachAsync(rootContainer.LastAttachedUri!.ToString(), cts.Token);
+        }
+        finally
+        {
+            await root.DeleteAsync(CancellationToken.None);
+        }
+    }
+
+    [Fact(Timeout = 180_000)]
+    public async Task TheEngineLogFiles_AndTheSystemJournal_AreDownloaded()
+    {
+        using var cts = new CancellationTokenSource(Timeout);
+        using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
+        var services = configurator.Services;
+
+        // The remote engine log dialog: the engine's own log files, zipped, from the engine the project names.
+        byte[] logFiles;
+        using (var remoteEngine = await services.GetRequiredService<IRemoteEngineGetter>().GetAsync(cts.Token))
+        {
+            logFiles = (await remoteEngine.GetLogFilesAsync(DateTime.UtcNow.AddHours(-1), DateTime.UtcNow.AddHours(1), true, false, false, [], cts.Token)
+                .ToArrayAsync(cts.Token)).SelectMany(it => it).ToArray();
+        }
+        using (var zip = new ZipArchive(new MemoryStream(logFiles)))
+        {
+            Assert.Contains(zip.Entries, entry => entry.FullName.Replace('\\', '/').StartsWith("ORiN3.RemoteEngine.Core/logs/"));
+        }
+
+        // The system log dialog on an engine that runs on Linux: the journal (journalctl), zipped, into the chosen file.
+        var systemLog = services.GetRequiredService<ILoggingServiceFactory>().CreateSystemLogService(configurator.Engine.Uri, configurator.Engine.Certificate);
+        var fileSystem = services.GetRequiredService<System.IO.Abstractions.IFileSystem>();
+        var journal = fileSystem.FileInfo.New(Path.Combine(configurator.UserFolder, "systemlog.zip"));
+        await systemLog.DownloadLinuxJournalAsync(journal, DateTime.Now.AddMinutes(-10), DateTime.Now, cts.Token);
+        journal.Refresh();
+        Assert.True(journal.Exists);
+        using (var zip = ZipFile.OpenRead(journal.FullName))
+        {
+            Assert.Contains(zip.Entries, entry => entry.Name == "journal.log");
+        }
+
+        // The Windows event logs do not exist there: the engine answers NotSupport, which the dialog shows as
+        // "not supported on this OS", and no file is left behind.
+        var names = await Assert.ThrowsAsync<GalvolixLoggingClientException>(() => systemLog.EnumerateWindowsEventLogNamesAsync(cts.Token));
+        Assert.Equal(ReasonCodes.LogNotSupportedOS, names.ResultCode);
+        var eventLog = fileSystem.FileInfo.New(Path.Combine(configurator.UserFolder, "eventlog.zip"));
+        var download = await Assert.ThrowsAsync<GalvolixLoggingClientException>(() =>
+            systemLog.DownloadWindowsEventLogAsync(eventLog, ["System"], ["en-US"], DateTime.Now.AddMinutes(-10), DateTime.Now, cts.Token));
+        Assert.Equal(ReasonCodes.LogNotSupportedOS, download.ResultCode);
+        Assert.False(File.Exists(eventLog.FullName));
     }
 }

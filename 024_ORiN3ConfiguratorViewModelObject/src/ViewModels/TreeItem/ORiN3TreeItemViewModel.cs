@@ -49,6 +49,10 @@ public abstract partial class
 
     protected abstract void ShowEditor();
     protected abstract void Move(int relativeIndex);
+    /// <summary>
+    /// Code for the object in the given language; items without a code generation menu (the ORiN3 engine) have none.
+    /// </summary>
+    protected virtual string GenerateCode(SupportedCodeLanguages language) => throw new NotSupportedException();
 
     public ORiN3TreeItemViewModel(
         IMessenger messenger,

@@ -9,6 +9,7 @@ using Galvolix.CommonUtilities.Windows.Wpf.Windows;
 using CommunityToolkit.Mvvm.Messaging;
 using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.Model.CodeGenerator;
+using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.Project;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Messages.ORiN3Objects;
