@@ -152,7 +152,7 @@ public partial class App : PrismApplication
         }
 
         return message + Environment.NewLine +
-            string.Format(Properties.Resources.MessageFormat_Reason, reason);
+            string.Format(global::ORiN3.Configurator.Properties.Resources.MessageFormat_Reason, reason);
     }
 
     /// <inheritdoc/>
@@ -295,7 +295,7 @@ public partial class App : PrismApplication
         {
             _applicationStartupResult.AddMessage(
                 CreateStartupMessageWithReason(
-                    Properties.Resources.Message_TargetSettingsCorrupted,
+                    global::ORiN3.Configurator.Properties.Resources.Message_TargetSettingsCorrupted,
                     resolutionResult.TargetCorruptedReason),
                 ApplicationStartupMessageLevel.Warning);
         }
@@ -303,7 +303,7 @@ public partial class App : PrismApplication
         if (resolutionResult.SettingFilesUpdated)
         {
             _applicationStartupResult.AddMessage(
-                string.Format(Properties.Resources.Message_MigrationSucceeded, resolutionResult.SourceMinor),
+                string.Format(global::ORiN3.Configurator.Properties.Resources.Message_MigrationSucceeded, resolutionResult.SourceMinor),
                 ApplicationStartupMessageLevel.Information);
         }
 
@@ -311,7 +311,7 @@ public partial class App : PrismApplication
         {
             _applicationStartupResult.AddMessage(
                 CreateStartupMessageWithReason(
-                    string.Format(Properties.Resources.Message_MigrationFailedInitializedDefaults, resolutionResult.SourceMinor),
+                    string.Format(global::ORiN3.Configurator.Properties.Resources.Message_MigrationFailedInitializedDefaults, resolutionResult.SourceMinor),
                     resolutionResult.MigrationFailedReason),
                 ApplicationStartupMessageLevel.Error);
         }

@@ -2,6 +2,7 @@ using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.ViewModel.Docking;
 using Galvolix.CommonUtilities.Windows.Wpf.BusyDialog;
 using Prism.Services.Dialogs;
+using System.Windows;
 
 namespace ORiN3.Configurator;
 
@@ -27,6 +28,15 @@ internal class ORiN3ConfiguratorBusyDialogService : IORiN3ConfiguratorBusyDialog
     /// キャプション
     /// </summary>
     private static string Caption => "ORiN3 Configurator";
+
+    /// <inheritdoc/>
+    public IDialogResult Show(Func<CancellationToken, Task> asyncAction, bool showErrorMessage = true, Window owner = default)
+    {
+        // The busy dialog is modal, so the docking area is told before it opens and after it closes.
+        var dialogResult = _dialogInteractionHandler.ShowDialogWithNotificationMessage(
+            () => _busyDialogService.Show(_dialogService, Caption, asyncAction, owner));
+        return Show(dialogResult, showErrorMessage);
+    }
 
     /// <summary>
     /// エラーの場合にメッセージボックスを表示する<see cref="IDialogResult"/>を返す

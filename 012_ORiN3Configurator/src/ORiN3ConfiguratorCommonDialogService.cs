@@ -1,3 +1,4 @@
+using System.IO;
 using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.ViewModel.Docking;
 using Galvolix.CommonUtilities.Windows.Wpf.CommonDialog;

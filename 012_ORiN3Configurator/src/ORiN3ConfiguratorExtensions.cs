@@ -1,3 +1,4 @@
+using System.IO;
 using Galvolix.Logging;
 using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.Model.Persistence;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using Design.ORiN3.Provider.Core.V1.Telemetry;
 using Microsoft.Extensions.Configuration;

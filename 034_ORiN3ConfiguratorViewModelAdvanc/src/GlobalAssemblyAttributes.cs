@@ -4,6 +4,5 @@ using System.Windows.Markup;
 
 [assembly: InternalsVisibleTo("GalsaDex.CoreLib")]
 [assembly: InternalsVisibleTo("GalsaDex.ConfiguratorIntegrationTest")]
-[assembly: XmlnsDefinition("http://aldalix.jp/GalsaDex/ServiceMediation/ViewModel", "GalsaDex.Configurator.ViewModel.AdvancedSetting")]
-[assembly: XmlnsDefinition("http://schemas.microsoft.com/winfx/2006/xaml/presentation", "GalsaDex.Configurator.ViewModel.AdvancedSetting.Views")]
-[assembly: XmlnsDefinition("http://schemas.microsoft.com/winfx/2006/xaml/presentation", "GalsaDex.Configurator.ViewModel.AdvancedSetting.Views.Controls")]
+[assembly: XmlnsDefinition("http://aldalix.jp/GalsaDex/ServiceMediation/ViewModel", "ORiN3.Configurator.ViewModel.AdvancedSetting")]
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/winfx/2006/xaml/presentation", "ORiN3.Configurator.ViewModel.AdvancedSetting.Views")]

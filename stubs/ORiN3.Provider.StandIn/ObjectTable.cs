@@ -52,7 +52,8 @@ internal sealed class ProviderObject
 
     public object SyncRoot { get; } = new();
 
-    public int Status => IsOpen ? 1 : 0;
+    /// <summary>Bit 1: no error; bit 2: opened (as the Configurator reads an object status).</summary>
+    public int Status => IsOpen ? 3 : 1;
 }
 
 /// <summary>

@@ -22,9 +22,19 @@ namespace ORiN3.Configurator.ViewModel.AdvancedSetting.Behaviors
             return (string)element.GetValue(InitialContentProperty);
         }
 
+        public static void SetInitialContent(UIElement element, string value)
+        {
+            element.SetValue(InitialContentProperty, value);
+        }
+
         public static string GetClickedContent(UIElement element)
         {
             return (string)element.GetValue(ClickedContentProperty);
+        }
+
+        public static void SetClickedContent(UIElement element, string value)
+        {
+            element.SetValue(ClickedContentProperty, value);
         }
 
         /// <summary>

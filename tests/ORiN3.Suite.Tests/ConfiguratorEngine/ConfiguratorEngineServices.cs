@@ -182,16 +182,21 @@ public sealed class StandInEngineFixture : IAsyncLifetime
     public async Task InitializeAsync()
     {
         await Engine.InitializeAsync();
+        var package = StandInProvider.Pack();
         try
         {
             using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(120));
             using var remoteEngine = await RemoteEngineInternal.AttachAsync(GrpcChannel.ForAddress(Engine.CoreUri), EngineFixture.CallTimeoutMilliseconds, cts.Token);
-            await remoteEngine.InstallProviderAsync(false, false, true, false, File.ReadAllBytes(StandInProvider.Pack()), cts.Token);
+            await remoteEngine.InstallProviderAsync(false, false, true, false, File.ReadAllBytes(package), cts.Token);
         }
         catch
         {
             await Engine.DisposeAsync();
             throw;
+        }
+        finally
+        {
+            Directory.Delete(Path.GetDirectoryName(package)!, true);
         }
     }
 

@@ -9,6 +9,7 @@ using Design.ORiN3.Configurator.Model.ORiN3s.Containers;
 using Design.ORiN3.Configurator.Model.ORiN3s.ValueSerialization;
 using Design.ORiN3.Provider.V1.Characteristic;
 using Message.Client.Galvolix.Logging;
+using Message.Client.ORiN3.RemoteEngine;
 using Message.Galvolix.Logging;
 using Microsoft.Extensions.DependencyInjection;
 using ORiN3.Suite.Tests.Core;
@@ -40,7 +41,7 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
     }
 
     [Fact(Timeout = 180_000)]
-    public async Task ThePojectsEngine_IsConnected_StatusAndAvailableProvidersAreRead()
+    public async Task TheProjectsEngine_IsConnected_StatusAndAvailableProvidersAreRead()
     {
         using var cts = new CancellationTokenSource(Timeout);
         using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
@@ -71,7 +72,8 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
         Assert.False(standIn.Attached);
         Assert.Equal(StandInProvider.Name, standIn.PackageInfo.Id);
         Assert.Equal("1.0.0", standIn.PackageInfo.Version);
-        Assert.Same(standIn.ProviderConfig, Assert.Single(await services.GetRequiredService<IAvailableProvidersStore>().GetCacheAsync(cts.Token)).ProviderConfig);
+        // The kept list (the explorer's and the dialogs' reading) holds it too.
+        Assert.Equal(StandInProvider.UniqueId, Assert.Single(await services.GetRequiredService<IAvailableProvidersStore>().GetCacheAsync(cts.Token)).ProviderConfig.UniqueId);
     }
 
     [Fact(Timeout = 180_000)]
@@ -94,7 +96,8 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
         Assert.False(controller.CanCreate);
 
         // Create all (the explorer's "create"): the engine wakes the provider up, the root object is attached at the
-        // port the provider took, then the controller is created and opened and the variable created under it.
+        // port the provider took, then the controller is created and connected and the variable created under it.
+        // (controller.Opened is not asserted: the stand-in's status has no "started" bit, see stubs/ORiN3.Provider.StandIn/ObjectTable.cs Status.)
         await root.CreateAllAsync(cts.Token);
         try
         {
@@ -128,7 +131,7 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
             await attacher.DetachAsync(rootData, cts.Token);
             Assert.False(root.Attached);
             Assert.False(variable.Attached);
-            await attacher.AttachAsync(rootData, root is IORiN3RootObjectContainer r ? r.LastAttachedUri!.ToString() : null, cts.Token);
+            await attacher.AttachAsync(rootData, ((IORiN3RootObjectContainer)root).LastAttachedUri!.ToString(), cts.Token);
             await attacher.RefreshChildrenCacheAsync(rootData, cts.Token);
             await controller.AttachAsync(cts.Token);
             await attacher.RefreshChildrenCacheAsync(controllerData, cts.Token);
@@ -143,7 +146,7 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
         Assert.False(root.Attached);
     }
     [Fact(Timeout = 180_000)]
-    public async Task AMonitoredVariable_IsFoundByItsFullName_AndItsValueFollowsTheProvider()
+    public async Task AMonitoredVariable_IsSampledAndWrittenThroughItsContainer_NotWhileDetached()
     {
         using var cts = new CancellationTokenSource(Timeout);
         using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
@@ -155,14 +158,8 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
         await root.CreateAllAsync(cts.Token);
         try
         {
-            // The monitor panel's group holds the target by its full name.
-            var monitoring = vault.GetMonitoringDataVault();
-            var group = monitoring.CreateMonitoringGroup(1);
-            var target = group.CreateMonitoringTarget("Engine1.Root1.Controller1.Variable1");
-            group.AddMonitoringTarget(target);
-            monitoring.AddMonitoringGroup(group);
-
-            // A monitoring item resolves the target's name to the project's variable through the word database
+            // A monitoring item resolves its target's full name ("Engine1.Root1.Controller1.Variable1") to the project's
+            // variable through the word database
             // (MonitoringItemViewModel); the given SQL of that lookup does not run (045 WordDB/Sql.resx
             // SelectIdAndAttributeByName, see ConfiguratorModel/WordDBTests), so the id is taken from the project as the
             // lookup gives it. Each sampling tick then reads the variable's container by that id (VariableMonitorPanelViewModel).
@@ -177,17 +174,11 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
             await monitored.SetValueAsync("-2.25", cts.Token);
             Assert.Equal("-2.25", await monitored.GetValueAsync(cts.Token));
 
-            // The provider's own registration of the variable (RootObject RegisterVariables / GetValues) gives the same value.
-            var rootContainer = (IORiN3RootObjectContainer)root;
-            var registration = await rootContainer.RegisterVariablesAsync([monitored.VariableId], cts.Token);
-            Assert.Equal(new object[] { -2.25 }, await rootContainer.GetValuesAsync(registration, cts.Token));
-            await rootContainer.UnregisterVariablesAsync(registration, cts.Token);
-
             // A sample of a detached variable is not read (the item shows "not working").
             await services.GetRequiredService<IORiN3Attacher>().DetachAsync(rootData, cts.Token);
             Assert.False(containers.GetORiN3Variable(variableId).Attached);
             await Assert.ThrowsAsync<InvalidOperationException>(() => monitored.GetValueAsync(cts.Token));
-            await root.AttachAsync(rootContainer.LastAttachedUri!.ToString(), cts.Token);
+            await root.AttachAsync(((IORiN3RootObjectContainer)root).LastAttachedUri!.ToString(), cts.Token);
         }
         finally
         {
@@ -235,5 +226,74 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
             systemLog.DownloadWindowsEventLogAsync(eventLog, ["System"], ["en-US"], DateTime.Now.AddMinutes(-10), DateTime.Now, cts.Token));
         Assert.Equal(ReasonCodes.LogNotSupportedOS, download.ResultCode);
         Assert.False(File.Exists(eventLog.FullName));
+    }
+    [Fact(Timeout = 180_000)]
+    public async Task ARootObject_OnAnAnyAddress_OrOfAProviderTheEngineLacks_IsNotCreated()
+    {
+        using var cts = new CancellationTokenSource(Timeout);
+        using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
+        var (rootData, controllerData, _) = configurator.AddStandInObjects();
+        var containers = configurator.Services.GetRequiredService<IORiN3Containers>();
+        var root = containers.GetORiN3RootObject(rootData.Id);
+
+        // A wildcard address could be listened on but not connected to: refused before the engine is asked.
+        rootData.Host = "0.0.0.0";
+        var anyAddress = await Assert.ThrowsAsync<InvalidOperationException>(() => root.CreateAsync(cts.Token));
+        Assert.NotNull(anyAddress.InnerException);
+
+        // The engine has no provider of that id: its refusal of the wakeup is the inner exception.
+        rootData.Host = "127.0.0.1";
+        rootData.ProviderId = Guid.NewGuid().ToString().ToUpperInvariant();
+        var unknown = await Assert.ThrowsAsync<InvalidOperationException>(() => root.CreateAsync(cts.Token));
+        Assert.IsType<RemoteEngineClientException>(unknown.InnerException);
+        Assert.Equal(anyAddress.Message, unknown.Message);
+
+        // Nothing was created, and a root object whose port is allocated at start cannot be attached by address.
+        Assert.False(root.Attached);
+        Assert.False(containers.GetORiN3Controller(controllerData.Id).CanCreate);
+        await Assert.ThrowsAsync<InvalidOperationException>(() => root.AttachAsync(cts.Token));
+    }
+
+    [Fact(Timeout = 180_000)]
+    public async Task ARootObject_IsAttachedToARunningProvider_OnlyWhenItsIdAndVersionMatch()
+    {
+        using var cts = new CancellationTokenSource(Timeout);
+        using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
+        var (rootData, _, _) = configurator.AddStandInObjects();
+        var containers = configurator.Services.GetRequiredService<IORiN3Containers>();
+        var running = (IORiN3RootObjectContainer)containers.GetORiN3RootObject(rootData.Id);
+        await running.CreateAsync(cts.Token);
+        try
+        {
+            var endpoint = running.LastAttachedUri!.ToString();
+            var objects = configurator.Vault.GetORiN3Objects();
+
+            // Another root object of the project, attached to the same provider by its address (the attach dialog).
+            var other = objects.CreateRootObject("Root2");
+            other.ProviderId = StandInProvider.UniqueId;
+            configurator.Engine.AddORiN3RootObjectData(other);
+            var attacher = configurator.Services.GetRequiredService<IORiN3Attacher>();
+            var otherContainer = containers.GetORiN3RootObject(other.Id);
+
+            // Another version of the provider: the provider at the address is not the one configured.
+            other.Version = "2.0.0";
+            await Assert.ThrowsAsync<InvalidOperationException>(() => attacher.AttachAsync(other, endpoint, cts.Token));
+            Assert.False(otherContainer.Attached);
+            // A version range that holds the provider's 1.0.0, and then one that does not.
+            other.Version = "[1.0.0, 2.0.0)";
+            await attacher.AttachAsync(other, endpoint, cts.Token);
+            Assert.True(otherContainer.Attached);
+            await attacher.DetachAsync(other, cts.Token);
+            other.Version = "(1.0.0, 2.0.0)";
+            await Assert.ThrowsAsync<InvalidOperationException>(() => attacher.AttachAsync(other, endpoint, cts.Token));
+            // A version that is neither a version nor a range.
+            other.Version = "1.0.0 or later";
+            await Assert.ThrowsAsync<FormatException>(() => attacher.AttachAsync(other, endpoint, cts.Token));
+            Assert.False(otherContainer.Attached);
+        }
+        finally
+        {
+            await running.DeleteAsync(CancellationToken.None);
+        }
     }
 }

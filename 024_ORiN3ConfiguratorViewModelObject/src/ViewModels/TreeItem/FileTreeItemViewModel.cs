@@ -97,22 +97,22 @@ public class FileTreeItemViewModel
 
         // Separators split the menu into groups: show/remove, create/delete, attach/detach, then
         // move and code generation.
-        _ = ContextMenuItems.Add(_showContextMenu);
-        _ = ContextMenuItems.Add(ContextMenuSeparatorViewModel.Instance);
-        _ = ContextMenuItems.Add(_removeContextMenu);
+        ContextMenuItems.Add(_showContextMenu);
+        ContextMenuItems.Add(ContextMenuSeparatorViewModel.Instance);
+        ContextMenuItems.Add(_removeContextMenu);
 
-        _ = ContextMenuItems.Add(ContextMenuSeparatorViewModel.Instance);
-        _ = ContextMenuItems.Add(_createContextMenu);
-        _ = ContextMenuItems.Add(_deleteContextMenu);
+        ContextMenuItems.Add(ContextMenuSeparatorViewModel.Instance);
+        ContextMenuItems.Add(_createContextMenu);
+        ContextMenuItems.Add(_deleteContextMenu);
 
-        _ = ContextMenuItems.Add(ContextMenuSeparatorViewModel.Instance);
-        _ = ContextMenuItems.Add(_attachContextMenu);
-        _ = ContextMenuItems.Add(_detachContextMenu);
+        ContextMenuItems.Add(ContextMenuSeparatorViewModel.Instance);
+        ContextMenuItems.Add(_attachContextMenu);
+        ContextMenuItems.Add(_detachContextMenu);
 
-        _ = ContextMenuItems.Add(ContextMenuSeparatorViewModel.Instance);
-        _ = ContextMenuItems.Add(_moveContextMenu);
+        ContextMenuItems.Add(ContextMenuSeparatorViewModel.Instance);
+        ContextMenuItems.Add(_moveContextMenu);
 
-        _ = ContextMenuItems.Add(_generateCodeContextMenu);
+        ContextMenuItems.Add(_generateCodeContextMenu);
     }
 
     public void Init(IId<IORiN3FileData> id, Func<IORiN3ObjectsData, IORiN3FileRetainer> parentGetter)

@@ -291,6 +291,37 @@ public partial class RootObjectTreeItemViewModel :
         }
     }
 
+    /// <summary>
+    /// Creating the provider again clears its log, so it is confirmed like an attach.
+    /// </summary>
+    protected override void Create()
+    {
+        if (!AllowAttaching(MessageAttachBefore.Create))
+        {
+            return;
+        }
+
+        base.Create();
+        if (!_isAttachedBefore && Attached)
+        {
+            _isAttachedBefore = true;
+        }
+    }
+
+    protected override void CreateAll()
+    {
+        if (!AllowAttaching(MessageAttachBefore.Create))
+        {
+            return;
+        }
+
+        base.CreateAll();
+        if (!_isAttachedBefore && Attached)
+        {
+            _isAttachedBefore = true;
+        }
+    }
+
     private void AttachAll()
     {
         if (!AllowAttaching(MessageAttachBefore.Attach))
@@ -730,7 +761,7 @@ public partial class RootObjectTreeItemViewModel :
         {
             // The do-not-show choice is stored only when the user confirms. Declining returns
             // false and leaves the option as it was.
-            option.SetDoNotShow(dialogResult.IsChecked);
+            option.DoNotShow = dialogResult.IsChecked;
             using var cancellationTokenSource = new CancellationTokenSource();
             // The save is started and not awaited, so the attach goes ahead while the options file
             // is still being written.

@@ -60,6 +60,7 @@ namespace Galvolix.CommonUtilities.IO.Abstractions
         public static void SafeCreate(this IDirectoryInfo info)
         {
             info.FileSystem.Directory.CreateDirectory(info.FullName);
+            info.Refresh();
         }
 
         public static Task SafeCreateAsync(this IDirectoryInfo info)
