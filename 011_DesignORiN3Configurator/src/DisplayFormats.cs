@@ -1,7 +1,7 @@
-namespace Design.ORiN3.Configurator.Model.Data.App.AppOption
+namespace Design.ORiN3.Configurator
 {
     /// <summary>
-    /// How the application writes date and time for the user (the time kind comes from <see cref="IAppOptionVault.CurrentDateTimeKind"/>).
+    /// How the application writes date and time for the user (UTC or local time comes from the app option's CurrentDateTimeKind).
     /// </summary>
     public static class DisplayFormats
     {
@@ -17,7 +17,7 @@ namespace Design.ORiN3.Configurator.Model.Data.App.AppOption
     public static class FileNameFormats
     {
         /// <summary>
-        /// Date and time in a log file name, for example 20250131130509 (no characters a file name cannot hold).
+        /// Date and time in a log file name, for example 20250131130509 (no character a file name cannot hold).
         /// </summary>
         public const string LogFileDateTimeFormat = "yyyyMMddHHmmss";
     }
