@@ -8,7 +8,7 @@ namespace ORiN3.Configurator;
 internal static class ApplicationProperty
 {
     /// <summary>
-    /// The version of this application (the assembly version; 1.0.0.0 when the project sets none).
+    /// The version of this application (the assembly version).
     /// Settings, logs and telemetry are kept per major.minor version.
     /// </summary>
     public static System.Version Version { get; } = typeof(ApplicationProperty).Assembly.GetName().Version ?? new System.Version(1, 0, 0, 0);

@@ -60,7 +60,7 @@ namespace Design.ORiN3.Configurator.Model.ORiN3s.Containers
     /// <summary>
     /// A container whose live object is of type <typeparamref name="S"/>.
     /// </summary>
-    public interface IORiN3Container<S> : IORiN3Container
+    public interface IORiN3Container<out S> : IORiN3Container
         where S : IORiN3Object
     {
         /// <summary>

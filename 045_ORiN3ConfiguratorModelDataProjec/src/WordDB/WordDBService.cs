@@ -154,13 +154,13 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 							// The same command is reused for every row, so the previous row's
 							// parameters must be cleared or the names would be added twice.
 							cmd.Parameters.Clear();
-							cmd.Parameters.Add(new SQLiteParameter("id", param.Id));
-							cmd.Parameters.Add(new SQLiteParameter("parent_id", param.ParentId));
-							cmd.Parameters.Add(new SQLiteParameter("name", param.Name));
+							cmd.Parameters.Add(new SQLiteParameter("Id", param.Id));
+							cmd.Parameters.Add(new SQLiteParameter("ParentId", param.ParentId));
+							cmd.Parameters.Add(new SQLiteParameter("Name", param.Name));
 							// The attribute is stored as its enum name. The readers parse it back
 							// with Enum.Parse, so renaming an enum member breaks existing rows.
-							cmd.Parameters.Add(new SQLiteParameter("attribute", param.Attribute.ToString()));
-							cmd.Parameters.Add(new SQLiteParameter("comment", param.Comment));
+							cmd.Parameters.Add(new SQLiteParameter("Attribute", param.Attribute.ToString()));
+							cmd.Parameters.Add(new SQLiteParameter("Comment", param.Comment));
 
 							// コマンドを実行
 							ret += await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);

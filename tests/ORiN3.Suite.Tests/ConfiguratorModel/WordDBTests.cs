@@ -11,7 +11,7 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
 {
     public class WordDBTests
     {
-        [Fact(Skip = "The word database SQL (045 WordDB/Sql.resx, kept as given) does not fit WordDBService: TreeData.Id is an INTEGER key while the ids are GUID text, :ParentId is bound as parent_id, and REGEXP ... ESCAPE calls a two-argument function with three.")]
+        [Fact(Skip = "The given word database SQL (045 src/WordDB/Sql.Designer.cs, kept as given) cannot hold or find the objects' ids: CreateTreeDataTable makes TreeData.Id an INTEGER PRIMARY KEY AUTOINCREMENT (the rowid), so SQLite refuses every GUID text id (datatype mismatch) and RefreshWordDBAsync writes no row; SelectIdAndAttributeByName ('Name = :Name ESCAPE') does not parse (near ESCAPE: syntax error); SelectNameByAtributeAndRegexpName takes one :Attribute and :Name where FindFullNameAsync binds a list of attributes and 'word'.")]
         public async Task TheWordDatabaseFindsTheObjectsOfTheProject()
         {
             using var location = new TestRootDirectoryLocationProvider(new Version(1, 2));

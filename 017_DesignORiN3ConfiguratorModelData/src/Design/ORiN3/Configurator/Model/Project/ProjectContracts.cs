@@ -63,6 +63,36 @@ namespace Design.ORiN3.Configurator.Model.Project
         /// Gives the reading up without taking anything over.
         /// </summary>
         void Cancel();
+
+        /// <summary>
+        /// The outcome of reading nothing (the reading never ran): it counts as canceled, so nothing is taken over.
+        /// </summary>
+        static IProjectDataReadingResult Empty { get; } = new EmptyReadingResult();
+
+        private sealed class EmptyReadingResult : IProjectDataReadingResult
+        {
+            public IEnumerable<INotification> Notifications => Enumerable.Empty<INotification>();
+
+            public bool IsCanceled => true;
+
+            public bool HasError => false;
+
+            public bool HasWarning => false;
+
+            public bool HasHashDifference => false;
+
+            public void Apply()
+            {
+            }
+
+            public void Fail()
+            {
+            }
+
+            public void Cancel()
+            {
+            }
+        }
     }
 
     /// <summary>
