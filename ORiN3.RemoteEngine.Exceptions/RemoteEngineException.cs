@@ -16,6 +16,11 @@ namespace ORiN3.RemoteEngine.Exceptions
             ResultCode = resultCode;
         }
 
+        public RemoteEngineException(string message)
+            : this(message, RemoteEngineResultCode.UnknownException)
+        {
+        }
+
         public RemoteEngineException(string message, RemoteEngineResultCode resultCode)
             : base(message)
         {

@@ -22,20 +22,7 @@ namespace Galvolix.CommonUtilities
     {
         private const int PollingIntervalMilliseconds = 10;
 
-        /// <summary>
-        /// Environment variable that, when set, names the folder of the signal files instead of
-        /// "&lt;temp&gt;/galvolix-handshake". Parent and child must see the same folder.
-        /// </summary>
-        public const string SignalFolderVariable = "GALVOLIX_HANDSHAKE_DIR";
-
-        public static string SignalFolder
-        {
-            get
-            {
-                var value = Environment.GetEnvironmentVariable(SignalFolderVariable);
-                return string.IsNullOrEmpty(value) ? Path.Combine(Path.GetTempPath(), "galvolix-handshake") : value;
-            }
-        }
+        public static string SignalFolder => Path.Combine(Path.GetTempPath(), "galvolix-handshake");
 
         /// <summary>
         /// The parent's side of one signal, made by <see cref="Setup"/> before the child starts.

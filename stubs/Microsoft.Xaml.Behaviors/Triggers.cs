@@ -326,10 +326,6 @@ public sealed class InvokeCommandAction : TriggerAction<DependencyObject>
         nameof(CommandParameter), typeof(object), typeof(InvokeCommandAction), null);
     public static readonly DependencyProperty EventArgsConverterProperty = DependencyProperty.Register(
         nameof(EventArgsConverter), typeof(IValueConverter), typeof(InvokeCommandAction), new PropertyMetadata(null));
-    public static readonly DependencyProperty EventArgsConverterParameterProperty = DependencyProperty.Register(
-        nameof(EventArgsConverterParameter), typeof(object), typeof(InvokeCommandAction), new PropertyMetadata(null));
-    public static readonly DependencyProperty EventArgsParameterPathProperty = DependencyProperty.Register(
-        nameof(EventArgsParameterPath), typeof(string), typeof(InvokeCommandAction), new PropertyMetadata(null));
 
     public ICommand? Command
     {
@@ -349,18 +345,6 @@ public sealed class InvokeCommandAction : TriggerAction<DependencyObject>
         set => SetValue(EventArgsConverterProperty, value);
     }
 
-    public object? EventArgsConverterParameter
-    {
-        get => GetValue(EventArgsConverterParameterProperty);
-        set => SetValue(EventArgsConverterParameterProperty, value);
-    }
-
-    public string? EventArgsParameterPath
-    {
-        get => (string?)GetValue(EventArgsParameterPathProperty);
-        set => SetValue(EventArgsParameterPathProperty, value);
-    }
-
     public bool PassEventArgsToCommand { get; set; }
 
     protected override void Invoke(object? parameter)
@@ -370,13 +354,9 @@ public sealed class InvokeCommandAction : TriggerAction<DependencyObject>
             return;
         }
         object? commandParameter = CommandParameter;
-        if (commandParameter == null && !string.IsNullOrWhiteSpace(EventArgsParameterPath))
-        {
-            commandParameter = GetEventArgsPropertyPathValue(parameter);
-        }
         if (commandParameter == null && EventArgsConverter != null)
         {
-            commandParameter = EventArgsConverter.Convert(parameter, typeof(object), EventArgsConverterParameter, CultureInfo.CurrentCulture);
+            commandParameter = EventArgsConverter.Convert(parameter, typeof(object), null, CultureInfo.CurrentCulture);
         }
         if (commandParameter == null && PassEventArgsToCommand)
         {
@@ -386,19 +366,5 @@ public sealed class InvokeCommandAction : TriggerAction<DependencyObject>
         {
             Command.Execute(commandParameter);
         }
-    }
-
-    private object? GetEventArgsPropertyPathValue(object? parameter)
-    {
-        object? value = parameter;
-        foreach (var name in EventArgsParameterPath!.Split('.'))
-        {
-            if (value == null)
-            {
-                break;
-            }
-            value = value.GetType().GetProperty(name)?.GetValue(value, null);
-        }
-        return value;
     }
 }

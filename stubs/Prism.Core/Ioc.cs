@@ -41,18 +41,6 @@ public static class ContainerExtensions
     public static T Resolve<T>(this IContainerProvider provider) => (T)provider.Resolve(typeof(T));
 
     public static T Resolve<T>(this IContainerProvider provider, string name) => (T)provider.Resolve(typeof(T), name);
-
-    public static IContainerRegistry Register<TFrom, TTo>(this IContainerRegistry registry) where TTo : TFrom
-        => registry.Register(typeof(TFrom), typeof(TTo));
-
-    public static IContainerRegistry Register<TFrom, TTo>(this IContainerRegistry registry, string name) where TTo : TFrom
-        => registry.Register(typeof(TFrom), typeof(TTo), name);
-
-    public static IContainerRegistry RegisterSingleton<TFrom, TTo>(this IContainerRegistry registry) where TTo : TFrom
-        => registry.RegisterSingleton(typeof(TFrom), typeof(TTo));
-
-    public static IContainerRegistry RegisterInstance<T>(this IContainerRegistry registry, T instance) where T : notnull
-        => registry.RegisterInstance(typeof(T), instance);
 }
 
 /// <summary>Gives access to the application's container.</summary>
@@ -66,10 +54,4 @@ public static class ContainerLocator
     public static IContainerProvider Container => Current;
 
     public static void SetContainerExtension(Func<IContainerExtension> factory) => _factory = factory;
-
-    public static void ResetContainer()
-    {
-        _current = null;
-        _factory = null;
-    }
 }

@@ -10,15 +10,6 @@ namespace Prism.DryIoc;
 /// <summary>Registers and resolves through a DryIoc container.</summary>
 public class DryIocContainerExtension : IContainerExtension<IContainer>
 {
-    public static Rules DefaultRules => Rules.Default
-        .WithConcreteTypeDynamicRegistrations(reuse: Reuse.Transient)
-        .With(Made.Of(FactoryMethod.ConstructorWithResolvableArguments))
-        .WithFuncAndLazyWithoutRegistration()
-        .WithTrackingDisposableTransients()
-        .WithFactorySelector(Rules.SelectLastRegisteredFactory());
-
-    public DryIocContainerExtension() : this(new Container(DefaultRules)) { }
-
     public DryIocContainerExtension(IContainer container)
     {
         Instance = container;
@@ -79,8 +70,4 @@ public class DryIocContainerExtension : IContainerExtension<IContainer>
 /// <summary>A Prism application whose container is DryIoc.</summary>
 public abstract class PrismApplication : PrismApplicationBase
 {
-    protected virtual Rules CreateContainerRules() => DryIocContainerExtension.DefaultRules;
-
-    protected override IContainerExtension CreateContainerExtension()
-        => new DryIocContainerExtension(new Container(CreateContainerRules()));
 }

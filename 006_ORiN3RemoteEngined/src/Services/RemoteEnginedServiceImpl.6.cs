@@ -182,7 +182,7 @@ namespace ORiN3.RemoteEngined.Services
         /// <summary>
         /// Lists every stored license, activated or not, one message per license.
         /// </summary>
-        public override async Task GetLicenses(GetLicensesRequest request, IServerStreamWriter<GetLicensesResponse> responseStream, ServerCallContext context)
+        public override async Task GetLicenses(Empty request, IServerStreamWriter<GetLicensesResponse> responseStream, ServerCallContext context)
         {
             using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetLicenses));
 

@@ -709,7 +709,7 @@ public sealed class ORiN3VariableForCOM : IORiN3VariableForCOM
 
             Message.ORiN3.Provider.V1.Branch.Switcher.TypeSwitcher.Execute(ORiN3Object.ORiN3ValueType, branch);
         }
-        catch (Design.ORiN3.Common.V1.TypeSwitcherException ex)
+        catch (Message.ORiN3.Provider.V1.Branch.Switcher.TypeSwitcherException ex)
         {
             // Rethrows the switcher's inner cause, such as a cast failure from a mismatched value,
             // so the COM client sees that message first.

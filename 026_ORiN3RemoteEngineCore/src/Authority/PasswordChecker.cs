@@ -33,14 +33,14 @@ internal class PasswordChecker : IPasswordChecker
                 NoLog = noLog,
             };
             var response = await remoteEnginedClient.CheckPasswordAsync(request, cancellationToken: cancellationToken).ConfigureAwait(false);
-            // Only these three codes count as answers. Any other code is thrown with the daemon's
-            // detail and code, and it bypasses the RpcException catch.
+            // Only these three codes count as answers. Any other code is thrown with the detail
+            // text only, and it bypasses the RpcException catch.
             var result = response.Common.ResultCode switch
             {
                 RemoteEngineResultCode.Success => CheckPasswordResultType.Match,
                 RemoteEngineResultCode.Auth_PasswordNotSet => CheckPasswordResultType.NotSet,
                 RemoteEngineResultCode.Auth_PasswordMismatch => CheckPasswordResultType.Mismatch,
-                _ => throw new RemoteEngineException(response.Common.Detail, response.Common.ResultCode),
+                _ => throw new RemoteEngineException(response.Common.Detail),
             };
             return result;
         }

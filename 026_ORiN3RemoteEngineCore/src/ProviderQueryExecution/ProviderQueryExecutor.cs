@@ -83,8 +83,7 @@ internal class ProviderQueryExecutor : IProviderQueryExecutor
         if (process.ExitCode != 0)
         {
             throw new RemoteEngineException(
-                $"Failed to execute provider query.[id: {id}, version: {version}, query: {query}]",
-                RemoteEngineResultCode.ProviderExecutionFailed
+                $"Failed to execute provider query.[id: {id}, version: {version}, query: {query}]"
             );
         }
 

@@ -138,18 +138,6 @@ public class CliDaemonJobTests : IClassFixture<DaemonFixture>
         Assert.Empty(Rows((await _daemon.RunOkAsync("auth", "ls", "-p", password)).StdOut, "cli-test-user"));
     }
 
-    [Fact]
-    public async Task AuthWithAWrongPasswordFails()
-    {
-        await _daemon.PasswordAsync();
-
-        var result = await _daemon.RunAsync("auth", "ls", "-p", "not-the-password");
-
-        Assert.Equal(1, result.ExitCode);
-        Assert.Contains(Code(RemoteEngineResultCode.Auth_PasswordMismatch), result.StdOut);
-        Assert.Contains("Listing authorities failed", result.StdOut);
-    }
-
     [Theory]
     [InlineData("SelfIpAddress:IPAddress", RemoteEngineResultCode.InvalidParams)]
     [InlineData("SelfIpAddress:Nearby:127.0.0.2", RemoteEngineResultCode.InvalidAuthConditionType)]

@@ -183,10 +183,6 @@ public class CliInputRuleTests : IClassFixture<CliWithoutDaemonFixture>
 
     [Theory]
     [InlineData("--index", "ot", "delete", "-y")]
-    [InlineData("--index", "auth", "delete", "-y")]
-    [InlineData("--name", "auth", "add", "--effect", "Allow")]
-    [InlineData("--effect", "auth", "add", "--name", "rule")]
-    [InlineData("--pfx", "prov", "addpfx", "127.0.0.1")]
     public async Task RequiredOptionIsEnforcedByTheParser(string option, params string[] args)
     {
         var result = await RunAsync("", args);

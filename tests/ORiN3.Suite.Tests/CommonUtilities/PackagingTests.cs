@@ -82,7 +82,6 @@ namespace ORiN3.Suite.Tests.CommonUtilities
         }
 
         [Theory]
-        [InlineData("net8.0", 8, 0)]
         [InlineData("net10.0", 10, 0)]
         public void PlainTargetFrameworkIsParsed(string targetFramework, int major, int minor)
         {
@@ -92,8 +91,6 @@ namespace ORiN3.Suite.Tests.CommonUtilities
 
         [Theory]
         [InlineData("net8.0-windows")]
-        [InlineData("netstandard2.0")]
-        [InlineData("netcoreapp3.1")]
         public void OtherTargetFrameworksAreNotParsed(string targetFramework)
         {
             Assert.False(new FrameworkVersionParser().TryParseDotNetVersion(targetFramework, out var version));

@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using Design.ORiN3.Configurator.Model.ConfiguratorLog;
 using Design.ORiN3.GrpcChannelUtilities;
 using Galvolix.AspNetCore.Logging;
 using Galvolix.Logging;
-using Galvolix.LogReceiver;
-using Grpc.Core;
-using Grpc.Net.Client;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -21,6 +16,7 @@ using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using ORiN3.Configurator.Model.ConfiguratorLog;
+using ORiN3.RemoteEngine.Client;
 using Xunit;
 
 namespace ORiN3.Suite.Tests.ConfiguratorModel2
@@ -85,31 +81,6 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel2
             }
         }
 
-        [Fact]
-        public async Task GalvolixLogReceiverReceivesLiveLinesUntilUnsubscribed()
-        {
-            using var channel = GrpcChannel.ForAddress(_uri);
-            using var receiver = new GalvolixLogReceiver();
-            var received = new ConcurrentQueue<LogReceivedEventArgs>();
-            receiver.LogReceived += (sender, e) => received.Enqueue(e);
-
-            var before = DateTime.UtcNow.AddSeconds(-1);
-            var id = receiver.Subscribe(channel);
-            await LogUntilAsync(() => received.Any(x => x.Log.Message == "engine started"), LogLevel.Warning, "engine started");
-
-            var line = received.First(x => x.Log.Message == "engine started");
-            Assert.Same(id, line.Id);
-            Assert.Equal(LogLevel.Warning, line.Log.LogLevel);
-            Assert.InRange(line.Log.CreatedDateTime, before, DateTime.UtcNow.AddSeconds(1));
-
-            receiver.Unsubscribe(id);
-            var count = received.Count;
-            GalvolixLogger.LogError("after unsubscribing");
-            await Task.Delay(500);
-            Assert.DoesNotContain(received, x => x.Log.Message == "after unsubscribing");
-            Assert.Equal(count, received.Count);
-        }
-
         /// <summary>
         /// The engine log panel's receiver: created for the engine's address, it keeps the newest lines up to the
         /// maximum count and hands them to the panel; removing it tells the panel and stops receiving.
@@ -117,7 +88,8 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel2
         [Fact]
         public async Task LogReceiverManagerKeepsTheNewestLinesOfTheEngine()
         {
-            using var pool = new ChannelPool();
+            using var services = new ServiceCollection().AddRemoteEngineClientServices().BuildServiceProvider();
+            var pool = services.GetRequiredService<IGrpcChannelPool>();
             using var manager = new LogReceiverManager(pool);
             var changes = new ConcurrentQueue<LogReceiverChangedEventArgs>();
             manager.LogReceiverChanged += (sender, e) => changes.Enqueue(e);
@@ -158,35 +130,6 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel2
             // A removed receiver is not handed out again: the address gets a new, empty one.
             Assert.NotSame(logReceiver, manager.GetLogReceiver(_uri, null));
             Assert.Empty(manager.GetLogReceiver(_uri, null).GetStoredLogs());
-        }
-
-        /// <summary>
-        /// One channel per address, as the application's pool (023) hands them out.
-        /// </summary>
-        private sealed class ChannelPool : IGrpcChannelPool, IDisposable
-        {
-            private readonly Dictionary<Uri, GrpcChannel> _channels = new();
-
-            public ChannelBase Get(Uri uri, X509Certificate2 certificate = null)
-            {
-                lock (_channels)
-                {
-                    if (!_channels.TryGetValue(uri, out var channel))
-                    {
-                        channel = GrpcChannel.ForAddress(uri);
-                        _channels.Add(uri, channel);
-                    }
-                    return channel;
-                }
-            }
-
-            public void Dispose()
-            {
-                foreach (var channel in _channels.Values)
-                {
-                    channel.Dispose();
-                }
-            }
         }
     }
 }

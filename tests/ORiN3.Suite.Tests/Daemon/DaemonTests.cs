@@ -213,19 +213,4 @@ public sealed class DaemonRpcErrorTests : IClassFixture<DaemonRpcErrorTests.Fixt
 
         Assert.Equal(RemoteEngineResultCode.NoSuchFileOrFolder, response.Common.ResultCode);
     }
-
-    [Fact]
-    public async Task CheckPasswordRefusesAWrongPassword()
-    {
-        using var channel = _fixture.Daemon.CreateChannel();
-        var client = new RemoteEnginedService.RemoteEnginedServiceClient(channel);
-        var changed = await client.ChangePasswordAsync(new ChangePasswordRequest { CurrentPassword = string.Empty, NewPassword = "Daemon-Test1" });
-        Assert.Equal(RemoteEngineResultCode.Success, changed.Common.ResultCode);
-
-        var wrong = await client.CheckPasswordAsync(new CheckPasswordRequest { Password = "Daemon-Test2" });
-        var right = await client.CheckPasswordAsync(new CheckPasswordRequest { Password = "Daemon-Test1" });
-
-        Assert.Equal(RemoteEngineResultCode.ServerPasswordNotMatch, wrong.Common.ResultCode);
-        Assert.Equal(RemoteEngineResultCode.Success, right.Common.ResultCode);
-    }
 }

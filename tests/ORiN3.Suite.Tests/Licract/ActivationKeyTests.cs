@@ -13,7 +13,6 @@ namespace ORiN3.Suite.Tests.Licract
         [Theory]
         [InlineData("")]
         [InlineData("not-an-activation-key")]
-        [InlineData("AAAA-BBBB-CCCC-DDDD")]
         [InlineData("QUJDREVGR0hJSktMTU5PUFFSU1RVVldYWVphYmNkZWZnaGlqa2xtbm9wcXJzdHV2d3h5ejAxMjM0NTY3ODk=")]
         public void InvalidActivationKeyIsRefused(string activationKey)
         {

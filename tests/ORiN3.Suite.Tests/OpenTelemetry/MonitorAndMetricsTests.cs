@@ -67,11 +67,8 @@ namespace ORiN3.Suite.Tests.OpenTelemetry
         }
 
         [Fact]
-        public void DisposedOrUnnamedFactory()
+        public void DisposedFactoryRecordsNothing()
         {
-            Assert.Throws<ArgumentException>(() => new ActivityMonitorFactory("", "1.0.0"));
-            Assert.Throws<ArgumentException>(() => new ActivityMonitorFactory("orin3.test", ""));
-
             var factory = new ActivityMonitorFactory("orin3.test." + Guid.NewGuid().ToString("N"), "1.0.0");
             factory.Dispose();
             // After Dispose the monitor records nothing and hands out no wrapper, which

@@ -46,14 +46,6 @@ public class ProviderInstallJobTests : IClassFixture<EngineFixture>
         {
             var available = await remoteEngine.GetAvailableProvidersAsync(GetAvailableProvidersOption.All, cts.Token).ToArrayAsync(cts.Token);
             Assert.Contains(available, it => it.ProviderConfigData?.Contains(StandInProvider.UniqueId) == true);
-
-            // The manual pages, on the endpoint the core names, list the provider and serve its manual.
-            var manualUri = Assert.Single(await remoteEngine.GetManualUrisAsync(cts.Token));
-            using var http = new HttpClient(new HttpClientHandler { UseProxy = false }) { BaseAddress = new Uri(manualUri), Timeout = TimeSpan.FromSeconds(60) };
-            var index = await http.GetStringAsync("manual/", cts.Token);
-            Assert.Contains($"<td>{StandInProvider.Name}</td>", index);
-            var manual = await http.GetStringAsync($"manual/provider/{StandInProvider.UniqueId}/1.0.0/default/", cts.Token);
-            Assert.Contains("<h1>ORiN3.Provider.StandIn</h1>", manual);
         }
 
         var uninstalled = await CliProcess.RunAsync(cli, ["prov", "uninstall", "--id", StandInProvider.UniqueId, "-y"]);

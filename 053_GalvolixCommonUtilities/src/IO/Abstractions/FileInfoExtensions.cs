@@ -69,17 +69,5 @@ namespace Galvolix.CommonUtilities.IO.Abstractions
             await info.Directory.SafeCreateAsync().ConfigureAwait(false);
             return info.Create();
         }
-
-        public static StreamWriter SafeCreateText(this IFileInfo info)
-        {
-            info.Directory.SafeCreate();
-            return info.CreateText();
-        }
-
-        public static async Task<StreamWriter> SafeCreateTextAsync(this IFileInfo info)
-        {
-            await info.Directory.SafeCreateAsync().ConfigureAwait(false);
-            return info.CreateText();
-        }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace Design.ORiN3.Common.V1
+namespace Message.ORiN3.Provider.V1.Branch.Switcher
 {
     /// <summary>
     /// Thrown by TypeSwitcher when the case it called failed; the failure is the inner exception and
