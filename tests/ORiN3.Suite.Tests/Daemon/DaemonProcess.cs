@@ -20,7 +20,8 @@ namespace ORiN3.Suite.Tests.Daemon;
 /// One daemon (006) run as a process on a 127.0.0.1 port of its own: its build output is copied into a temp
 /// folder whose remoteenginedsettings.json names that port and keeps the settings folder (FileOutputDirectory)
 /// under the temp folder. The daemon holds a machine-wide mutex, so the classes that use this belong to the
-/// "RemoteEngined" collection (Core/EngineFixture.cs) and run one after another.
+/// "RemoteEngined" collection (Core/EngineFixture.cs) and run one after another. The one way the tests lay out
+/// and run a daemon: the Daemon tests, EngineFixture (Core) and DaemonFixture (Cli) all use it.
 /// </summary>
 internal sealed class DaemonProcess : IAsyncDisposable
 {
@@ -50,6 +51,7 @@ internal sealed class DaemonProcess : IAsyncDisposable
     {
         var daemon = new DaemonProcess(Path.Combine(Path.GetTempPath(), "orin3-daemon-tests", Guid.NewGuid().ToString("N")));
         CopyFolder(OutputOf("006_ORiN3RemoteEngined", "ORiN3.RemoteEngined.dll"), daemon.AppFolder);
+        Assert.True(File.Exists(Path.Combine(daemon.AppFolder, "ORiN3.RemoteEngine.Core.dll")), "the core is not built beside the daemon");
         Directory.CreateDirectory(daemon.DataFolder);
         daemon.Port = FreePort();
 
@@ -86,15 +88,31 @@ internal sealed class DaemonProcess : IAsyncDisposable
         _process = StartDotNet(Path.Combine(AppFolder, "ORiN3.RemoteEngined.dll"), AppFolder, _output, ("GALVOLIX_COMMON_APPLICATION_DATA", DataFolder));
     }
 
-    /// <summary>Starts the daemon and waits until it answers GetVersion.</summary>
+    /// <summary>
+    /// Starts the daemon and waits until it answers GetVersion. While a daemon of another test run holds the
+    /// machine-wide mutex, this one ends at once with "already running"; it is started again until that one has ended.
+    /// </summary>
     public async Task StartAndWaitAsync()
     {
+        var retryUntil = DateTime.UtcNow + TimeSpan.FromMinutes(3);
         Start();
         using var cts = new CancellationTokenSource(StartTimeout);
         using var channel = CreateChannel();
         var client = new RemoteEnginedService.RemoteEnginedServiceClient(channel);
         while (true)
         {
+            if (_process.HasExited && DateTime.UtcNow < retryUntil)
+            {
+                _process.WaitForExit();
+                if (Output.Contains("already running"))
+                {
+                    await Task.Delay(1000);
+                    _output.Clear();
+                    Start();
+                    cts.CancelAfter(StartTimeout);
+                    continue;
+                }
+            }
             Assert.False(_process.HasExited, $"the daemon ended: {Output}");
             try
             {
@@ -214,9 +232,9 @@ internal sealed class DaemonProcess : IAsyncDisposable
         return port;
     }
 
-    private static string DotNet => Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") is { Length: > 0 } host && File.Exists(host) ? host : "dotnet";
+    internal static string DotNet => Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") is { Length: > 0 } host && File.Exists(host) ? host : "dotnet";
 
-    private static string RepoRoot([CallerFilePath] string path = "")
+    internal static string RepoRoot([CallerFilePath] string path = "")
         => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(path)!, "..", "..", ".."));
 
     /// <summary>The output folder of a project of the tree, in the configuration this test was built in when it is there.</summary>
@@ -232,7 +250,7 @@ internal sealed class DaemonProcess : IAsyncDisposable
         return candidates[0];
     }
 
-    private static void CopyFolder(string source, string target)
+    internal static void CopyFolder(string source, string target)
     {
         foreach (var dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
         {
