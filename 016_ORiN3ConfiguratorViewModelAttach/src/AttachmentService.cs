@@ -1012,7 +1012,7 @@ namespace ORiN3.Configurator.ViewModel.Attach
                         var createdTime = DateTime.Parse(proc.CreatedTime, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal);
                         // The display string follows the app's time-kind option: UTC is shown as
                         // is, anything else is converted to local time before formatting.
-                        var createdTimeString = (this._appOption.CurrentDateTimeKind == AppDateTimeKind.Utc ? createdTime : TimeZoneInfo.ConvertTimeFromUtc(createdTime, TimeZoneInfo.Local)).ToString(DisplayFormats.DateTimeFormat);
+                        var createdTimeString = (this._appOption.CurrentDateTimeKind == AppDateTimeKind.UTC ? createdTime : TimeZoneInfo.ConvertTimeFromUtc(createdTime, TimeZoneInfo.Local)).ToString(DisplayFormats.DateTimeFormat);
 
                         targetList.Add(new AttachTargetData(endPoint, createdTimeString));
                     }

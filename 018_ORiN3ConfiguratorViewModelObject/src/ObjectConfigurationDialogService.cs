@@ -148,7 +148,7 @@ internal class ObjectConfigurationDialogService : IObjectConfigurationDialogServ
             // edit.
             return _messageBoxService.Show(string.Format(Resources.Message_InvalidJsonOption, title), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
         }
-        // The deserializer is expected to return a dictionary for JsonStringDictionary; any other
+        // The deserializer is expected to return a dictionary for ObjectDictionary; any other
         // type makes this cast throw.
         dictionary = (IDictionary<string, object>)objectValue;
         // With a limit of 50, a dictionary of 51 pairs shows a warning and the editor is not
@@ -170,7 +170,7 @@ internal class ObjectConfigurationDialogService : IObjectConfigurationDialogServ
     private bool ShowORiN3ObjectEditorDialogCore(string value, ObjectEditorDialogRootObjectType rootObjectType, [NotNullWhen(true)] out string? result)
     {
         // Blank text skips parsing and opens the editor empty. Both object and array roots are
-        // checked as JsonObjectArray here.
+        // checked as ObjectArray here.
         if (!string.IsNullOrWhiteSpace(value) && !_objectValueDeserializer.TryToObject(ORiN3ValueType.ObjectArray, value, out _))
         {
             if (_messageBoxService.Show(string.Format(Resources.Message_InvalidJsonOption, rootObjectType == ObjectEditorDialogRootObjectType.Array ? Resources.DisplayName_ObjectArrayEditor : Resources.DisplayName_ObjectEditor), MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)

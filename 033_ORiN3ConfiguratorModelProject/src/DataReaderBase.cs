@@ -10,7 +10,7 @@ internal abstract class DataReaderBase
     /// Only version 1 and below are readable; a higher version adds an error to the result rather
     /// than throwing, so the other files are still read and their notifications merged.
     /// </summary>
-    protected static void CheckFileVersion<T>(IFileDataSetter<T> dataSetter, ProjectDataReadingResult result, string fileName) where T : struct, Enum
+    protected static void CheckFileVersion<T>(IFileDataSetter<T> dataSetter, ProjectDataReadingResult result, string fileName)
     {
         if (1 < dataSetter.DataInformationElemSetter.Version)
         {

@@ -72,8 +72,6 @@ internal class ProjectDisplayStateDataWriter : IProjectDisplayStateDataWriter
                 await dataDir.SafeCreateAsync().ConfigureAwait(false);
                 // Set only when the folder is new; the attribute is what ProjectDataWriter carries
                 // over to the project folder when it moves the files.
-                // The folder was created through another object, so this one re-reads its state first.
-                dataDir.Refresh();
                 dataDir.Attributes = FileAttributes.Hidden;
             }
             await _fileWriter.WriteAsync(filePath, dataGetter, cancellationToken).ConfigureAwait(false);

@@ -48,8 +48,6 @@ namespace ORiN3.Configurator.Model.Project
                 if (!monitoringFolderInfo.Exists)
                 {
                     await monitoringFolderInfo.SafeCreateAsync().ConfigureAwait(false);
-                    // The folder was created through another object, so this one re-reads its state first.
-                    monitoringFolderInfo.Refresh();
                     // Assigning Hidden replaces all existing attributes rather than adding to
                     // them.
                     monitoringFolderInfo.Attributes = System.IO.FileAttributes.Hidden;

@@ -56,7 +56,7 @@ namespace ORiN3.Configurator.ViewModel.ConfiguratorLog
             // The display string is built once here, so changing the UTC or local setting later
             // does not reformat existing rows; only new items use the new kind. For example, 03:00
             // UTC is shown as 12:00 when the local zone is UTC+9.
-            this.FormattedDatetimeString = (dateTimeKind == AppDateTimeKind.Utc ? TimeZoneInfo.ConvertTimeFromUtc(dateTime, TimeZoneInfo.Utc) : TimeZoneInfo.ConvertTimeFromUtc(dateTime, TimeZoneInfo.Local)).ToString(DisplayFormats.DateTimeFormat);
+            this.FormattedDatetimeString = (dateTimeKind == AppDateTimeKind.UTC ? TimeZoneInfo.ConvertTimeFromUtc(dateTime, TimeZoneInfo.Utc) : TimeZoneInfo.ConvertTimeFromUtc(dateTime, TimeZoneInfo.Local)).ToString(DisplayFormats.DateTimeFormat);
             this.LogLevel = logLevel;
             this.Message = message;
         }

@@ -6,34 +6,8 @@ namespace Prism.Commands;
 /// <summary>A command that runs a delegate and asks another delegate whether it can run.</summary>
 public abstract class DelegateCommandBase : ICommand
 {
-    private readonly SynchronizationContext? _synchronizationContext;
-
-    protected DelegateCommandBase()
-    {
-        _synchronizationContext = SynchronizationContext.Current;
-    }
-
+    // CanExecute is asked again only when WPF asks: nothing here raises CanExecuteChanged.
     public virtual event EventHandler? CanExecuteChanged;
-
-    protected virtual void OnCanExecuteChanged()
-    {
-        var handler = CanExecuteChanged;
-        if (handler == null)
-        {
-            return;
-        }
-        if (_synchronizationContext != null && _synchronizationContext != SynchronizationContext.Current)
-        {
-            _synchronizationContext.Post(_ => handler.Invoke(this, EventArgs.Empty), null);
-        }
-        else
-        {
-            handler.Invoke(this, EventArgs.Empty);
-        }
-    }
-
-    /// <summary>Tells the command's users that CanExecute may have changed.</summary>
-    public void RaiseCanExecuteChanged() => OnCanExecuteChanged();
 
     void ICommand.Execute(object? parameter) => Execute(parameter);
 

@@ -18,11 +18,8 @@ namespace Prism.Mvvm
     {
         private static readonly ConcurrentDictionary<string, Type> _typeRegistrations = new();
         private static Func<object, Type, object> _defaultViewModelFactory = (view, type) => Activator.CreateInstance(type)!;
-        private static Func<Type, Type?> _defaultViewTypeToViewModelTypeResolver = DefaultResolver;
 
         public static void SetDefaultViewModelFactory(Func<object, Type, object> viewModelFactory) => _defaultViewModelFactory = viewModelFactory;
-
-        public static void SetDefaultViewTypeToViewModelTypeResolver(Func<Type, Type?> resolver) => _defaultViewTypeToViewModelTypeResolver = resolver;
 
         public static void Register(string viewTypeName, Type viewModelType) => _typeRegistrations[viewTypeName] = viewModelType;
 
@@ -31,7 +28,7 @@ namespace Prism.Mvvm
             var viewType = view.GetType();
             if (!_typeRegistrations.TryGetValue(viewType.ToString(), out var viewModelType))
             {
-                viewModelType = _defaultViewTypeToViewModelTypeResolver(viewType);
+                viewModelType = DefaultResolver(viewType);
             }
             if (viewModelType == null)
             {

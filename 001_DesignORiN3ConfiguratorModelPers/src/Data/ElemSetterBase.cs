@@ -23,7 +23,7 @@ namespace Design.ORiN3.Configurator.Model.Data
         {
         }
 
-        public virtual IDataSetter<S> GetChildDataSetter<S>(T parentEnumElement) where S : struct, Enum
+        public virtual IDataSetter<S> GetChildDataSetter<S>(T parentEnumElement)
         {
             throw new DataSerializationException($"{GetType().Name} has no child data of {parentEnumElement}.");
         }

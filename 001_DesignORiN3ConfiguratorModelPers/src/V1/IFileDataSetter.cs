@@ -5,7 +5,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1
     /// <summary>
     /// Setter for whole files, exposing the header that hash comparison reads.
     /// </summary>
-    public interface IFileDataSetter<T> : IDataSetter<T> where T : struct, System.Enum
+    public interface IFileDataSetter<T> : IDataSetter<T>
     {
         IDataInformationElemSetter DataInformationElemSetter { get; }
     }

@@ -130,8 +130,8 @@ namespace ORiN3.RemoteEngined.Services
                 IStartRemoteEngineCoreAction startAction = jy.CreateStartRemoteEngineCoreAction();
 
                 // The stop sequence is enumerated to the end before start begins, so the core is
-                // fully stopped before the new one starts. With killAnyway set, the stop goes
-                // ahead even if a clean shutdown does not happen.
+                // fully stopped before the new one starts. The stop kills the core if a clean shutdown
+                // does not happen in time; removeRunning drops the running file, which the start writes again.
                 await stopAction.ExecuteAsync(removeRunning: true, timeoutToken).ToArrayAsync(timeoutToken).ConfigureAwait(false);
                 // If the stop fails or the ten minutes run out, this line is skipped and the core
                 // stays stopped.

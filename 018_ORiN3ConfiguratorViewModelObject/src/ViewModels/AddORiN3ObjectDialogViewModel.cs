@@ -230,7 +230,7 @@ public partial class AddORiN3ObjectDialogViewModel : ObservableObject, IDialogAw
         IORiN3ObjectData objectData;
         switch (Selected!.ORiN3ObjectType)
         {
-            case ORiN3ObjectType.Controller:
+            case ORiN3ObjectType.ORiN3Controller:
                 {
                     var controllerData = _projectsVault.GetORiN3Objects().CreateController(Name);
                     controllerData.Type = Selected.Type;
@@ -239,7 +239,7 @@ public partial class AddORiN3ObjectDialogViewModel : ObservableObject, IDialogAw
                     break;
                 }
 
-            case ORiN3ObjectType.Module:
+            case ORiN3ObjectType.ORiN3Module:
                 {
                     var moduleData = _projectsVault.GetORiN3Objects().CreateModule(Name);
                     moduleData.Type = Selected.Type;
@@ -248,7 +248,7 @@ public partial class AddORiN3ObjectDialogViewModel : ObservableObject, IDialogAw
                     break;
                 }
 
-            case ORiN3ObjectType.Variable:
+            case ORiN3ObjectType.ORiN3Variable:
                 {
                     var variableData = _projectsVault.GetORiN3Objects().CreateVariable(Name);
                     // Only variables carry a value type, taken from the selected class type.
@@ -259,7 +259,7 @@ public partial class AddORiN3ObjectDialogViewModel : ObservableObject, IDialogAw
                     break;
                 }
 
-            case ORiN3ObjectType.File:
+            case ORiN3ObjectType.ORiN3File:
                 {
                     var fileData = _projectsVault.GetORiN3Objects().CreateFile(Name);
                     fileData.Type = Selected.Type;
@@ -268,7 +268,7 @@ public partial class AddORiN3ObjectDialogViewModel : ObservableObject, IDialogAw
                     break;
                 }
 
-            case ORiN3ObjectType.Stream:
+            case ORiN3ObjectType.ORiN3Stream:
                 {
                     var streamData = _projectsVault.GetORiN3Objects().CreateStream(Name);
                     streamData.Type = Selected.Type;
@@ -277,7 +277,7 @@ public partial class AddORiN3ObjectDialogViewModel : ObservableObject, IDialogAw
                     break;
                 }
 
-            case ORiN3ObjectType.Event:
+            case ORiN3ObjectType.ORiN3Event:
                 {
                     var eventData = _projectsVault.GetORiN3Objects().CreateEvent(Name);
                     eventData.Type = Selected.Type;
@@ -286,7 +286,7 @@ public partial class AddORiN3ObjectDialogViewModel : ObservableObject, IDialogAw
                     break;
                 }
 
-            case ORiN3ObjectType.Job:
+            case ORiN3ObjectType.ORiN3Job:
                 {
                     var jobData = _projectsVault.GetORiN3Objects().CreateJob(Name);
                     jobData.Type = Selected.Type;
@@ -472,13 +472,13 @@ public partial class AddORiN3ObjectDialogViewModel : ObservableObject, IDialogAw
         /// <summary> アイコン </summary>
         public ImageSource Icon => ORiN3ObjectType switch
         {
-            ORiN3ObjectType.Controller => IconStore.GetIcon(IconKind.Controller),
-            ORiN3ObjectType.Module => IconStore.GetIcon(IconKind.Module),
-            ORiN3ObjectType.Variable => IconStore.GetIcon(IconKind.Variable),
-            ORiN3ObjectType.File => IconStore.GetIcon(IconKind.File),
-            ORiN3ObjectType.Stream => IconStore.GetIcon(IconKind.Stream),
-            ORiN3ObjectType.Event => IconStore.GetIcon(IconKind.Event),
-            ORiN3ObjectType.Job => IconStore.GetIcon(IconKind.Job),
+            ORiN3ObjectType.ORiN3Controller => IconStore.GetIcon(IconKind.Controller),
+            ORiN3ObjectType.ORiN3Module => IconStore.GetIcon(IconKind.Module),
+            ORiN3ObjectType.ORiN3Variable => IconStore.GetIcon(IconKind.Variable),
+            ORiN3ObjectType.ORiN3File => IconStore.GetIcon(IconKind.File),
+            ORiN3ObjectType.ORiN3Stream => IconStore.GetIcon(IconKind.Stream),
+            ORiN3ObjectType.ORiN3Event => IconStore.GetIcon(IconKind.Event),
+            ORiN3ObjectType.ORiN3Job => IconStore.GetIcon(IconKind.Job),
             _ => throw new NotImplementedException()
         };
 

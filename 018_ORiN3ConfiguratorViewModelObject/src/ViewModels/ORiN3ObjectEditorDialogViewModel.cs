@@ -64,7 +64,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
 
         partial void OnObjectTypeChanged(ObjectType value)
         {
-            // Switching to Value drops every child and resets to INT "0", so turning an array back
+            // Switching to Value drops all children and resets to Int32 "0", so turning an array back
             // into a value loses its subtree; switching to Array keeps the old Value and ValueType
             // unused.
             if (value == ObjectType.Value)
@@ -361,7 +361,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
     private void CreateRootNode(object obj, bool canChangeRootObjectType)
     {
         Elements.Clear();
-        // The serializer reports JSON only for arrays here, so that result is what selects the
+        // The serializer reports ObjectArray only for arrays, so that result is what selects the
         // array branch and makes the object[] cast below hold; any other type becomes a single
         // value root.
         var serialized = _objectValueSerializer.FromObject(obj);
@@ -379,7 +379,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
         }
         else
         {
-            // Setting ObjectType to Value first resets to INT "0"; the later ValueType and Value
+            // Setting ObjectType to Value first resets to Int32 "0"; the later ValueType and Value
             // assignments then overwrite that, in this order.
             Elements.Add(new ObjectElement(_objectValueSerializer, _objectValueDeserializer, OnPropertyChanged, canChangeObjectType: true)
             {
@@ -395,7 +395,7 @@ public partial class ORiN3ObjectEditorDialogViewModel : ObservableObject, IDialo
         foreach (var item in obj)
         {
             var serialized = _objectValueSerializer.FromObject(item);
-            // The JSON type again marks a nested array, which is recursed into with this element
+            // ObjectArray again marks a nested array, which is recursed into with this element
             // as parent.
             if (serialized.Type == ORiN3ValueType.ObjectArray)
             {

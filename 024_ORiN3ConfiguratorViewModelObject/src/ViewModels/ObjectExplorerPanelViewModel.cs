@@ -64,6 +64,21 @@ public partial class ObjectExplorerPanelViewModel : DockItemPanelViewModelBase,
     private ITreeItemViewModel? _selectedTreeItem;
 
     /// <summary>
+    /// A node selected by message (a newly added child) is selected in the tree too.
+    /// </summary>
+    partial void OnSelectedTreeItemChanged(ITreeItemViewModel? oldValue, ITreeItemViewModel? newValue)
+    {
+        if (oldValue is TreeItemViewModelBase oldItem)
+        {
+            oldItem.IsSelected = false;
+        }
+        if (newValue is TreeItemViewModelBase newItem)
+        {
+            newItem.IsSelected = true;
+        }
+    }
+
+    /// <summary>
     /// ツリーアイテムのコンテキストメニューアイテム
     /// </summary>
     public ObservableCollection<IContextMenuItem> TreeContextMenuItems { get; } = new();

@@ -175,7 +175,7 @@ namespace ORiN3.Configurator.ViewModel.AdvancedSetting.ViewModels
                 LicenseId = license.LicenseId,
                 DisplayName = DisplayNameUtil.GetDisplayName(license.DisplayName),
                 ExpirationDatetime = license.IsPerpetual ? "-" :
-                 (this.appOption.CurrentDateTimeKind == AppDateTimeKind.Utc ?
+                 (this.appOption.CurrentDateTimeKind == AppDateTimeKind.UTC ?
                  DateTimeOffset.Parse(license.ExpirationDatetime, null).ToUniversalTime() : DateTimeOffset.Parse(license.ExpirationDatetime, null).ToLocalTime()).ToString(DisplayFormats.DateTimeFormat),
                 IsActivated = license.IsActivated,
                 DeactivationKey = license.DeactivationKey,
@@ -398,7 +398,7 @@ namespace ORiN3.Configurator.ViewModel.AdvancedSetting.ViewModels
                     LicenseId = license.LicenseId,
                     DisplayName = DisplayNameUtil.GetDisplayName(license.DisplayName),
                     ExpirationDatetime = license.IsPerpetual ? "-" :
-                     (this.appOption.CurrentDateTimeKind == AppDateTimeKind.Utc ?
+                     (this.appOption.CurrentDateTimeKind == AppDateTimeKind.UTC ?
                      DateTimeOffset.Parse(license.ExpirationDatetime, null).ToUniversalTime() : DateTimeOffset.Parse(license.ExpirationDatetime, null).ToLocalTime()).ToString(DisplayFormats.DateTimeFormat),
                     IsActivated = license.IsActivated,
                     DeactivationKey = license.DeactivationKey,

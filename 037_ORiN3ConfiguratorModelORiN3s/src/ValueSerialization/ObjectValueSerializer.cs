@@ -69,7 +69,7 @@ namespace ORiN3.Configurator.Model.ORiN3s.ValueSerialization
 
             switch (value)
             {
-                // Null is tagged nil with an empty value text; this case must stay before any type
+                // Null is tagged Null with an empty value text; this case must stay before any type
                 // pattern, which null never matches.
                 case null:
                     return new ObjectSerialized(ORiN3ValueType.Null, string.Empty);
@@ -120,7 +120,7 @@ namespace ORiN3.Configurator.Model.ORiN3s.ValueSerialization
                 case string[] it:
                     return new ObjectSerialized(ORiN3ValueType.StringArray, _valueSerializer.FromStringArray(it));
 
-                // Nullable arrays get their own _null tags so null elements survive; a plain
+                // Nullable arrays get their own Nullable tags so null elements survive; a plain
                 // bool[] never reaches here because bool[] is matched first.
                 case bool?[] it:
                     return new ObjectSerialized(ORiN3ValueType.NullableBooleanArray, _valueSerializer.FromNullableBooleanArray(it));
@@ -149,11 +149,11 @@ namespace ORiN3.Configurator.Model.ORiN3s.ValueSerialization
 
                 // Matches only arrays whose runtime element type is a reference type, so a
                 // string[] is already taken above; each element is tagged on its own, e.g. { 1,
-                // "a" } becomes a JSON array of an i4 entry and a str entry.
+                // "a" } becomes a JSON array of an Int32 entry and a String entry.
                 case object[] it:
                     return new ObjectSerialized(ORiN3ValueType.ObjectArray, FromObjectArray(it));
                 // Keys stay as given and each value is tagged on its own; a null value becomes a
-                // nil entry rather than being dropped.
+                // Null entry rather than being dropped.
                 case IDictionary<string, object> it:
                     return new ObjectSerialized(ORiN3ValueType.ObjectDictionary, FromDictionary(it));
 
@@ -172,7 +172,7 @@ namespace ORiN3.Configurator.Model.ORiN3s.ValueSerialization
         }
 
         /// <summary>
-        /// Wraps a single value as a one-entry obj_a payload; the JSON is of one tagged object, not
+        /// Wraps a single value as a one-entry ObjectArray payload; the JSON is of one tagged object, not
         /// an array of them.
         /// </summary>
         public IObjectSerialized FromObjectToObjectArray(object value)

@@ -7,7 +7,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB;
 /// <summary>
 /// Sqlでの正規表現判定処理の追加
 /// </summary>
-[SQLiteFunction(Name = "REGEXP", Arguments = 3, FuncType = FunctionType.Scalar)]
+[SQLiteFunction(Name = "REGEXP", Arguments = 2, FuncType = FunctionType.Scalar)]
 internal class RegExpSQLiteFunction : SQLiteFunction
 {
     /// <summary>

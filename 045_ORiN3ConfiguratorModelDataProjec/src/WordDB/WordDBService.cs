@@ -154,13 +154,13 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 							// The same command is reused for every row, so the previous row's
 							// parameters must be cleared or the names would be added twice.
 							cmd.Parameters.Clear();
-							cmd.Parameters.Add(new SQLiteParameter("Id", param.Id));
-							cmd.Parameters.Add(new SQLiteParameter("ParentId", param.ParentId));
-							cmd.Parameters.Add(new SQLiteParameter("Name", param.Name));
+							cmd.Parameters.Add(new SQLiteParameter("id", param.Id));
+							cmd.Parameters.Add(new SQLiteParameter("parent_id", param.ParentId));
+							cmd.Parameters.Add(new SQLiteParameter("name", param.Name));
 							// The attribute is stored as its enum name. The readers parse it back
 							// with Enum.Parse, so renaming an enum member breaks existing rows.
-							cmd.Parameters.Add(new SQLiteParameter("Attribute", param.Attribute.ToString()));
-							cmd.Parameters.Add(new SQLiteParameter("Comment", param.Comment));
+							cmd.Parameters.Add(new SQLiteParameter("attribute", param.Attribute.ToString()));
+							cmd.Parameters.Add(new SQLiteParameter("comment", param.Comment));
 
 							// コマンドを実行
 							ret += await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
@@ -864,7 +864,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		{
 			// The id is turned into text to match the id column. The attribute is passed together
 			// with the id, so the rename targets the row with that attribute.
-			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.RemoteEngine).ConfigureAwait(false);
+			await UpdateNameAsync($"{message.Id}", message.NewValue, NodeAttributeType.ORiN3).ConfigureAwait(false);
 		}
 
 		/// <summary>
@@ -873,7 +873,7 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 		/// <param name="message"></param>
 		public async void Receive(RemoteEngineCommentChangedMessage message)
 		{
-			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.RemoteEngine).ConfigureAwait(false);
+			await UpdateCommentAsync($"{message.Id}", message.NewValue, NodeAttributeType.ORiN3).ConfigureAwait(false);
 		}
 
 		/// <summary>

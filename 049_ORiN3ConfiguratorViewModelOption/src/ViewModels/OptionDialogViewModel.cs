@@ -64,6 +64,17 @@ internal partial class OptionDialogViewModel : ObservableObject, IDialogAware
         RequestClose?.Invoke(new DialogResult());
     }
 
+    /// <summary>
+    /// The view's OK button calls the confirm command under this name.
+    /// </summary>
+    public IAsyncRelayCommand OkCommand => ConfirmCommand;
+
+    [RelayCommand]
+    private void Cancel()
+    {
+        RequestClose?.Invoke(new DialogResult(ButtonResult.Cancel));
+    }
+
     public void OnDialogOpened(IDialogParameters parameters)
     {
 

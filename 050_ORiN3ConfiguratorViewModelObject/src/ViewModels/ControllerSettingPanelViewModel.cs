@@ -267,6 +267,8 @@ public partial class ControllerSettingPanelViewModel : ORiN3SettingPanelViewMode
     /// <summary>
     /// The arguments are read when the call is made, so the latest edited values are used.
     /// </summary>
+    [RelayCommand]
     private Task OpenControllerAsync(CancellationToken t) => Container.OpenAsync(OpenArguments, t);
+    [RelayCommand]
     private Task CloseControllerAsync(CancellationToken t) => Container.CloseAsync(CloseArguments, t);
 }

@@ -194,7 +194,7 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
         {
             // The app option picks UTC or local time when each event arrives, so changing the
             // option only affects records added afterwards.
-            var now = (_appOption.CurrentDateTimeKind == AppDateTimeKind.Utc ? DateTime.UtcNow : DateTime.Now).ToString(DisplayFormats.DateTimeFormat);
+            var now = (_appOption.CurrentDateTimeKind == AppDateTimeKind.UTC ? DateTime.UtcNow : DateTime.Now).ToString(DisplayFormats.DateTimeFormat);
             var content = _valueSerializer.FromObject(dictionary).Value;
             var record = new EventRecord(now, content);
 

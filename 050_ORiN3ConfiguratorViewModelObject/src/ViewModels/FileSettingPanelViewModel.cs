@@ -230,10 +230,6 @@ public partial class FileSettingPanelViewModel
     private async Task OpenAsync()
     {
         await OpenCoreAsync(async t => await Container.OpenAsync(OpenArguments, t).ConfigureAwait(false)).ConfigureAwait(false);
-        if (!Container.Opened)
-        {
-            return;
-        }
 
         // Seeking 0 from End returns the file length and leaves the position at the end. The first
         // read seeks absolutely, because _readEndPos + 1 is 1 and differs from a start of 0.
@@ -266,6 +262,17 @@ public partial class FileSettingPanelViewModel
     private void EditCloseArguments()
     {
         CloseArguments = EditArgument(CloseArguments);
+    }
+
+    [RelayCommand]
+    private void Close()
+    {
+        var dialogResult = _busyDialogService.Show(async t => await Container.CloseAsync(CloseArguments, t).ConfigureAwait(false));
+        if (dialogResult.Result == ButtonResult.Abort)
+        {
+            _messageBoxService.ShowError(Resources.Message_FailedToCloseFile, dialogResult.Parameters.GetData<Exception>());
+        }
+        RefreshStatus();
     }
 
     [RelayCommand(CanExecute = nameof(CanReadCommand))]

@@ -7,7 +7,9 @@ using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Project;
 using Galvolix.CommonUtilities.Windows.Wpf.Docking.ViewModels.Bases;
 using Galvolix.CommonUtilities.Windows.Wpf.Undo;
+using Galvolix.CommonUtilities.Windows.Wpf.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.Model.Data;
@@ -26,6 +28,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using ORiN3.Configurator.ViewModel.ObjectEditor.Properties;
 using ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels.Extensions;
+using Prism.Services.Dialogs;
 
 namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels;
 
@@ -78,7 +81,10 @@ public abstract partial class ORiN3SettingPanelViewModel<T> : DockItemPanelViewM
 
     protected abstract IORiN3Container<IORiN3Object> ORiN3ObjectContainer { get; }
 
-    protected bool UseUndoRedo { get; set; }
+    /// <summary>
+    /// On for every panel unless it switches it off, as the remote engine panel does.
+    /// </summary>
+    protected bool UseUndoRedo { get; set; } = true;
 
     protected virtual string UndoServiceKey { get; set; } = string.Empty;
 
@@ -380,6 +386,35 @@ public abstract partial class ORiN3SettingPanelViewModel<T> : DockItemPanelViewM
 
     protected virtual void RefreshStatus()
     {
+    }
+
+    /// <summary>
+    /// Creates this panel's object on the provider.
+    /// </summary>
+    [RelayCommand]
+    private void Create()
+        => ExecuteOnContainer((container, token) => container.CreateAsync(token), Resources.Message_FailedToCreate);
+
+    /// <summary>
+    /// Deletes this panel's object (and the objects below it) from the provider; the project data stays.
+    /// </summary>
+    [RelayCommand]
+    private void Delete()
+        => ExecuteOnContainer((container, token) => container.DeleteAsync(token), Resources.Message_FailedToDelete);
+
+    /// <summary>
+    /// The call runs behind the busy dialog and a failure is shown with its exception. The container's
+    /// attached-changed message refreshes the panel's status.
+    /// </summary>
+    private void ExecuteOnContainer(Func<IORiN3Container, CancellationToken, Task> action, string failedMessage)
+    {
+        var container = ORiN3ObjectContainer;
+
+        var result = _busyDialogService.Show(async cancellationToken => await action(container, cancellationToken).ConfigureAwait(false), false);
+        if (result.Result == ButtonResult.Abort)
+        {
+            _messageBoxService.ShowError(failedMessage, result.Parameters.GetData<Exception>());
+        }
     }
 
     private void DeleteMe()

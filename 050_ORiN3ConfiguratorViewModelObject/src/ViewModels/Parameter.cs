@@ -17,7 +17,7 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
         {
             propertyChangedCallback = onPropertyChanged;
             _key = string.Empty;
-            ValueType = default;
+            ValueType = ORiN3ValueType.Unknown;
             // A new parameter starts flagged as an error until something clears HasError.
             HasError = true;
             _value = string.Empty;

@@ -373,7 +373,7 @@ public partial class PropertyTabViewModel<T> :
             ORiN3ValueTypes = typeof(ORiN3ValueType)
                 .GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
                 .OrderBy(f => f.GetCustomAttribute<System.ComponentModel.DataAnnotations.DisplayAttribute>()?.Order ?? int.MaxValue)
-                .Select(f => (ORiN3ValueType?)f.GetValue(null) ?? default);
+                .Select(f => (ORiN3ValueType?)f.GetValue(null) ?? ORiN3ValueType.Unknown);
         }
 
         [RelayCommand]

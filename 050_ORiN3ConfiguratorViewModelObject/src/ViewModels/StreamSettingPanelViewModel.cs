@@ -16,6 +16,8 @@ using Design.ORiN3.Configurator.ViewModel.ObjectConfiguration;
 using System.Text;
 using System.Windows;
 using Galvolix.CommonUtilities.Windows.Wpf.Undo;
+using Galvolix.CommonUtilities.Windows.Wpf.Windows;
+using Prism.Services.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
 using Design.ORiN3.Provider.V1;
@@ -198,6 +200,35 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
         private void EditCloseArguments()
         {
             CloseArguments = EditArgument(CloseArguments);
+        }
+
+        /// <summary>
+        /// Opens the stream with the open arguments; once it is open, its data is read into DataText.
+        /// </summary>
+        [RelayCommand]
+        private void Open()
+        {
+            var dialogResult = _busyDialogService.Show(async token => await Container.OpenAsync(OpenArguments, token).ConfigureAwait(false));
+            if (dialogResult.Result == ButtonResult.Abort)
+            {
+                _messageBoxService.ShowError(Resources.Message_FailedToOpenStream, dialogResult.Parameters.GetData<Exception>());
+            }
+            RefreshStatus();
+            if (Container.Attached && Container.Opened && _cts is null)
+            {
+                _ = ReadAsync();
+            }
+        }
+
+        [RelayCommand]
+        private void Close()
+        {
+            var dialogResult = _busyDialogService.Show(async token => await Container.CloseAsync(CloseArguments, token).ConfigureAwait(false));
+            if (dialogResult.Result == ButtonResult.Abort)
+            {
+                _messageBoxService.ShowError(Resources.Message_FailedToCloseStream, dialogResult.Parameters.GetData<Exception>());
+            }
+            RefreshStatus();
         }
 
         private async Task ReadAsync()

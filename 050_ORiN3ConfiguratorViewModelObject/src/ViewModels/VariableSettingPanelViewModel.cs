@@ -234,7 +234,7 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
                 GetValueResult = valueText;
                 // The timestamp is taken after the read completes, in UTC or local time according
                 // to the app option, and formatted with the shared display format.
-                GetValueTimestamp = (_appOption.CurrentDateTimeKind == AppDateTimeKind.Utc ? DateTime.UtcNow : DateTime.Now).ToString(DisplayFormats.DateTimeFormat);
+                GetValueTimestamp = (_appOption.CurrentDateTimeKind == AppDateTimeKind.UTC ? DateTime.UtcNow : DateTime.Now).ToString(DisplayFormats.DateTimeFormat);
 
             });
 

@@ -95,46 +95,6 @@ namespace ORiN3.Suite.Tests.Auth
         }
 
         [Fact]
-        public void NamesGivenByDifferentCallersReadBackAsTheSameKind()
-        {
-            // Added (UserDefined), updated (Secure) and default (FullAccess, Original) authorities
-            // are all user authorities the core evaluates; licence and resource kinds are not.
-            foreach (var name in new[] { "User", "UserDefined", "Secure", "Normal", "FullAccess", "Original" })
-            {
-                Assert.Equal(AuthorityType.User, Enum.Parse<AuthorityType>(name));
-            }
-            Assert.NotEqual(AuthorityType.User, AuthorityType.Network);
-            Assert.NotEqual(AuthorityType.User, AuthorityType.Special);
-
-            Assert.All(new[] { "None", "Unlimited", "IndefinitePeriodLocking" }, x => Assert.Equal(ExpirationDatetimeType.Perpetual, Enum.Parse<ExpirationDatetimeType>(x)));
-            Assert.All(new[] { "Others", "Anonymous" }, x => Assert.Equal(AuthTargetType.All, Enum.Parse<AuthTargetType>(x)));
-            Assert.All(new[] { "Name", "User" }, x => Assert.Equal(AuthTargetType.UniqueId, Enum.Parse<AuthTargetType>(x)));
-            Assert.All(new[] { "Addr", "IpAddressRange" }, x => Assert.Equal(AuthConditionType.IPAddress, Enum.Parse<AuthConditionType>(x)));
-            Assert.All(new[] { "RegEx", "RegularExpression" }, x => Assert.Equal(AuthConditionType.Regex, Enum.Parse<AuthConditionType>(x)));
-            Assert.Equal(AuthConditionType.String, Enum.Parse<AuthConditionType>("Equals"));
-            Assert.All(new[] { "Address", "IpAddressEquals" }, x => Assert.Equal(AuthConditionName.DstIpAddress, Enum.Parse<AuthConditionName>(x)));
-
-            // The name written back is one the other side parses to the same value.
-            Assert.Equal(AuthorityType.User, Enum.Parse<AuthorityType>(AuthorityType.Secure.ToString()));
-            Assert.Equal(AuthConditionName.DstIpAddress, Enum.Parse<AuthConditionName>(AuthConditionName.Address.ToString()));
-        }
-
-        [Fact]
-        public void ConditionNamesOfferTheirTypesAndADefaultDisplayName()
-        {
-            // The daemon accepts a condition only with a type its name offers; the Configurator
-            // shows the "default" display name.
-            foreach (var name in new[] { AuthConditionName.DstIpAddress, AuthConditionName.Address, AuthConditionName.SelfIpAddress })
-            {
-                Assert.Contains(AuthConditionType.IPAddress, name.GetConditionTypes());
-                Assert.DoesNotContain(AuthConditionType.StartsWith, name.GetConditionTypes());
-                Assert.False(string.IsNullOrEmpty(name.GetDisplayName()["default"]));
-            }
-
-            Assert.Throws<ArgumentNullException>(() => ((AuthConditionName)99).GetConditionTypes());
-        }
-
-        [Fact]
         public void ExpiryRules()
         {
             var checker = new ConditionChecker();

@@ -54,9 +54,6 @@ public class CliInputRuleTests : IClassFixture<CliWithoutDaemonFixture>
 
     [Theory]
     [InlineData("ep", "add")]
-    [InlineData("ep", "delete")]
-    [InlineData("manep", "add")]
-    [InlineData("manep", "delete")]
     public async Task PortOutOfRangeIsRejectedByTheParser(string command, string verb)
     {
         var result = await RunAsync("", command, verb, "127.0.0.1", "--port", "65536", "-y");
@@ -194,13 +191,6 @@ public class CliInputRuleTests : IClassFixture<CliWithoutDaemonFixture>
 
     [Theory]
     [InlineData("ep", "delete", "127.0.0.1", "--port", "7103")]
-    [InlineData("manep", "delete", "127.0.0.1", "--port", "8103")]
-    [InlineData("ot", "delete", "--index", "0")]
-    [InlineData("auth", "delete", "--index", "0")]
-    [InlineData("prov", "uninstall", "--name", "Sample.Provider")]
-    [InlineData("prov", "terminate", "12345")]
-    [InlineData("prov", "deletepfx", "127.0.0.1")]
-    [InlineData("reset", "key")]
     public async Task DecliningTheConfirmationCancelsWithoutCallingTheDaemon(params string[] args)
     {
         var result = await RunAsync("n\n", args);

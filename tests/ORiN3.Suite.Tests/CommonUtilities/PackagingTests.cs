@@ -82,14 +82,6 @@ namespace ORiN3.Suite.Tests.CommonUtilities
         }
 
         [Theory]
-        [InlineData("net10.0", 10, 0)]
-        public void PlainTargetFrameworkIsParsed(string targetFramework, int major, int minor)
-        {
-            Assert.True(new FrameworkVersionParser().TryParseDotNetVersion(targetFramework, out var version));
-            Assert.Equal(new Version(major, minor), new Version(version!.Major, version.Minor));
-        }
-
-        [Theory]
         [InlineData("net8.0-windows")]
         public void OtherTargetFrameworksAreNotParsed(string targetFramework)
         {

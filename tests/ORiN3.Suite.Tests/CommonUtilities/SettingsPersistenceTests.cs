@@ -132,7 +132,7 @@ namespace ORiN3.Suite.Tests.CommonUtilities
 
             public void SetDefault(SampleElem dataType) => Settings.Defaulted.Add(dataType);
 
-            public IDataSetter<S> GetChildDataSetter<S>(SampleElem parentEnumElement) where S : struct, Enum
+            public IDataSetter<S> GetChildDataSetter<S>(SampleElem parentEnumElement)
                 => (IDataSetter<S>)(object)new ProxySetter(Settings);
         }
 
@@ -152,7 +152,7 @@ namespace ORiN3.Suite.Tests.CommonUtilities
             {
             }
 
-            public IDataSetter<S> GetChildDataSetter<S>(ProxyElem parentEnumElement) where S : struct, Enum
+            public IDataSetter<S> GetChildDataSetter<S>(ProxyElem parentEnumElement)
                 => throw new NotSupportedException();
         }
 

@@ -34,14 +34,15 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
     /// </summary>
     internal static class ConfiguratorServices
     {
-        public static ServiceProvider Create(IRootDirectoryLocationProvider locationProvider)
+        /// <param name="messenger">App's messenger is WeakReferenceMessenger.Default, the one WordDBService listens on; by default each provider gets its own.</param>
+        public static ServiceProvider Create(IRootDirectoryLocationProvider locationProvider, IMessenger messenger = null)
             => new ServiceCollection()
                 .AddLogging()
                 // App.AddAppConfiguration reads appsettings.json (012); without it the writers take their default timeouts.
                 .AddSingleton<IConfiguration>(new ConfigurationBuilder().Build())
                 .AddSingleton<IFileSystem>(new FileSystem())
                 .AddSingleton(locationProvider)
-                .AddSingleton<IMessenger>(new WeakReferenceMessenger())
+                .AddSingleton<IMessenger>(messenger ?? new WeakReferenceMessenger())
                 .AddSingleton<ICryptoService, TestCryptoService>()
                 .AddAppOptionService()
                 .AddAppOptionPersistenceService()

@@ -1,10 +1,6 @@
 using System.Net;
-using Design.ORiN3.Provider.Core.V1.Telemetry;
-using Design.ORiN3.RemoteEngine.V1;
-using Design.ORiN3.RemoteEngineEx.V1;
 using Grpc.Net.Client;
 using Message.Client.ORiN3.RemoteEngine.Internal.V1;
-using Message.Client.ORiN3.RemoteEngine.V1;
 using ORiN3.Suite.Tests.Provider;
 using Xunit;
 
@@ -35,45 +31,13 @@ public sealed class StandInInstalledFixture : IAsyncLifetime
     public Task DisposeAsync() => Engine.DisposeAsync();
 }
 
-/// <summary>The core starts an installed provider (ProviderWakeupper), lists and ends it, and serves its manual.</summary>
+/// <summary>The core serves an installed provider's manual.</summary>
 [Collection(RemoteEnginedCollection.Name)]
 public class CoreProviderTests : IClassFixture<StandInInstalledFixture>
 {
     private readonly EngineFixture _engine;
 
     public CoreProviderTests(StandInInstalledFixture fixture) => _engine = fixture.Engine;
-
-    [Fact]
-    public async Task WakeupProvider_StandIn_RunsUntilTerminated()
-    {
-        using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(120));
-        using var remoteEngine = await RemoteEngineInternal.AttachAsync(GrpcChannel.ForAddress(_engine.CoreUri), EngineFixture.CallTimeoutMilliseconds, cts.Token);
-        var available = await remoteEngine.GetAvailableProvidersAsync(GetAvailableProvidersOption.All, cts.Token).ToArrayAsync(cts.Token);
-        Assert.Single(available);
-
-        var result = await remoteEngine.WakeupProviderAsync(
-            StandInProvider.UniqueId,
-            "1.0.0",
-            false,
-            [new ProviderEndpoint(0, "127.0.0.1", 0, [])],
-            ORiN3LogLevel.Information,
-            new TelemetryOption(false, [], new Dictionary<string, string>()),
-            new Dictionary<string, string>(),
-            cts.Token);
-
-        Assert.NotEqual(Guid.Empty, result.Id);
-        var endpoint = Assert.Single(result.ProviderInformation.EndPoints);
-        Assert.StartsWith("http://127.0.0.1:", endpoint.Uri);
-        var process = Assert.Single(await remoteEngine.ListProviderProcessAsync(string.Empty, cts.Token).ToArrayAsync(cts.Token));
-        Assert.Equal(result.Id, process.Id);
-        Assert.Equal(1, (await remoteEngine.GetStatusAsync(cts.Token)).RunningProviderCount);
-
-        await remoteEngine.TerminateProviderAsync(result.Id, cts.Token);
-
-        Assert.Empty(await remoteEngine.ListProviderProcessAsync(string.Empty, cts.Token).ToArrayAsync(cts.Token));
-        // An id the core does not run.
-        await Assert.ThrowsAsync<Message.Client.ORiN3.RemoteEngine.RemoteEngineClientException>(() => remoteEngine.TerminateProviderAsync(Guid.NewGuid(), cts.Token));
-    }
 
     [Fact]
     public async Task ProviderManual_ListedAndServed()

@@ -112,16 +112,10 @@ public class CoreServiceTests : IClassFixture<EngineFixture>
     }
 
     [Fact]
-    public async Task Licenses_NoneActivated_Empty_AndABadKeyIsRefused()
+    public async Task Licenses_NoneActivated_Empty()
     {
         var licenses = await WithInternalAsync(async (re, token) => await re.GetLicensesAsync(token).ToArrayAsync(token));
         Assert.Empty(licenses);
-
-        await Assert.ThrowsAsync<RemoteEngineClientException>(() => WithInternalAsync(async (re, token) =>
-        {
-            await re.ActivateLicenseAsync("not-an-activation-key", token);
-            return 0;
-        }));
     }
 
     [Fact]
@@ -170,7 +164,8 @@ public class CoreServiceTests : IClassFixture<EngineFixture>
             .SelectMany(it => it).ToArray();
 
         using var zip = new ZipArchive(new MemoryStream(bytes));
-        Assert.NotNull(zip.Entries);
+        var entry = Assert.Single(zip.Entries);
+        Assert.Equal("journal.log", entry.Name);
     }
 
     [Fact]

@@ -15,17 +15,30 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppOption
 
         [DataAttribute.Child(typeof(ProxyElem))]
         Proxy,
+        /// <summary>Alias of <see cref="Proxy"/>.</summary>
+        [DataAttribute.Child(typeof(ProxyElem))]
+        ProxyData = Proxy,
 
         [DataAttribute.Child(typeof(EnvironmentElem))]
         Environment,
+        /// <summary>Alias of <see cref="Environment"/>.</summary>
+        [DataAttribute.Child(typeof(EnvironmentElem))]
+        EnvironmentData = Environment,
 
         [DataAttribute.Child(typeof(DateTimeKindElem))]
         DateTimeKind,
+        /// <summary>Alias of <see cref="DateTimeKind"/>.</summary>
+        [DataAttribute.Child(typeof(DateTimeKindElem))]
+        DateTimeKindData = DateTimeKind,
 
         /// <summary>
         /// Zero or more entries, one per dialog whose display can be suppressed.
         /// </summary>
         [DataAttribute.ArrayChildren(typeof(DisplaySuppressibleDialogDataElem))]
         DisplaySuppressibleDialogData
+        // Alias of DisplaySuppressibleDialogData.
+        , [DataAttribute.ArrayChildren(typeof(DisplaySuppressibleDialogDataElem))] DisplaySuppressibleDialogDataList = DisplaySuppressibleDialogData
+        // Alias of DisplaySuppressibleDialogData.
+        , [DataAttribute.ArrayChildren(typeof(DisplaySuppressibleDialogDataElem))] DisplaySuppressibleDialogs = DisplaySuppressibleDialogData
     }
 }

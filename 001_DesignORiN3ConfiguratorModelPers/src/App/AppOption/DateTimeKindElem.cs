@@ -10,5 +10,9 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppOption
         /// </summary>
         [DataAttribute.EnumValue(typeof(AppDateTimeKind))]
         DateTimeKindType
+        // Alias of DateTimeKindType.
+        , [DataAttribute.EnumValue(typeof(AppDateTimeKind))] DateTimeKind = DateTimeKindType
+        // Alias of DateTimeKindType.
+        , [DataAttribute.EnumValue(typeof(AppDateTimeKind))] LocalTime = DateTimeKindType
     }
 }

@@ -22,5 +22,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppOption
 
         [DataAttribute.ArrayChildren(typeof(BypassElem))]
         Bypass
+        // Alias of Bypass.
+        , [DataAttribute.ArrayChildren(typeof(BypassElem))] BypassList = Bypass
     }
 }

@@ -10,16 +10,28 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppState
     public enum AppStateElem
     {
         /// <summary>
+        /// No element: skipped when reading and writing.
+        /// </summary>
+        [DataAttribute.IgnoredValue]
+        Undefined = -1,
+
+        /// <summary>
         /// Elements common to all files
         /// </summary>
         [DataAttribute.Child(typeof(DataInformationElem)), Required]
         DataInformation,
+        /// <summary>Alias of <see cref="DataInformation"/>.</summary>
+        [DataAttribute.Child(typeof(DataInformationElem)), Required]
+        CreatedDateTime = DataInformation,
 
         /// <summary>
         /// All sections but the header are optional.
         /// </summary>
         [DataAttribute.Child(typeof(MainWindowStateElem))]
         MainWindowState,
+        /// <summary>Alias of <see cref="MainWindowState"/>.</summary>
+        [DataAttribute.Child(typeof(MainWindowStateElem))]
+        MainWindow = MainWindowState,
 
         [DataAttribute.Child(typeof(ProjectInformationElem))]
         LastUsedProject,
@@ -29,6 +41,9 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppState
         /// </summary>
         [DataAttribute.ArrayChildren(typeof(ProjectInformationElem))]
         RecentlyUsedProjects,
+        /// <summary>Alias of <see cref="RecentlyUsedProjects"/>.</summary>
+        [DataAttribute.ArrayChildren(typeof(ProjectInformationElem))]
+        UsedProject = RecentlyUsedProjects,
 
         /// <summary>
         /// Undo buffer limits; each value must lie from 1 to 65535.

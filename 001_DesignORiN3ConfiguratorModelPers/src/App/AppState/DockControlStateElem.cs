@@ -7,6 +7,12 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppState
     /// </summary>
     public enum DockControlStateElem
     {
+        /// <summary>
+        /// No element: skipped when reading and writing.
+        /// </summary>
+        [DataAttribute.IgnoredValue]
+        Undefined = -1,
+
         [DataAttribute.DoubleValue]
         BottomSplitterDistance,
 

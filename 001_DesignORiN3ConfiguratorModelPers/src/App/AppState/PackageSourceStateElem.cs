@@ -10,6 +10,9 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppState
         /// </summary>
         [DataAttribute.StringValue(SizeLimit.PackageSourceNameSize)]
         Name,
+        /// <summary>Alias of <see cref="Name"/>.</summary>
+        [DataAttribute.StringValue(SizeLimit.PackageSourceNameSize)]
+        PackageFeed = Name,
 
         [DataAttribute.BoolValue]
         IncludePrerelease,

@@ -11,5 +11,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppState
         /// </summary>
         [DataAttribute.StringValue(SizeLimit.ProjectPathSize)]
         ProjectFilePath
+        // Alias of ProjectFilePath.
+        , [DataAttribute.StringValue(SizeLimit.ProjectPathSize)] FilePath = ProjectFilePath
     }
 }

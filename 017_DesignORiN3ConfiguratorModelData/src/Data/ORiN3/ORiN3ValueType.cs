@@ -156,5 +156,9 @@ namespace Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
         [Null]
         [Display(Name = "Null", Order = 40)]
         Null,
+        /// <summary>
+        /// No value type chosen yet (a new parameter); no Display, so listings put it last.
+        /// </summary>
+        Unknown = -1,
     }
 }

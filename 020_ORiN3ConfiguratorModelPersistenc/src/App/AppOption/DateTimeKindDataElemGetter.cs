@@ -22,7 +22,7 @@ internal class DateTimeKindDataElemGetter : IDataGetter<DateTimeKindElem>
     /// </summary>
     public object Get(DateTimeKindElem dataType) => dataType switch
     {
-        DateTimeKindElem.DateTimeKindType => _dateTimeKindData.DateTimeKind,
+        DateTimeKindElem.DateTimeKind => _dateTimeKindData.DateTimeKind,
         _ => throw new DataSerializationException($"{nameof(DateTimeKindDataElemGetter)} does not support {dataType}."),
     };
 }

@@ -22,7 +22,7 @@ internal class DateTimeKindDataElemSetter : ElemSetterBase<DateTimeKindElem>, ID
     /// </summary>
     public override IDataSetter<T> GetChildDataSetter<T>(DateTimeKindElem parentEnumElement)
     {
-        if (parentEnumElement == DateTimeKindElem.DateTimeKindType)
+        if (parentEnumElement == DateTimeKindElem.DateTimeKind)
         {
             return (IDataSetter<T>)this;
         }
@@ -31,7 +31,7 @@ internal class DateTimeKindDataElemSetter : ElemSetterBase<DateTimeKindElem>, ID
 
     public override void Set(DateTimeKindElem dataType, object value)
     {
-        if (dataType == DateTimeKindElem.DateTimeKindType)
+        if (dataType == DateTimeKindElem.DateTimeKind)
         {
             // Parsing ignores case, so "local" and "Local" both load; a name that is not an
             // AppDateTimeKind member throws ArgumentException.
@@ -45,7 +45,7 @@ internal class DateTimeKindDataElemSetter : ElemSetterBase<DateTimeKindElem>, ID
 
     public override void SetDefault(DateTimeKindElem dataType)
     {
-        if (dataType == DateTimeKindElem.DateTimeKindType)
+        if (dataType == DateTimeKindElem.DateTimeKind)
         {
             // Matches the constructor default so an absent element gives Local.
             DateTimeKind = AppDateTimeKind.Local;

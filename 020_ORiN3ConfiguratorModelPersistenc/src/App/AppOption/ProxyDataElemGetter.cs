@@ -26,7 +26,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppOption
                 ProxyElem.IsEnabled => _proxyData.IsEnabled,
                 ProxyElem.Address => _proxyData.Address,
                 ProxyElem.IsEnabledBypassOnLocal => _proxyData.IsEnabledBypassOnLocal,
-                ProxyElem.Bypass => _proxyData.BypassList.Select(x => new BypassDataElemGetter(x)).ToArray(),
+                ProxyElem.BypassList => _proxyData.BypassList.Select(x => new BypassDataElemGetter(x)).ToArray(),
                 _ => throw new DataSerializationException($"{nameof(ProxyDataElemGetter)} does not support {dataType}.")
             };
         }

@@ -29,7 +29,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppOption
         {
             // Each request for BypassList is one entry in the file, so a new setter is added every
             // time; the list keeps the file order, and duplicates are kept.
-            if (parentEnumElement == ProxyElem.Bypass)
+            if (parentEnumElement == ProxyElem.BypassList)
             {
                 var bypass = new BypassDataElemSetter();
                 BypassDataElemSetters.Add(bypass);

@@ -24,7 +24,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
         {
             switch (dataType)
             {
-                case AppStateElem.DataInformation:
+                case AppStateElem.CreatedDateTime:
                     {
                         // The enum's type name is passed as the data-information tag for this
                         // section.
@@ -60,8 +60,9 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
                     {
                         return new PackageSourceStateElemGetter(_appStateVault.PackageSourceState);
                     }
-                // Unknown keys throw instead of writing a default, so a key added to
+                // Undefined and unknown keys throw instead of writing a default, so a key added to
                 // the enum must also get a case here.
+                case AppStateElem.Undefined:
                 //fallthrough
                 default:
                     throw new DataSerializationException($"{nameof(AppStateElemGetter)} does not support {dataType}.");

@@ -59,7 +59,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
         {
             switch (parentEnumElement)
             {
-                case AppStateElem.DataInformation:
+                case AppStateElem.CreatedDateTime:
                     {
                         return (IDataSetter<T>)DataInformationElemSetter;
                     }
@@ -96,8 +96,9 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
                     {
                         return (IDataSetter<T>)PackageSourceStateElemSetter;
                     }
-                // Unknown keys go to the base class, which decides whether they are
+                // Undefined and unknown keys go to the base class, which decides whether they are
                 // rejected or ignored.
+                case AppStateElem.Undefined:
                 default:
                     return base.GetChildDataSetter<T>(parentEnumElement);
             }

@@ -40,8 +40,9 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
                     {
                         return _dockControlState.RightSplitterDistance;
                     }
-                // Unknown keys throw, so a key added to DockControlStateElem needs a
+                // Undefined and unknown keys throw, so a key added to DockControlStateElem needs a
                 // case here and in the setter.
+                case DockControlStateElem.Undefined:
                 //fallthrough
                 default:
                     throw new DataSerializationException($"{nameof(DockControlStateElemGetter)} does not support {dataType}.");

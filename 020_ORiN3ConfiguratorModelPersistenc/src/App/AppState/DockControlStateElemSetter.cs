@@ -44,6 +44,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
                         return;
                     }
                 // Unknown keys go to the base setter, which applies its own handling.
+                case DockControlStateElem.Undefined:
                 //fallthrough
                 default:
                     {

@@ -27,6 +27,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
                         return _logPanelState.MaxCount;
                     }
                 // Only MaxCount is supported. Any other key throws.
+                case LogPanelStateElem.Undefined:
                 //fallthrough
                 default:
                     throw new DataSerializationException($"{nameof(LogPanelStateElemGetter)} does not support {dataType}.");

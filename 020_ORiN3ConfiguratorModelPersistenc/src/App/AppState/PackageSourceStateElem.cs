@@ -22,7 +22,7 @@ public class PackageSourceStateElemGetter : IDataGetter<PackageSourceStateElem>
     public object Get(PackageSourceStateElem dataType) =>
         dataType switch
         {
-            PackageSourceStateElem.Name => _packageSourceState.Name,
+            PackageSourceStateElem.PackageFeed => _packageSourceState.Name,
             PackageSourceStateElem.IncludePrerelease => _packageSourceState.IncludePrerelease,
             PackageSourceStateElem.IncludeIncompatible => _packageSourceState.IncludeIncompatible,
             PackageSourceStateElem.IncludeUninstalled => !_packageSourceState.ShowInstalledOnly,
@@ -51,7 +51,7 @@ public class PackageSourceStateElemSetter : ElemSetterBase<PackageSourceStateEle
     {
         switch (dataType)
         {
-            case PackageSourceStateElem.Name: Name = ToString(value, dataType); break;
+            case PackageSourceStateElem.PackageFeed: Name = ToString(value, dataType); break;
             case PackageSourceStateElem.IncludePrerelease: IncludePrerelease = ToBool(value, dataType); break;
             case PackageSourceStateElem.IncludeIncompatible: IncludeIncompatible = ToBool(value, dataType); break;
             case PackageSourceStateElem.IncludeUninstalled: IncludeUninstalled = ToBool(value, dataType); break;
@@ -66,7 +66,7 @@ public class PackageSourceStateElemSetter : ElemSetterBase<PackageSourceStateEle
     {
         switch (dataType)
         {
-            case PackageSourceStateElem.Name: Name = string.Empty; break;
+            case PackageSourceStateElem.PackageFeed: Name = string.Empty; break;
             case PackageSourceStateElem.IncludePrerelease: IncludePrerelease = false; break;
             case PackageSourceStateElem.IncludeIncompatible: IncludeIncompatible = false; break;
             // Defaults to true so that a file without this element shows uninstalled packages too,

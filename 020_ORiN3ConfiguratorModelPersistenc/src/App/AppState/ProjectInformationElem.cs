@@ -23,7 +23,7 @@ public class ProjectInformationElemGetter : IDataGetter<ProjectInformationElem>
     public object Get(ProjectInformationElem dataType) =>
         dataType switch
         {
-            ProjectInformationElem.ProjectFilePath => _projectInformation.ProjectFilePath,
+            ProjectInformationElem.FilePath => _projectInformation.ProjectFilePath,
             _ => throw new DataSerializationException($"{nameof(ProjectInformationElemGetter)} does not support {dataType}.")
         };
 }
@@ -44,7 +44,7 @@ public class ProjectInformationElemSetter : ElemSetterBase<ProjectInformationEle
     {
         switch (dataType)
         {
-            case ProjectInformationElem.ProjectFilePath: ProjectFilePath = ToString(value, dataType); break;
+            case ProjectInformationElem.FilePath: ProjectFilePath = ToString(value, dataType); break;
             default: base.Set(dataType, value); break;
         }
     }

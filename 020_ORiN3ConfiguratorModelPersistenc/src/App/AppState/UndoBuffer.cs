@@ -21,7 +21,7 @@ public class UndoBufferStateElemGetter : IDataGetter<UndoBufferStateElem>
     public object Get(UndoBufferStateElem dataType) =>
         dataType switch
         {
-            UndoBufferStateElem.GlobalMaximumBufferSize => _undoBufferSizeState.GlobalMaximumUndoBufferSize,
+            UndoBufferStateElem.MaximumUndoBufferSize => _undoBufferSizeState.GlobalMaximumUndoBufferSize,
             UndoBufferStateElem.MaximumBufferSizePerKey => _undoBufferSizeState.MaximumBufferSizePerKey,
             _ => throw new DataSerializationException($"{nameof(MainWindowStateElemGetter)} does not support {dataType}.")
         };
@@ -51,7 +51,7 @@ public class UndoBufferStateElemSetter : ElemSetterBase<UndoBufferStateElem>, IU
         {
             // Values are taken as read, with no check that the per-key limit stays at or below the
             // global limit.
-            case UndoBufferStateElem.GlobalMaximumBufferSize: GlobalMaximumUndoBufferSize = ToInt(value, dataType); break;
+            case UndoBufferStateElem.MaximumUndoBufferSize: GlobalMaximumUndoBufferSize = ToInt(value, dataType); break;
             case UndoBufferStateElem.MaximumBufferSizePerKey: MaximumUndoBufferSizePerKey = ToInt(value, dataType); break;
             default: base.Set(dataType, value); break;
         }
@@ -65,7 +65,7 @@ public class UndoBufferStateElemSetter : ElemSetterBase<UndoBufferStateElem>, IU
     {
         switch (dataType)
         {
-            case UndoBufferStateElem.GlobalMaximumBufferSize: GlobalMaximumUndoBufferSize = 1000; break;
+            case UndoBufferStateElem.MaximumUndoBufferSize: GlobalMaximumUndoBufferSize = 1000; break;
             case UndoBufferStateElem.MaximumBufferSizePerKey: MaximumUndoBufferSizePerKey = 50; break;
             default: base.SetDefault(dataType); break;
         }

@@ -171,8 +171,6 @@ internal sealed class SettingsDirectoryResolver : ISettingsDirectoryResolver
             }
 
             workDir.SafeCreate();
-            // The folder was created through another object, so this one re-reads its state first.
-            workDir.Refresh();
             sourceDir.CopyContentsTo(workDir, overwrite: true, recursive: true);
 
             // The copy is checked against the source version before any step, to catch a copy that

@@ -100,7 +100,7 @@ internal sealed class SettingsMigrationDataGetterFactory
                 AppOptionElem.Proxy => new ProxyElemGetterFromSetterV1(_setter.ProxyDataElemSetter),
                 AppOptionElem.Environment => new EnvironmentElemGetterFromSetterV1(_setter.EnvironmentDataElemSetter),
                 AppOptionElem.DateTimeKind => new DateTimeKindElemGetterFromSetterV1(_setter.DateTimeKindElemSetter),
-                AppOptionElem.DisplaySuppressibleDialogData => _setter.DisplaySuppressibleDialogDataElemSetters.Select(x => new DisplaySuppressibleDialogDataElemGetterFromSetterV1(x)).ToArray(),
+                AppOptionElem.DisplaySuppressibleDialogs => _setter.DisplaySuppressibleDialogDataElemSetters.Select(x => new DisplaySuppressibleDialogDataElemGetterFromSetterV1(x)).ToArray(),
                 _ => throw new DataSerializationException($"{nameof(AppOptionElemGetterFromSetterV1)} does not support {dataType}."),
             };
         }
@@ -233,7 +233,7 @@ internal sealed class SettingsMigrationDataGetterFactory
             // The stored DateTimeKind is returned without conversion.
             return dataType switch
             {
-                DateTimeKindElem.DateTimeKindType => _setter.DateTimeKind,
+                DateTimeKindElem.DateTimeKind => _setter.DateTimeKind,
                 _ => throw new DataSerializationException($"{nameof(DateTimeKindElemGetterFromSetterV1)} does not support {dataType}."),
             };
         }
@@ -302,9 +302,9 @@ internal sealed class SettingsMigrationDataGetterFactory
             return dataType switch
             {
                 AppStateV1.AppStateElem.DataInformation => new DataInformationElemGetter(_setter.DataInformationElemSetter.CreatedDateTime, _setter.DataInformationElemSetter.FileType),
-                AppStateV1.AppStateElem.MainWindowState => new MainWindowStateElemGetterFromSetterV1(_setter.MainWindowStateElemSetter),
+                AppStateV1.AppStateElem.MainWindow => new MainWindowStateElemGetterFromSetterV1(_setter.MainWindowStateElemSetter),
                 AppStateV1.AppStateElem.LastUsedProject => new ProjectInformationElemGetterFromSetterV1(_setter.LastUsedProjectElemSetter),
-                AppStateV1.AppStateElem.RecentlyUsedProjects => _setter.ProjectInformationElemSetters.Select(x => new ProjectInformationElemGetterFromSetterV1(x)).ToArray(),
+                AppStateV1.AppStateElem.UsedProject => _setter.ProjectInformationElemSetters.Select(x => new ProjectInformationElemGetterFromSetterV1(x)).ToArray(),
                 AppStateV1.AppStateElem.UndoBufferState => new UndoBufferStateElemGetterFromSetterV1(_setter.UndoBufferStateElemSetter),
                 AppStateV1.AppStateElem.TreeItemState => new TreeItemStateElemGetterFromSetterV1(_setter.TreeItemStateElemSetter),
                 AppStateV1.AppStateElem.LogPanelState => new LogPanelStateElemGetterFromSetterV1(_setter.LogPanelStateElemSetter),
@@ -450,8 +450,8 @@ internal sealed class SettingsMigrationDataGetterFactory
             // the per-key size fits within the global size.
             return dataType switch
             {
-                UndoBufferStateElem.GlobalMaximumBufferSize => _setter.GlobalMaximumUndoBufferSize,
-                UndoBufferStateElem.MaximumBufferSizePerKey => _setter.MaximumUndoBufferSizePerKey,
+                UndoBufferStateElem.GlobalMaximumUndoBufferSize => _setter.GlobalMaximumUndoBufferSize,
+                UndoBufferStateElem.MaximumUndoBufferSizePerKey => _setter.MaximumUndoBufferSizePerKey,
                 _ => throw new DataSerializationException($"{nameof(UndoBufferStateElemGetterFromSetterV1)} does not support {dataType}."),
             };
         }
@@ -588,9 +588,9 @@ internal sealed class SettingsMigrationDataGetterFactory
             return dataType switch
             {
                 AppStateElem.DataInformation => new DataInformationElemGetter(_setter.DataInformationElemSetter.CreatedDateTime, _setter.DataInformationElemSetter.FileType),
-                AppStateElem.MainWindowState => new MainWindowStateElemGetterFromSetterV1(_setter.MainWindowStateElemSetter),
+                AppStateElem.MainWindow => new MainWindowStateElemGetterFromSetterV1(_setter.MainWindowStateElemSetter),
                 AppStateElem.LastUsedProject => new ProjectInformationElemGetterFromSetterV1(_setter.LastUsedProjectElemSetter),
-                AppStateElem.RecentlyUsedProjects => _setter.ProjectInformationElemSetters.Select(x => new ProjectInformationElemGetterFromSetterV1(x)).ToArray(),
+                AppStateElem.UsedProject => _setter.ProjectInformationElemSetters.Select(x => new ProjectInformationElemGetterFromSetterV1(x)).ToArray(),
                 AppStateElem.UndoBufferState => new UndoBufferStateElemGetterFromSetterV1(_setter.UndoBufferStateElemSetter),
                 AppStateElem.TreeItemState => new TreeItemStateElemGetterFromSetterV1(_setter.TreeItemStateElemSetter),
                 AppStateElem.LogPanelState => new LogPanelStateElemGetterFromSetterV1(_setter.LogPanelStateElemSetter),

@@ -26,11 +26,11 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Docking
                 DockStateElem.ViewModelType => _dockState.ViewModelType.FullName + ", " + _dockState.ViewModelType.Assembly.GetName().Name,
                 DockStateElem.Id => _dockState.Id,
                 DockStateElem.TargetId => _dockState.TargetId,
-                DockStateElem.DataIds => _dockState.DataIds.Select(x => new DataIdInformationElemGetter(x)).ToArray(),
+                DockStateElem.DataIdsElem => _dockState.DataIds.Select(x => new DataIdInformationElemGetter(x)).ToArray(),
                 DockStateElem.SelectedType => _dockState.SelectedType.ToString(),
                 DockStateElem.DockPosition => _dockState.DockPosition.ToString(),
                 DockStateElem.ShowActionData => new ShowActionDataElemGetter(_dockState.ShowActionData),
-                DockStateElem.ColumnInformation => _dockState.ColumnInformations.Select(x => new ColumnInformationElemGetter(x)).ToArray(),
+                DockStateElem.ColumnInformations => _dockState.ColumnInformations.Select(x => new ColumnInformationElemGetter(x)).ToArray(),
                 _ => throw new DataSerializationException($"{nameof(DockStateElemGetter)} does not support {dataType}."),
             };
         }

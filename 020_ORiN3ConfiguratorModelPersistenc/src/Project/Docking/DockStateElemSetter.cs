@@ -62,15 +62,15 @@ public class DockStateElemSetter : ElemSetterBase<DockStateElem>, IDockStateElem
         // keep the order the elements appear in; repeated elements are all kept.
         switch (parentEnumElement)
         {
-            case DockStateElem.DataIds:
+            case DockStateElem.DataIdInformationElem:
                 var dataIdInformationElemSetter = new DataIdInformationElemSetter();
                 DataIdInformationElemSetters.Add(dataIdInformationElemSetter);
                 return (IDataSetter<T>?)dataIdInformationElemSetter;
-            case DockStateElem.ColumnInformation:
+            case DockStateElem.ColumnInformationElem:
                 var columnsInformationElemSetter = new ColumnsInformationElemSetter();
                 ColumnInformationElemSetters.Add(columnsInformationElemSetter);
                 return (IDataSetter<T>?)columnsInformationElemSetter;
-            case DockStateElem.ShowActionData:
+            case DockStateElem.ShowActionDataElem:
                 // Only one ShowActionData setter exists, so a second such element writes into the
                 // same object instead of adding one.
                 return (IDataSetter<T>?)ShowActionDataElemSetter;
@@ -98,7 +98,7 @@ public class DockStateElemSetter : ElemSetterBase<DockStateElem>, IDockStateElem
             case DockStateElem.TargetId:
                 TargetId = ToGuid(value, dataType);
                 break;
-            case DockStateElem.DockPosition:
+            case DockStateElem.DockPositionType:
                 var dockPositionType = value.ToString()!;
                 // Parsing ignores case, so "left" and "Left" both match; a name not in the enum
                 // throws ArgumentException and stops the read.

@@ -35,12 +35,12 @@ public class ProjectDisplayStateElemGetter : IDataGetter<ProjectDisplayStateElem
         object tmp;
         switch (dataType)
         {
-            case ProjectDisplayStateElem.DataInformation:
+            case ProjectDisplayStateElem.DataInformationElem:
                 // The created time is written through the shared data-information element, tagged
                 // with the ProjectDisplayStateElem name so the setter side can match it.
                 tmp = new DataInformationElemGetter(_projectDisplayState.CreatedDateTime, nameof(ProjectDisplayStateElem));
                 break;
-            case ProjectDisplayStateElem.DockItemStates:
+            case ProjectDisplayStateElem.DockStateElem:
                 // ToArray takes a copy of the dock states at this moment, so later changes to the
                 // state do not alter what is written.
                 var elements = _projectDisplayState.GetDockStates().Select(x => new DockStateElemGetter(x)).ToArray(); ;

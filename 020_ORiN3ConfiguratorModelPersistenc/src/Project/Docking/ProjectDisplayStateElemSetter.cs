@@ -32,9 +32,9 @@ public class ProjectDisplayStateElemSetter : ElemSetterBase<ProjectDisplayStateE
     {
         switch (parentEnumElement)
         {
-            case ProjectDisplayStateElem.DataInformation:
+            case ProjectDisplayStateElem.DataInformationElem:
                 return (IDataSetter<T>?)DataInformationElemSetter;
-            case ProjectDisplayStateElem.DockItemStates:
+            case ProjectDisplayStateElem.DockStateElem:
                 // Each DockStateElem read adds a new setter, so the list holds one entry per saved
                 // panel in file order; an empty layout leaves it empty.
                 var dockStateElemSetter = new DockStateElemSetter();

@@ -44,24 +44,24 @@ public class ShowActionDataElemGetter : IDataGetter<ShowActionDataElem>
             case ShowActionDataElem.Source:
                 tmp = _showActionData.Source;
                 break;
-            case ShowActionDataElem.ShowMethod:
+            case ShowActionDataElem.ShowMethodType:
                 tmp = _showActionData.ShowMethod.ToString()!;
                 break;
-            case ShowActionDataElem.DockPosition:
+            case ShowActionDataElem.DockPositionType:
                 tmp = _showActionData.DockPosition.ToString()!;
                 break;
-            case ShowActionDataElem.Height:
+            case ShowActionDataElem.FloatingHeight:
                 // The floating size, position and group number are written as their raw values,
                 // not as text.
                 tmp = _showActionData.FloatingData.Height;
                 break;
-            case ShowActionDataElem.Width:
+            case ShowActionDataElem.FloatingWidth:
                 tmp = _showActionData.FloatingData.Width;
                 break;
-            case ShowActionDataElem.Top:
+            case ShowActionDataElem.FloatingTop:
                 tmp = _showActionData.FloatingData.Top;
                 break;
-            case ShowActionDataElem.Left:
+            case ShowActionDataElem.FloatingLeft:
                 tmp = _showActionData.FloatingData.Left;
                 break;
             case ShowActionDataElem.FloatingGroupNo:

@@ -24,7 +24,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Monitoring
                     // The data information child is tagged with the monitoring element's type
                     // name, matching the tag the setter uses when reading it back.
                     return new DataInformationElemGetter(this._monitoringData.CreatedDateTime, nameof(MonitoringDataElem));
-                case MonitoringDataElem.MonitoringGroups:
+                case MonitoringDataElem.GroupMonitorings:
                     // Each group gets its own getter; an empty group list gives an empty array.
                     return this._monitoringData.MonitoringGroups.Select(x => { return new MonitoringGroupElemGetter(x); }).ToArray();
                 default:

@@ -33,7 +33,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Monitoring
                     // The single data information setter is reused for every request of this
                     // element.
                     return this.DataInformationElemSetter.AsType<IDataSetter<S>>();
-                case MonitoringDataElem.MonitoringGroups:
+                case MonitoringDataElem.GroupMonitorings:
                     // Every request adds a new group setter, so groups come back in the order they
                     // are read and one group is added per call.
                     var groupMonitoringElemSetter = new MonitoringGroupElemSetter();

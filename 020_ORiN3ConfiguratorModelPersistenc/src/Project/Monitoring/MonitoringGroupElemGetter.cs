@@ -28,7 +28,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Monitoring
                 MonitoringGroupElem.Index => _monitoringGroup.Index,
                 MonitoringGroupElem.AutoSampling => _monitoringGroup.AutoSampling,
                 MonitoringGroupElem.Interval => _monitoringGroup.Interval,
-                MonitoringGroupElem.MonitoringTargets => _monitoringGroup.MonitoringTargets.Select(x => new MonitoringTargetElemGetter(x)).ToArray(),
+                MonitoringGroupElem.MonitoringTargetElems => _monitoringGroup.MonitoringTargets.Select(x => new MonitoringTargetElemGetter(x)).ToArray(),
                 _ => throw new ProjectDataSerializationException($"{nameof(MonitoringGroupElemGetter)} does not support {dataType}."),
             };
         }

@@ -28,7 +28,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Monitoring
         /// </summary>
         public override IDataSetter<S> GetChildDataSetter<S>(MonitoringGroupElem parentEnumElement)
         {
-            if (parentEnumElement == MonitoringGroupElem.MonitoringTargets)
+            if (parentEnumElement == MonitoringGroupElem.MonitoringTargetElems)
             {
                 MonitoringTargetElemSetter monitoringTargetElemSetter = new MonitoringTargetElemSetter();
                 MonitoringTargetElemSetters.Add(monitoringTargetElemSetter);

@@ -23,8 +23,8 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting
             // sub-elements are serialized as objects.
             return dataType switch
             {
-                ProjectElem.DataInformation => new DataInformationElemGetter(projectData.CreatedDateTime, nameof(ProjectElem)),
-                ProjectElem.DiffKey => new DiffKeyElemGetter(projectData.DiffKey),
+                ProjectElem.DataInformationElem => new DataInformationElemGetter(projectData.CreatedDateTime, nameof(ProjectElem)),
+                ProjectElem.Diffkey => new DiffKeyElemGetter(projectData.DiffKey),
                 ProjectElem.Id => projectData.Id,
                 ProjectElem.Name => projectData.Name,
                 ProjectElem.Comment => projectData.Comment,

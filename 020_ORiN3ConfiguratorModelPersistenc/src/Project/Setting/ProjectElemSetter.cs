@@ -37,8 +37,8 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting
         {
             return parentEnumElement switch
             {
-                ProjectElem.DataInformation => (IDataSetter<T>)DataInformationElemSetter,
-                ProjectElem.DiffKey => (IDataSetter<T>)DiffKeyElemSetter,
+                ProjectElem.DataInformationElem => (IDataSetter<T>)DataInformationElemSetter,
+                ProjectElem.Diffkey => (IDataSetter<T>)DiffKeyElemSetter,
                 _ => base.GetChildDataSetter<T>(parentEnumElement),
             };
         }

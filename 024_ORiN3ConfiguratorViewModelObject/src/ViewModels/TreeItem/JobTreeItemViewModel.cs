@@ -5,6 +5,7 @@ using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Creator;
 using Galvolix.CommonUtilities.Windows.Docking.ViewModels;
 using Galvolix.CommonUtilities.Windows.Wpf.Windows;
 using Design.ORiN3.Configurator;
+using Design.ORiN3.Configurator.Core;
 using Design.ORiN3.Configurator.Model.CodeGenerator;
 using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;

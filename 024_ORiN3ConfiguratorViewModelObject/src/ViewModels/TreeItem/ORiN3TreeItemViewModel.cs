@@ -164,9 +164,7 @@ public abstract partial class
 
     protected void OnReceived(IId<T> id, Action action)
     {
-        // Uses the != operator on IId<T>; unless that type overloads it, this is a reference
-        // comparison, so a message carrying an equal but separate Id instance is ignored.
-        if (Id != id)
+        if (!Id.Equals(id))
         {
             return;
         }

@@ -8,10 +8,12 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Design.ORiN3.Configurator.Core.Base;
+using Design.ORiN3.Configurator.Model;
 using Design.ORiN3.Configurator.Model.Data;
 using Design.ORiN3.Configurator.Model.Data.App;
 using Design.ORiN3.Configurator.Model.ORiN3s;
 using Design.ORiN3.Configurator.ViewModel.ObjectExplorer;
+using Design.ORiN3.Configurator.ViewModel.ObjectExplorer.Messages.ORiN3Objects;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace ORiN3.Configurator.ViewModel.ObjectExplorer.ViewModels.TreeItem
@@ -136,6 +138,8 @@ namespace ORiN3.Configurator.ViewModel.ObjectExplorer.ViewModels.TreeItem
         /// </summary>
         protected virtual void OnSelected()
         {
+            // The object explorer panel takes this as its selected item (context menu, delete).
+            Messenger.Send(new SelectNodeMessage(this));
         }
 
         /// <summary>

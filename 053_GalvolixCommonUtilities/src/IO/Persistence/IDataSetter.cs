@@ -5,7 +5,7 @@ namespace Galvolix.CommonUtilities.IO.Persistence
     /// <summary>
     /// Takes the values the Serializer reads for each element of the enum <typeparamref name="T"/>.
     /// </summary>
-    public interface IDataSetter<T> where T : struct, Enum
+    public interface IDataSetter<T>
     {
         /// <summary>
         /// Stores the value read for dataType.
@@ -21,6 +21,6 @@ namespace Galvolix.CommonUtilities.IO.Persistence
         /// Gives the setter that takes the child data of parentEnumElement (ChildAttribute), or of
         /// one item of it (ArrayChildrenAttribute: called once per item).
         /// </summary>
-        IDataSetter<S> GetChildDataSetter<S>(T parentEnumElement) where S : struct, Enum;
+        IDataSetter<S> GetChildDataSetter<S>(T parentEnumElement);
     }
 }

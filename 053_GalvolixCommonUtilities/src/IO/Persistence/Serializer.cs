@@ -29,9 +29,16 @@ namespace Galvolix.CommonUtilities.IO.Persistence
         internal IDictionary<T, object> SerializeCore<T>(IDataGetter<T> getter) where T : struct, Enum
         {
             var data = new Dictionary<T, object>();
+            // A value with several names (aliases) is one element, handled once.
+            var handled = new HashSet<T>();
 
             foreach (T elem in Enum.GetValues(typeof(T)))
             {
+                if (!handled.Add(elem))
+                {
+                    continue;
+                }
+
                 // If the element has an attribute "IgnoredValueAttribute", it is not serialized.
                 if (elem.HasAttribute<IgnoredValueAttribute>())
                 {
@@ -69,8 +76,14 @@ namespace Galvolix.CommonUtilities.IO.Persistence
         /// </summary>
         internal void DeserializeCore<T>(IDataSetter<T> setter, IDictionary<T, object> data) where T : struct, Enum
         {
+            var handled = new HashSet<T>();
             foreach (T elem in Enum.GetValues(typeof(T)))
             {
+                if (!handled.Add(elem))
+                {
+                    continue;
+                }
+
                 // If the element has an attribute "IgnoredValueAttribute", it is not deserialized.
                 if (elem.HasAttribute<IgnoredValueAttribute>())
                 {

@@ -21,15 +21,27 @@ namespace Design.ORiN3.Configurator.Model.Persistence.App.AppState.V1
         /// </summary>
         [DataAttribute.Child(typeof(MainWindowStateElem))]
         MainWindowState,
+        /// <summary>Alias of <see cref="MainWindowState"/>.</summary>
+        [DataAttribute.Child(typeof(MainWindowStateElem))]
+        MainWindow = MainWindowState,
 
         [DataAttribute.Child(typeof(ProjectInformationElem))]
         LastUsedProject,
+        /// <summary>Alias of <see cref="LastUsedProject"/>.</summary>
+        [DataAttribute.Child(typeof(ProjectInformationElem))]
+        LastProjectInformation = LastUsedProject,
 
         /// <summary>
         /// Zero or more projects.
         /// </summary>
         [DataAttribute.ArrayChildren(typeof(ProjectInformationElem))]
         RecentlyUsedProjects,
+        /// <summary>Alias of <see cref="RecentlyUsedProjects"/>.</summary>
+        [DataAttribute.ArrayChildren(typeof(ProjectInformationElem))]
+        ProjectInformation = RecentlyUsedProjects,
+        /// <summary>Alias of <see cref="RecentlyUsedProjects"/>.</summary>
+        [DataAttribute.ArrayChildren(typeof(ProjectInformationElem))]
+        UsedProject = RecentlyUsedProjects,
 
         [DataAttribute.Child(typeof(UndoBufferStateElem))]
         UndoBufferState,

@@ -13,8 +13,13 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Docking
         /// </summary>
         [DataAttribute.Child(typeof(DataInformationElem)), Required]
         DataInformation,
+        /// <summary>Alias of <see cref="DataInformation"/>.</summary>
+        [DataAttribute.Child(typeof(DataInformationElem)), Required]
+        DataInformationElem = DataInformation,
 
         [DataAttribute.ArrayChildren(typeof(DockStateElem))]
         DockItemStates
+        // Alias of DockItemStates.
+        , [DataAttribute.ArrayChildren(typeof(DockStateElem))] DockStateElem = DockItemStates
     }
 }

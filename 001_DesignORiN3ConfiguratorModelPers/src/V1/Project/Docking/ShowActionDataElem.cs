@@ -26,36 +26,54 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Docking
         /// </summary>
         [EnumValue(typeof(type.DockItemShowMethodType))]
         ShowMethod,
+        /// <summary>Alias of <see cref="ShowMethod"/>.</summary>
+        [EnumValue(typeof(type.DockItemShowMethodType))]
+        ShowMethodType = ShowMethod,
 
         /// <summary>
         /// ドック位置
         /// </summary>
         [EnumValue(typeof(type.DockPositionType))]
         DockPosition,
+        /// <summary>Alias of <see cref="DockPosition"/>.</summary>
+        [EnumValue(typeof(type.DockPositionType))]
+        DockPositionType = DockPosition,
 
         /// <summary>
         /// フローティングウィンドウの高さ
         /// </summary>
         [DoubleValue]
         Height,
+        /// <summary>Alias of <see cref="Height"/>.</summary>
+        [DoubleValue]
+        FloatingHeight = Height,
 
         /// <summary>
         /// フローティングウィンドウの横幅
         /// </summary>
         [DoubleValue]
         Width,
+        /// <summary>Alias of <see cref="Width"/>.</summary>
+        [DoubleValue]
+        FloatingWidth = Width,
 
         /// <summary>
         /// フローティングウィンドウの上位置
         /// </summary>
         [DoubleValue]
         Top,
+        /// <summary>Alias of <see cref="Top"/>.</summary>
+        [DoubleValue]
+        FloatingTop = Top,
 
         /// <summary>
         /// フローティングウィンドウの左位置
         /// </summary>
         [DoubleValue]
         Left,
+        /// <summary>Alias of <see cref="Left"/>.</summary>
+        [DoubleValue]
+        FloatingLeft = Left,
 
         /// <summary>
         /// フローティングウィンドウのグループ番号

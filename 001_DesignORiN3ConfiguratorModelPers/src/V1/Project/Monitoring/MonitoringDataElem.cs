@@ -21,6 +21,8 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Monitoring
         /// </summary>
         [ArrayChildren(typeof(MonitoringGroupElem))]
         MonitoringGroups
+        // Alias of MonitoringGroups.
+        , [ArrayChildren(typeof(MonitoringGroupElem))] GroupMonitorings = MonitoringGroups
     }
 
     /// <summary>
@@ -43,7 +45,10 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Monitoring
         ///  MonitoringGroupInfoの自動監視の有無
         /// </summary>
         [BoolValue]
-        AutoSampling,
+        AutoSamping,
+        /// <summary>Alias of <see cref="AutoSamping"/>.</summary>
+        [BoolValue]
+        AutoSampling = AutoSamping,
         /// <summary>
         ///  MonitoringGroupInfoの監視間隔
         /// </summary>
@@ -54,6 +59,8 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Monitoring
         /// </summary>
         [ArrayChildren(typeof(MonitoringTargetElem))]
         MonitoringTargets
+        // Alias of MonitoringTargets.
+        , [ArrayChildren(typeof(MonitoringTargetElem))] MonitoringTargetElems = MonitoringTargets
     }
 
     /// <summary>

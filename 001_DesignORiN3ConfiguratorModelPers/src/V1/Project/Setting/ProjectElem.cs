@@ -13,12 +13,18 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting
         /// </summary>
         [Child(typeof(DataInformationElem)), Required]
         DataInformation,
+        /// <summary>Alias of <see cref="DataInformation"/>.</summary>
+        [Child(typeof(DataInformationElem)), Required]
+        DataInformationElem = DataInformation,
 
         /// <summary>
         /// diffコマンドで差分元(左側)にする必要がある情報
         /// </summary>
         [Child(typeof(DiffKeyElem))]
         DiffKey,
+        /// <summary>Alias of <see cref="DiffKey"/>.</summary>
+        [Child(typeof(DiffKeyElem))]
+        Diffkey = DiffKey,
 
         /// <summary>
         /// プロジェクトIDを表す要素

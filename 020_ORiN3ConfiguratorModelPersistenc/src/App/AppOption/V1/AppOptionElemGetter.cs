@@ -24,10 +24,10 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppOption.V1
             return dataType switch
             {
                 AppOptionElem.DataInformation => new DataInformationElemGetter(_appOptionVault.CreatedDateTime, nameof(AppOptionElem)),
-                AppOptionElem.Proxy => new ProxyDataElemGetter(_appOptionVault.ProxyData),
-                AppOptionElem.Environment => new EnvironmentDataElemGetter(_appOptionVault.EnvironmentData),
-                AppOptionElem.DateTimeKind => new DateTimeKindDataElemGetter(_appOptionVault.DateTimeKindData),
-                AppOptionElem.DisplaySuppressibleDialogData => _appOptionVault.DisplaySuppressibleDialogDataList.Select(x => new DisplaySuppressibleDialogDataElemGetter(x)).ToArray(),
+                AppOptionElem.ProxyData => new ProxyDataElemGetter(_appOptionVault.ProxyData),
+                AppOptionElem.EnvironmentData => new EnvironmentDataElemGetter(_appOptionVault.EnvironmentData),
+                AppOptionElem.DateTimeKindData => new DateTimeKindDataElemGetter(_appOptionVault.DateTimeKindData),
+                AppOptionElem.DisplaySuppressibleDialogDataList => _appOptionVault.DisplaySuppressibleDialogDataList.Select(x => new DisplaySuppressibleDialogDataElemGetter(x)).ToArray(),
                 _ => throw new DataSerializationException($"{nameof(AppOptionElemGetter)} does not support {dataType}.")
             };
         }

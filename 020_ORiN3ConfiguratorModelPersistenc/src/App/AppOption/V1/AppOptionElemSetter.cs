@@ -41,13 +41,13 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppOption.V1
             {
                 case AppOptionElem.DataInformation:
                     return (IDataSetter<T>)DataInformationElemSetter;
-                case AppOptionElem.Proxy:
+                case AppOptionElem.ProxyData:
                     return (IDataSetter<T>)ProxyDataElemSetter;
-                case AppOptionElem.Environment:
+                case AppOptionElem.EnvironmentData:
                     return (IDataSetter<T>)EnvironmentDataElemSetter;
-                case AppOptionElem.DateTimeKind:
+                case AppOptionElem.DateTimeKindData:
                     return (IDataSetter<T>)DateTimeKindElemSetter;
-                case AppOptionElem.DisplaySuppressibleDialogData:
+                case AppOptionElem.DisplaySuppressibleDialogDataList:
                     // Each dialog entry in the file gets a new setter, added in file order.
                     var suppressibleDialog = new DisplaySuppressibleDialogDataElemSetter();
                     DisplaySuppressibleDialogDataElemSetters.Add(suppressibleDialog);
@@ -65,8 +65,8 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppOption.V1
             switch (dataType)
             {
                 // その他の制御は、ElemSetterBase.SetDefaultで行う
-                case AppOptionElem.DateTimeKind:
-                    DateTimeKindElemSetter.SetDefault(DateTimeKindElem.DateTimeKindType);
+                case AppOptionElem.DateTimeKindData:
+                    DateTimeKindElemSetter.SetDefault(DateTimeKindElem.LocalTime);
                     break;
                 default:
                     base.SetDefault(dataType);

@@ -55,8 +55,8 @@ public class AppStateElemSetter : ElemSetterBase<AppStateElem>, IAppStateElemSet
     {
         AppStateElem.DataInformation => (IDataSetter<T>)this.DataInformationElemSetter,
         AppStateElem.MainWindowState => (IDataSetter<T>)this.MainWindowStateElemSetter,
-        AppStateElem.LastUsedProject => (IDataSetter<T>)this.LastUsedProjectElemSetter,
-        AppStateElem.RecentlyUsedProjects => new Func<IDataSetter<T>>(() =>
+        AppStateElem.LastProjectInformation => (IDataSetter<T>)this.LastUsedProjectElemSetter,
+        AppStateElem.ProjectInformation => new Func<IDataSetter<T>>(() =>
         {
             // A fresh setter for each ProjectInformation element lets a list of projects load;
             // reusing one would keep only the last.

@@ -39,11 +39,11 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
             // error instead of being silently skipped.
             return dataType switch
             {
-                YamlFormat.ORiN3ObjectsDataElem.DataInformation => new DataInformationElemGetter(projects.CreatedDateTime, nameof(YamlFormat.ORiN3ObjectsDataElem)),
+                YamlFormat.ORiN3ObjectsDataElem.Info => new DataInformationElemGetter(projects.CreatedDateTime, nameof(YamlFormat.ORiN3ObjectsDataElem)),
                 YamlFormat.ORiN3ObjectsDataElem.DiffKey => new DiffKeyElemGetter(projects.DiffKey),
                 YamlFormat.ORiN3ObjectsDataElem.Id => projects.Id,
-                YamlFormat.ORiN3ObjectsDataElem.RemoteEngines => projects.GetORiN3s().Select(x => new ORiN3RemoteEngineElemGetter(_cryptoService, x)).ToArray(),
-                YamlFormat.ORiN3ObjectsDataElem.RootObjects => projects.GetORiN3RootObjects().Select(x => new ORiN3RootObjectElemGetter(_cryptoService, x)).ToArray(),
+                YamlFormat.ORiN3ObjectsDataElem.ORiN3s => projects.GetORiN3s().Select(x => new ORiN3RemoteEngineElemGetter(_cryptoService, x)).ToArray(),
+                YamlFormat.ORiN3ObjectsDataElem.Roots => projects.GetORiN3RootObjects().Select(x => new ORiN3RootObjectElemGetter(_cryptoService, x)).ToArray(),
                 YamlFormat.ORiN3ObjectsDataElem.Controllers => projects.GetORiN3Controllers().Select(x => new ORiN3ControllerElemGetter(x)).ToArray(),
                 YamlFormat.ORiN3ObjectsDataElem.Modules => projects.GetORiN3Modules().Select(x => new ORiN3ModuleElemGetter(x)).ToArray(),
                 YamlFormat.ORiN3ObjectsDataElem.Variables => projects.GetORiN3Variables().Select(x => new ORiN3VariableElemGetter(x)).ToArray(),

@@ -79,6 +79,7 @@ public class ORiN3ObjectsDataElemSetter : ElemSetterBase<ORiN3ObjectsDataElem>, 
     /// fails at run time if T does not match the setter type of that element.
     /// </summary>
     public override Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T> GetChildDataSetter<T>(ORiN3ObjectsDataElem parentEnumElement)
+        where T : default
     {
         switch (parentEnumElement)
         {
@@ -88,40 +89,40 @@ public class ORiN3ObjectsDataElemSetter : ElemSetterBase<ORiN3ObjectsDataElem>, 
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)this.DataInformationElemSetter;
             case ORiN3ObjectsDataElem.DiffKey:
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)this.DiffKeyElemSetter;
-            case ORiN3ObjectsDataElem.RemoteEngines:
+            case ORiN3ObjectsDataElem.ORiN3RemoteEngine:
                 // Only remote engines and root objects receive the crypto service.
                 var elem0 = new ORiN3RemoteEngineElemSetter(cryptoService);
                 this.ORiN3RemoteEngineElemSetters.Add(elem0);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem0;
-            case ORiN3ObjectsDataElem.RootObjects:
+            case ORiN3ObjectsDataElem.ORiN3RootObject:
                 var elem1 = new ORiN3RootObjectElemSetter(cryptoService);
                 ORiN3RootObjectElemSetters.Add(elem1);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem1;
-            case ORiN3ObjectsDataElem.Controllers:
+            case ORiN3ObjectsDataElem.ORiN3Controller:
                 var elem2 = new ORiN3ControllerElemSetter();
                 ORiN3ControllerElemSetters.Add(elem2);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem2;
-            case ORiN3ObjectsDataElem.Modules:
+            case ORiN3ObjectsDataElem.ORiN3Module:
                 var elem3 = new ORiN3ModuleElemSetter();
                 ORiN3ModuleElemSetters.Add(elem3);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem3;
-            case ORiN3ObjectsDataElem.Variables:
+            case ORiN3ObjectsDataElem.ORiN3Variable:
                 var elem4 = new ORiN3VariableElemSetter();
                 ORiN3VariableElemSetters.Add(elem4);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem4;
-            case ORiN3ObjectsDataElem.Events:
+            case ORiN3ObjectsDataElem.ORiN3Event:
                 var elem5 = new ORiN3EventElemSetter();
                 ORiN3EventElemSetters.Add(elem5);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem5;
-            case ORiN3ObjectsDataElem.Files:
+            case ORiN3ObjectsDataElem.ORiN3File:
                 var elem6 = new ORiN3FileElemSetter();
                 ORiN3FileElemSetters.Add(elem6);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem6;
-            case ORiN3ObjectsDataElem.Jobs:
+            case ORiN3ObjectsDataElem.ORiN3Job:
                 var elem7 = new ORiN3JobElemSetter();
                 ORiN3JobElemSetters.Add(elem7);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem7;
-            case ORiN3ObjectsDataElem.Streams:
+            case ORiN3ObjectsDataElem.ORiN3Stream:
                 var elem8 = new ORiN3StreamElemSetter();
                 ORiN3StreamElemSetters.Add(elem8);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem8;
@@ -164,33 +165,33 @@ public class ORiN3ObjectsDataElemSetter : ElemSetterBase<ORiN3ObjectsDataElem>, 
             case ORiN3ObjectsDataElem.Id:
                 Id = Guid.NewGuid();
                 return;
-            case ORiN3ObjectsDataElem.RemoteEngines:
+            case ORiN3ObjectsDataElem.ORiN3RemoteEngine:
                 // Replaces the list with a new empty one rather than clearing it, so a reference
                 // taken earlier keeps any setters already added.
                 ORiN3RemoteEngineElemSetters = new List<IORiN3RemoteEngineElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.RootObjects:
+            case ORiN3ObjectsDataElem.ORiN3RootObject:
                 ORiN3RootObjectElemSetters = new List<IORiN3RootObjectElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.Controllers:
+            case ORiN3ObjectsDataElem.ORiN3Controller:
                 ORiN3ControllerElemSetters = new List<IORiN3ControllerElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.Modules:
+            case ORiN3ObjectsDataElem.ORiN3Module:
                 ORiN3ModuleElemSetters = new List<IORiN3ModuleElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.Variables:
+            case ORiN3ObjectsDataElem.ORiN3Variable:
                 ORiN3VariableElemSetters = new List<IORiN3VariableElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.Events:
+            case ORiN3ObjectsDataElem.ORiN3Event:
                 ORiN3EventElemSetters = new List<IORiN3EventElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.Files:
+            case ORiN3ObjectsDataElem.ORiN3File:
                 ORiN3FileElemSetters = new List<IORiN3FileElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.Jobs:
+            case ORiN3ObjectsDataElem.ORiN3Job:
                 ORiN3JobElemSetters = new List<IORiN3JobElemSetter>();
                 return;
-            case ORiN3ObjectsDataElem.Streams:
+            case ORiN3ObjectsDataElem.ORiN3Stream:
                 ORiN3StreamElemSetters = new List<IORiN3StreamElemSetter>();
                 return;
             default:

@@ -26,10 +26,10 @@ public class ORiN3ObjectsTreeElemGetter : Galvolix.CommonUtilities.IO.Persistenc
         var objectsVault = projectsVault.GetORiN3Objects();
         switch (dataType)
         {
-            case ORiN3ObjectsTreeElem.DataInformation:
+            case ORiN3ObjectsTreeElem.ORiN3ObjectsTreeInformation:
                 // The information carries the vault's creation time, not the time of writing.
                 return new DataInformationElemGetter(objectsVault.CreatedDateTime, nameof(ORiN3ObjectsTreeElem));
-            case ORiN3ObjectsTreeElem.Objects:
+            case ORiN3ObjectsTreeElem.ORiN3ObjectsTree:
                 // ToArray runs the projection at once, so a child that is not IORiN3Data throws
                 // here, before anything is returned. Each item is keyed by its Id string and given
                 // ORiN3ObjectType.RemoteEngine.

@@ -36,12 +36,13 @@ public class ORiN3ObjectsTreeElemSetter : ElemSetterBase<ORiN3ObjectsTreeElem>, 
     /// does not match the setter type.
     /// </summary>
     public override Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T> GetChildDataSetter<T>(ORiN3ObjectsTreeElem parentEnumElement)
+        where T : default
     {
         switch (parentEnumElement)
         {
-            case ORiN3ObjectsTreeElem.DataInformation:
+            case ORiN3ObjectsTreeElem.ORiN3ObjectsTreeInformation:
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)DataInformationElemSetter;
-            case ORiN3ObjectsTreeElem.Objects:
+            case ORiN3ObjectsTreeElem.ORiN3ObjectsTree:
                 var elem0 = new ORiN3ObjectsTreeItemElemSetter();
                 ORiN3ObjectsTreeItemElemSetters.Add(elem0);
                 return (Galvolix.CommonUtilities.IO.Persistence.IDataSetter<T>)elem0;
@@ -58,10 +59,10 @@ public class ORiN3ObjectsTreeElemSetter : ElemSetterBase<ORiN3ObjectsTreeElem>, 
     {
         switch (dataType)
         {
-            case ORiN3ObjectsTreeElem.DataInformation:
+            case ORiN3ObjectsTreeElem.ORiN3ObjectsTreeInformation:
                 DataInformationElemSetter = new DataInformationElemSetter(nameof(ORiN3ObjectsTreeElem));
                 return;
-            case ORiN3ObjectsTreeElem.Objects:
+            case ORiN3ObjectsTreeElem.ORiN3ObjectsTree:
                 ORiN3ObjectsTreeItemElemSetters = new List<IORiN3ObjectsTreeItemElemSetter>();
                 return;
             default:

@@ -38,7 +38,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
                 case ORiN3ObjectsTreeItemElem.ObjectType:
                     getter = _objectType;
                     break;
-                case ORiN3ObjectsTreeItemElem.Children:
+                case ORiN3ObjectsTreeItemElem.Items:
                     getter = CreateChildrenGetter();
                     break;
                 default:
@@ -66,12 +66,12 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
                     {
                         case IORiN3Data orin3Data:
                             {
-                                children.Add(new ORiN3ObjectsTreeItemElemGetter(orin3Data, orin3Data.Id.ToString(), ORiN3ObjectType.RemoteEngine));
+                                children.Add(new ORiN3ObjectsTreeItemElemGetter(orin3Data, orin3Data.Id.ToString(), ORiN3ObjectType.ORiN3));
                                 break;
                             }
                         case IORiN3RootObjectData rootObjectData:
                             {
-                                children.Add(new ORiN3ObjectsTreeItemElemGetter(rootObjectData, rootObjectData.Id.ToString(), ORiN3ObjectType.ProviderRoot));
+                                children.Add(new ORiN3ObjectsTreeItemElemGetter(rootObjectData, rootObjectData.Id.ToString(), ORiN3ObjectType.RootObject));
                                 break;
                             }
                         case IORiN3ControllerData controllerData:

@@ -24,7 +24,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         public ORiN3ObjectsTreeItemElemSetter()
         {
             Id = Guid.Empty;
-            ObjectType = ORiN3ObjectType.ProviderRoot;
+            ObjectType = ORiN3ObjectType.RootObject;
             ORiN3ObjectsTreeItemElemSetters = new List<IORiN3ObjectsTreeItemElemSetter>();
         }
 
@@ -32,7 +32,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (parentEnumElement)
             {
-                case ORiN3ObjectsTreeItemElem.Children:
+                case ORiN3ObjectsTreeItemElem.Items:
                     // Each Items entry creates and registers a fresh child setter, so repeated
                     // entries add repeated children.
                     var setter = new ORiN3ObjectsTreeItemElemSetter();
@@ -70,7 +70,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
                     // earlier identity.
                     Id = Guid.NewGuid();
                     break;
-                case ORiN3ObjectsTreeItemElem.Children:
+                case ORiN3ObjectsTreeItemElem.Items:
                     ORiN3ObjectsTreeItemElemSetters = new List<IORiN3ObjectsTreeItemElemSetter>();
                     break;
                 default:

@@ -125,6 +125,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
                     ManualPortSpecified = false;
                     break;
                 case ORiN3RemoteEngineElem.Protocol:
+                    // Plain HTTP: the connections to the engine take every other value as https.
                     Protocol = ProtocolType.Http;
                     break;
                 case ORiN3RemoteEngineElem.CertificateFile:

@@ -42,7 +42,7 @@ public class ORiN3RootObjectElemGetter : IDataGetter<ORiN3RootObjectElem>
         // saving throw ProjectDataSerializationException.
         return dataType switch
         {
-            ORiN3RootObjectElem.Id => _orin3RootObjectData.Id,
+            ORiN3RootObjectElem.ID => _orin3RootObjectData.Id,
             ORiN3RootObjectElem.Name => _orin3RootObjectData.Name,
             ORiN3RootObjectElem.IsEnabled => _orin3RootObjectData.IsEnabled,
             ORiN3RootObjectElem.Comment => _orin3RootObjectData.Comment,
@@ -51,7 +51,7 @@ public class ORiN3RootObjectElemGetter : IDataGetter<ORiN3RootObjectElem>
             ORiN3RootObjectElem.Version => _orin3RootObjectData.Version,
             ORiN3RootObjectElem.Host => _orin3RootObjectData.Host,
             ORiN3RootObjectElem.PortAutoAllocationEnabled => _orin3RootObjectData.PortAutoAllocationEnabled,
-            ORiN3RootObjectElem.Port => _orin3RootObjectData.PortForSaving,
+            ORiN3RootObjectElem.PortForSaving => _orin3RootObjectData.PortForSaving,
             ORiN3RootObjectElem.IsThreadSafeMode => _orin3RootObjectData.IsThreadSafeMode,
             ORiN3RootObjectElem.UseRemoteEngineTelemetrySetting => _orin3RootObjectData.UseRemoteEngineTelemetrySetting,
             ORiN3RootObjectElem.LogLevel => _orin3RootObjectData.LogLevel,

@@ -99,7 +99,7 @@ public class ORiN3RootObjectElemSetter : ElemSetterBase<ORiN3RootObjectElem>, IO
 
         switch (dataType)
         {
-            case ORiN3RootObjectElem.Id:
+            case ORiN3RootObjectElem.ID:
                 Id = ToGuid(value, dataType);
                 break;
             case ORiN3RootObjectElem.Name:
@@ -127,7 +127,7 @@ public class ORiN3RootObjectElemSetter : ElemSetterBase<ORiN3RootObjectElem>, IO
                 PortAutoAllocationEnabled = ToBool(value, dataType);
                 break;
             // The saved element is named PortForSaving but fills Port.
-            case ORiN3RootObjectElem.Port:
+            case ORiN3RootObjectElem.PortForSaving:
                 Port = ToInt(value, dataType);
                 break;
             case ORiN3RootObjectElem.IsThreadSafeMode:
@@ -173,7 +173,7 @@ public class ORiN3RootObjectElemSetter : ElemSetterBase<ORiN3RootObjectElem>, IO
     {
         switch (dataType)
         {
-            case ORiN3RootObjectElem.Id:
+            case ORiN3RootObjectElem.ID:
                 // A missing ID gets a fresh Guid, so two files both lacking an ID load as distinct
                 // objects.
                 Id = Guid.NewGuid();
@@ -204,7 +204,7 @@ public class ORiN3RootObjectElemSetter : ElemSetterBase<ORiN3RootObjectElem>, IO
             // A missing port is accepted only when auto allocation is on, in which case Port 0 is
             // stored. This reads PortAutoAllocationEnabled as already loaded or defaulted, so that
             // element must be handled before this one.
-            case ORiN3RootObjectElem.Port:
+            case ORiN3RootObjectElem.PortForSaving:
                 if(!PortAutoAllocationEnabled)
                 {
                     // With a fixed port there is no usable fallback, so loading fails instead of
@@ -223,6 +223,7 @@ public class ORiN3RootObjectElemSetter : ElemSetterBase<ORiN3RootObjectElem>, IO
                 LogLevel = "Information";
                 break;
             case ORiN3RootObjectElem.Protocol:
+                // Plain HTTP: a root object of any other protocol is started and reached over https.
                 Protocol = ProtocolType.Http;
                 break;
             case ORiN3RootObjectElem.SpecifyCertificate:

@@ -27,7 +27,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3StreamElem.Id:
+                case ORiN3StreamElem.RequestId:
                     return _orin3StreamData.Id;
                 case ORiN3StreamElem.Name:
                     return _orin3StreamData.Name;

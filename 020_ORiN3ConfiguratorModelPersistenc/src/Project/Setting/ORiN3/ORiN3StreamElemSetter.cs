@@ -67,7 +67,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3StreamElem.Id:
+                case ORiN3StreamElem.RequestId:
                     this.Id = ToGuid(value, dataType);
                     break;
                 case ORiN3StreamElem.Name:
@@ -103,7 +103,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3StreamElem.Id:
+                case ORiN3StreamElem.RequestId:
                     // A missing identifier gets a fresh one, so two loads of the same file give
                     // the object different identifiers.
                     this.Id = Guid.NewGuid();

@@ -25,7 +25,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3VariableElem.Id:
+                case ORiN3VariableElem.RequestId:
                     return _orin3VariableData.Id;
                 case ORiN3VariableElem.Name:
                     return _orin3VariableData.Name;

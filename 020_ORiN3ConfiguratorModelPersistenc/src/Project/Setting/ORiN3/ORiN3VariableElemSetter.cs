@@ -67,7 +67,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3VariableElem.Id:
+                case ORiN3VariableElem.RequestId:
                     this.Id = ToGuid(value, dataType);
                     break;
                 case ORiN3VariableElem.Name:
@@ -108,7 +108,7 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Setting.ORiN3
         {
             switch (dataType)
             {
-                case ORiN3VariableElem.Id:
+                case ORiN3VariableElem.RequestId:
                     // A missing identifier is replaced with a new one on every load.
                     this.Id = Guid.NewGuid();
                     break;

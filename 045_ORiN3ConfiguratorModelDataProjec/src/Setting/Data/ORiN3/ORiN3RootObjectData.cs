@@ -58,6 +58,7 @@ internal class ORiN3RootObjectData : ORiN3ObjectParentBase<IORiN3RootObjectData>
             true,
             true,
             Enum.GetName(typeof(ORiN3LogLevel), ORiN3LogLevel.Information) ?? string.Empty,
+            // Plain HTTP: a root object of any other protocol is started and reached over https.
             ProtocolType.Http,
             false,
             string.Empty,

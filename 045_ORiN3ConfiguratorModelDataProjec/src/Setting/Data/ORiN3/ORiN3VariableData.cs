@@ -24,7 +24,7 @@ internal class ORiN3VariableData : ORiN3ObjectBase<IORiN3VariableData>, IORiN3Va
     /// VT_EMPTY as its value type.
     /// </summary>
     public ORiN3VariableData(IMessenger messenger, IDiffKeyDataCreator diffKeyDataCreator, IDiffKeyDataUpdatable parentDiffKey, string name)
-        : this(messenger, diffKeyDataCreator, parentDiffKey, Guid.NewGuid(), name, string.Empty, string.Empty, _defaultOption, ORiN3VariableValueType.String, string.Empty)
+        : this(messenger, diffKeyDataCreator, parentDiffKey, Guid.NewGuid(), name, string.Empty, string.Empty, _defaultOption, ORiN3VariableValueType.VT_EMPTY, string.Empty)
     {
     }
 

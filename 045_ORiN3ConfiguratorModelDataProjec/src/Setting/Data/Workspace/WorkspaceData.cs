@@ -8,7 +8,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.Workspace;
 /// ワークスペースデータ クラス
 /// </summary>
 public class WorkspaceData : IWorkspaceData
-{
+{   
     public WorkspaceData(IId<IWorkspaceData> id, IDiffKeyData diffKey, DateTime createdDateTime)
     {
         Id = id;

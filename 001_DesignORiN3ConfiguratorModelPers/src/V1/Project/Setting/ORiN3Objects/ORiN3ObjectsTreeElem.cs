@@ -14,11 +14,16 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// </summary>
         [Child(typeof(DataInformationElem)), Required]
         DataInformation,
+        /// <summary>Alias of <see cref="DataInformation"/>.</summary>
+        [Child(typeof(DataInformationElem)), Required]
+        ORiN3ObjectsTreeInformation = DataInformation,
         
         /// <summary>
         /// ORiN3オブジェクトツリーデータファイルの <see cref="ORiN3ObjectsTreeV2.ORiN3ObjectsTreeItem"/>の配列
         /// </summary>
         [ArrayChildren(typeof(ORiN3ObjectsTreeItemElem))]
         Objects
+        // Alias of Objects.
+        , [ArrayChildren(typeof(ORiN3ObjectsTreeItemElem))] ORiN3ObjectsTree = Objects
     }
 }

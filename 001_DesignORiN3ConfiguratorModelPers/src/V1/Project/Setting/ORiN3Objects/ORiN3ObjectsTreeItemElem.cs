@@ -29,5 +29,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// </summary>
         [ArrayChildren(typeof(ORiN3ObjectsTreeItemElem))]
         Children
+        // Alias of Children.
+        , [ArrayChildren(typeof(ORiN3ObjectsTreeItemElem))] Items = Children
     }
 }

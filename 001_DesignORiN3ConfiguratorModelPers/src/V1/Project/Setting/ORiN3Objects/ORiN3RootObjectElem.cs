@@ -18,6 +18,9 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// <remarks>文字列。ユニークなID</remarks>
         [GuidValue]
         Id,
+        /// <summary>Alias of <see cref="Id"/>.</summary>
+        [GuidValue]
+        ID = Id,
 
         /// <summary>
         /// 名前を表す要素
@@ -81,6 +84,9 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// <remarks>整数．自動割り当てでないポート番号．最小値は0，最大値は65,535</remarks>
         [Int32Value(minValue: 0, maxValue: 65535)]
         Port,
+        /// <summary>Alias of <see cref="Port"/>.</summary>
+        [Int32Value(minValue: 0, maxValue: 65535)]
+        PortForSaving = Port,
 
         /// <summary>
         /// スレッドセーフにするかどうかを表す要素

@@ -17,6 +17,9 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// <remarks>文字列。ユニークなID</remarks>
         [GuidValue]
         Id,
+        /// <summary>Alias of <see cref="Id"/>.</summary>
+        [GuidValue]
+        RequestId = Id,
 
         /// <summary>
         /// 名前を表す要素

@@ -10,6 +10,7 @@ namespace Design.ORiN3.Configurator.Model.Data.App.AppOption
     {
         Local,
         Utc,
+        UTC = Utc,
     }
 
     /// <summary>

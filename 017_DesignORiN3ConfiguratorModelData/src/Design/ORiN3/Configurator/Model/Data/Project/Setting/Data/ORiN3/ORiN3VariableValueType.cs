@@ -111,5 +111,10 @@ namespace Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
         JsonObject,
         [Display(Name = "ParameterText", Order = 53)]
         ParameterText,
+        /// <summary>
+        /// No value type chosen yet: the type of a new variable.
+        /// </summary>
+        [Display(Name = "VT_EMPTY", Order = 54)]
+        VT_EMPTY,
     }
 }
