@@ -249,12 +249,7 @@ public partial class FileSettingPanelViewModel
     /// </summary>
     private Task OpenCoreAsync(Func<CancellationToken, Task> openAction)
     {
-        var dialogResult = _busyDialogService.Show(openAction);
-        if (dialogResult.Result == ButtonResult.Abort)
-        {
-            _messageBoxService.ShowError(Resources.Message_FailedToOpenFile, dialogResult.Parameters.GetData<Exception>());
-        }
-        RefreshStatus();
+        ExecuteBehindBusyDialog(openAction, Resources.Message_FailedToOpenFile);
         return Task.CompletedTask;
     }
 
@@ -266,14 +261,7 @@ public partial class FileSettingPanelViewModel
 
     [RelayCommand]
     private void Close()
-    {
-        var dialogResult = _busyDialogService.Show(async t => await Container.CloseAsync(CloseArguments, t).ConfigureAwait(false));
-        if (dialogResult.Result == ButtonResult.Abort)
-        {
-            _messageBoxService.ShowError(Resources.Message_FailedToCloseFile, dialogResult.Parameters.GetData<Exception>());
-        }
-        RefreshStatus();
-    }
+        => ExecuteBehindBusyDialog(t => Container.CloseAsync(CloseArguments, t), Resources.Message_FailedToCloseFile);
 
     [RelayCommand(CanExecute = nameof(CanReadCommand))]
     private void Read()

@@ -393,28 +393,27 @@ public abstract partial class ORiN3SettingPanelViewModel<T> : DockItemPanelViewM
     /// </summary>
     [RelayCommand]
     private void Create()
-        => ExecuteOnContainer((container, token) => container.CreateAsync(token), Resources.Message_FailedToCreate);
+        => ExecuteBehindBusyDialog(token => ORiN3ObjectContainer.CreateAsync(token), Resources.Message_FailedToCreate);
 
     /// <summary>
     /// Deletes this panel's object (and the objects below it) from the provider; the project data stays.
     /// </summary>
     [RelayCommand]
     private void Delete()
-        => ExecuteOnContainer((container, token) => container.DeleteAsync(token), Resources.Message_FailedToDelete);
+        => ExecuteBehindBusyDialog(token => ORiN3ObjectContainer.DeleteAsync(token), Resources.Message_FailedToDelete);
 
     /// <summary>
-    /// The call runs behind the busy dialog and a failure is shown with its exception. The container's
-    /// attached-changed message refreshes the panel's status.
+    /// Runs a call on the provider behind the busy dialog; a failure is shown once, with its exception,
+    /// and the panel's status is read again.
     /// </summary>
-    private void ExecuteOnContainer(Func<IORiN3Container, CancellationToken, Task> action, string failedMessage)
+    protected void ExecuteBehindBusyDialog(Func<CancellationToken, Task> action, string failedMessage)
     {
-        var container = ORiN3ObjectContainer;
-
-        var result = _busyDialogService.Show(async cancellationToken => await action(container, cancellationToken).ConfigureAwait(false), false);
+        var result = _busyDialogService.Show(async cancellationToken => await action(cancellationToken).ConfigureAwait(false), false);
         if (result.Result == ButtonResult.Abort)
         {
             _messageBoxService.ShowError(failedMessage, result.Parameters.GetData<Exception>());
         }
+        RefreshStatus();
     }
 
     private void DeleteMe()

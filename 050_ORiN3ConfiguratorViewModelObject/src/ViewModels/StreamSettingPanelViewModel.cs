@@ -16,8 +16,6 @@ using Design.ORiN3.Configurator.ViewModel.ObjectConfiguration;
 using System.Text;
 using System.Windows;
 using Galvolix.CommonUtilities.Windows.Wpf.Undo;
-using Galvolix.CommonUtilities.Windows.Wpf.Windows;
-using Prism.Services.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
 using Design.ORiN3.Provider.V1;
@@ -208,12 +206,7 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
         [RelayCommand]
         private void Open()
         {
-            var dialogResult = _busyDialogService.Show(async token => await Container.OpenAsync(OpenArguments, token).ConfigureAwait(false));
-            if (dialogResult.Result == ButtonResult.Abort)
-            {
-                _messageBoxService.ShowError(Resources.Message_FailedToOpenStream, dialogResult.Parameters.GetData<Exception>());
-            }
-            RefreshStatus();
+            ExecuteBehindBusyDialog(token => Container.OpenAsync(OpenArguments, token), Resources.Message_FailedToOpenStream);
             if (Container.Attached && Container.Opened && _cts is null)
             {
                 _ = ReadAsync();
@@ -222,14 +215,7 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
 
         [RelayCommand]
         private void Close()
-        {
-            var dialogResult = _busyDialogService.Show(async token => await Container.CloseAsync(CloseArguments, token).ConfigureAwait(false));
-            if (dialogResult.Result == ButtonResult.Abort)
-            {
-                _messageBoxService.ShowError(Resources.Message_FailedToCloseStream, dialogResult.Parameters.GetData<Exception>());
-            }
-            RefreshStatus();
-        }
+            => ExecuteBehindBusyDialog(token => Container.CloseAsync(CloseArguments, token), Resources.Message_FailedToCloseStream);
 
         private async Task ReadAsync()
         {

@@ -1,16 +1,11 @@
 using System.IO.Abstractions;
-using System.Reflection;
 using CommunityToolkit.Mvvm.Messaging;
 using Design.ORiN3.Configurator;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.Project;
 using Design.ORiN3.Configurator.Model.Persistence;
 using Design.ORiN3.Configurator.ViewModel.Docking;
-using Galvolix.CommonUtilities.Crypto;
-using Galvolix.CommonUtilities.Windows.Docking.Models.Data;
-using Galvolix.CommonUtilities.Windows.Docking.Models.Data.App;
 using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Creator;
-using Galvolix.CommonUtilities.Windows.Docking.Models.Data.Project;
 using Grpc.Net.Client;
 using Message.Client.ORiN3.RemoteEngine.Internal.V1;
 using Microsoft.Extensions.Configuration;
@@ -38,7 +33,7 @@ namespace ORiN3.Suite.Tests.ConfiguratorEngine;
 /// project data (045), the ORiN3 objects and remote engine getter (037), the engine client (023), the packages
 /// (007, registered in the app by AddRemoteEngineDialogServices) and the system log (043). The project holds one
 /// remote engine, at the core the test started. The WPF docking services (042) cannot load on net10.0: small
-/// doubles stand in for the layout the app state and the project vault keep.
+/// doubles (ConfiguratorServices) stand in for the layout the app state and the project vault keep.
 /// </summary>
 internal sealed class ConfiguratorEngineServices : IDisposable
 {
@@ -70,13 +65,13 @@ internal sealed class ConfiguratorEngineServices : IDisposable
             .AddSingleton<IFileSystem>(fileSystem)
             .AddSingleton<IRootDirectoryLocationProvider>(_location)
             .AddSingleton<IMessenger>(new WeakReferenceMessenger())
-            .AddSingleton<ICryptoService, CryptoService>()
+            .AddSingleton<ICryptoService, ConfiguratorServices.TestCryptoService>()
             .AddAppOptionService()
             .AddAppPersistenceService()
             .AddAppStateService()
-            .AddSingleton<IDockControlStateCreator, DockControlStateCreatorDouble>()
-            .AddSingleton<IProjectDisplayStateCreator, ProjectDisplayStateCreatorDouble>()
-            .AddSingleton<IProjectDisplayStateBuilder, ProjectDisplayStateBuilderDouble>()
+            .AddSingleton<IDockControlStateCreator, ConfiguratorServices.DockControlStateCreatorDouble>()
+            .AddSingleton<IProjectDisplayStateCreator, ConfiguratorServices.ProjectDisplayStateCreatorDouble>()
+            .AddSingleton<IProjectDisplayStateBuilder, ConfiguratorServices.ProjectDisplayStateBuilderDouble>()
             .AddORiN3sServices()
             .AddProjectDataServices()
             .AddRemoteEngineClientServices()
@@ -130,44 +125,6 @@ internal sealed class ConfiguratorEngineServices : IDisposable
     {
         Services.Dispose();
         _location.Dispose();
-    }
-
-    /// <summary>As the application's CryptoService (012).</summary>
-    private sealed class CryptoService : ICryptoService
-    {
-        private readonly DataCrypter _crypter = new("ORiN3.Configurator", 1000);
-        public byte[] Decrypt(byte[] encryptedData) => _crypter.Decrypt(encryptedData);
-        public byte[] Decrypt(string encryptedText) => _crypter.Decrypt(encryptedText);
-        public string DecryptString(byte[] encryptedData) => _crypter.DecryptString(encryptedData);
-        public string DecryptString(string encryptedText) => _crypter.DecryptString(encryptedText);
-        public byte[] Encrypt(byte[] plainData) => _crypter.Encrypt(plainData);
-        public byte[] Encrypt(string plainText) => _crypter.Encrypt(plainText);
-        public string EncryptString(byte[] plainData) => _crypter.EncryptString(plainData);
-        public string EncryptString(string plainText) => _crypter.EncryptString(plainText);
-    }
-
-    /// <summary>The splitter positions are only kept by the app state here; no test reads them.</summary>
-    private sealed class DockControlStateCreatorDouble : IDockControlStateCreator
-    {
-        public IDockControlState CreateDockControlState() => DispatchProxy.Create<IDockControlState, UnusedLayout>();
-    }
-
-    /// <summary>An empty default layout.</summary>
-    private sealed class ProjectDisplayStateBuilderDouble : IProjectDisplayStateBuilder
-    {
-        public List<IDockState> BuildProjectDisplayState() => new();
-    }
-
-    /// <summary>The layout vault is only kept by the project vault here; no test reads it.</summary>
-    private sealed class ProjectDisplayStateCreatorDouble : IProjectDisplayStateCreator
-    {
-        public IProjectDisplayStateVault Create(IEnumerable<IDockState> defaultDockStates) => DispatchProxy.Create<IProjectDisplayStateVault, UnusedLayout>();
-    }
-
-    public class UnusedLayout : DispatchProxy
-    {
-        protected override object Invoke(MethodInfo targetMethod, object[] args)
-            => targetMethod?.Name == nameof(IDisposable.Dispose) ? null : throw new NotSupportedException($"{targetMethod?.Name} is not used by these tests.");
     }
 }
 

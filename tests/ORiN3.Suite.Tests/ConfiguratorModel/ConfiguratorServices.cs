@@ -64,7 +64,7 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
         /// <summary>
         /// As the application's CryptoService (012).
         /// </summary>
-        private sealed class TestCryptoService : ICryptoService
+        internal sealed class TestCryptoService : ICryptoService
         {
             private readonly DataCrypter _crypter = new DataCrypter("ORiN3.Configurator", 1000);
             public byte[] Decrypt(byte[] encryptedData) => _crypter.Decrypt(encryptedData);
@@ -77,7 +77,7 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
             public string EncryptString(string plainText) => _crypter.EncryptString(plainText);
         }
 
-        private sealed class DockControlStateCreatorDouble : IDockControlStateCreator
+        internal sealed class DockControlStateCreatorDouble : IDockControlStateCreator
         {
             public IDockControlState CreateDockControlState() => new DockControlStateDouble();
         }
@@ -94,12 +94,12 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
             public void SetRightSplitterDistance(double value) => RightSplitterDistance = value;
         }
 
-        private sealed class ProjectDisplayStateBuilderDouble : IProjectDisplayStateBuilder
+        internal sealed class ProjectDisplayStateBuilderDouble : IProjectDisplayStateBuilder
         {
             public List<IDockState> BuildProjectDisplayState() => new();
         }
 
-        private sealed class ProjectDisplayStateCreatorDouble : IProjectDisplayStateCreator
+        internal sealed class ProjectDisplayStateCreatorDouble : IProjectDisplayStateCreator
         {
             public IProjectDisplayStateVault Create(IEnumerable<IDockState> defaultDockStates) => new ProjectDisplayStateVaultDouble(defaultDockStates);
         }
