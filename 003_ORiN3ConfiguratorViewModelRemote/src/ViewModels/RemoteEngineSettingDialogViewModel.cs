@@ -238,9 +238,9 @@ namespace ORiN3.Configurator.ViewModel.RemoteEngineService.ViewModels
             ManualPortInputFocusOutFunc = ManualPortInputFocusOut;
         }
 
-        public Func<string, string> PortInputFocusOutFunc { get; private set; }
+        public Func<string, string> PortInputFocusOutFunc { get; private set => SetProperty(ref field, value); }
 
-        public Func<string, string> ManualPortInputFocusOutFunc { get; private set; }
+        public Func<string, string> ManualPortInputFocusOutFunc { get; private set => SetProperty(ref field, value); }
 
         private string PortInputFocusOut(string portInputStr)
         {

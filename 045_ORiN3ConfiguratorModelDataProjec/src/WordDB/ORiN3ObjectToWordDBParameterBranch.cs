@@ -27,7 +27,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: controllerData.Id.ToString(),                               // ID
             Name: controllerData.Name,                                      // 名前
-            Type: NodeAttributeType.Controller,                        // 属性
+            Attribute: NodeAttributeType.Controller,                        // 属性
             Comment: controllerData.Comment,                                // コメント
             ChildrenDataArray: new List<IORiN3ObjectData>(controllerData.GetChildren()).AsReadOnly()
         );
@@ -52,7 +52,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: eventData.Id.ToString(),                                    // ID
             Name: eventData.Name,                                           // 名前
-            Type: NodeAttributeType.Event,                             // 属性
+            Attribute: NodeAttributeType.Event,                             // 属性
             Comment: eventData.Comment,                                     // コメント
             ChildrenDataArray: Array.Empty<IORiN3ObjectData>()              // 子供はいない
         );
@@ -66,7 +66,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: fileData.Id.ToString(),                                     // ID
             Name: fileData.Name,                                            // 名前
-            Type: NodeAttributeType.File,                              // 属性
+            Attribute: NodeAttributeType.File,                              // 属性
             Comment: fileData.Comment,                                      // コメント
             ChildrenDataArray: Array.Empty<IORiN3ObjectData>()              // 子供はいない
         );
@@ -80,7 +80,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: jobData.Id.ToString(),                                      // ID
             Name: jobData.Name,                                             // 名前
-            Type: NodeAttributeType.Job,                               // 属性
+            Attribute: NodeAttributeType.Job,                               // 属性
             Comment: jobData.Comment,                                       // コメント
             ChildrenDataArray: Array.Empty<IORiN3ObjectData>()              // 子供はいない
         );
@@ -94,7 +94,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: moduleData.Id.ToString(),                                   // ID
             Name: moduleData.Name,                                          // 名前
-            Type: NodeAttributeType.Module,                            // 属性
+            Attribute: NodeAttributeType.Module,                            // 属性
             Comment: moduleData.Comment,                                    // コメント
             ChildrenDataArray: new List<IORiN3ObjectData>(moduleData.GetChildren()).AsReadOnly()
         );
@@ -112,7 +112,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: orin3Data.Id.ToString(),                                    // ID
             Name: orin3Data.Name,                                           // 名前
-            Type: NodeAttributeType.ORiN3,                             // 属性
+            Attribute: NodeAttributeType.ORiN3,                             // 属性
             Comment: orin3Data.Comment,                                     // コメント
             ChildrenDataArray: new List<IORiN3ObjectData>(orin3Data.GetChildren()).AsReadOnly()
         );
@@ -126,7 +126,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: rootObjectData.Id.ToString(),                               // ID
             Name: rootObjectData.Name,                                      // 名前
-            Type: NodeAttributeType.RootObject,                        // 属性
+            Attribute: NodeAttributeType.RootObject,                        // 属性
             Comment: rootObjectData.Comment,                                // コメント
             ChildrenDataArray: new List<IORiN3ObjectData>(rootObjectData.GetChildren()).AsReadOnly()
         );
@@ -140,7 +140,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: streamData.Id.ToString(),                                   // ID
             Name: streamData.Name,                                          // 名前
-            Type: NodeAttributeType.Stream,                            // 属性
+            Attribute: NodeAttributeType.Stream,                            // 属性
             Comment: streamData.Comment,                                    // コメント
             ChildrenDataArray: Array.Empty<IORiN3ObjectData>()              // 子供はいない
         );
@@ -155,7 +155,7 @@ internal class ORiN3ObjectToWordDBParameterBranch : IORiN3ObjectTypeBranch
         RetValue = new WordDBParameter(
             Id: variableData.Id.ToString(),                                 // ID
             Name: variableData.Name,                                        // 名前
-            Type: NodeAttributeType.Variable,                          // 属性
+            Attribute: NodeAttributeType.Variable,                          // 属性
             Comment: variableData.Comment,                                  // コメント
             ChildrenDataArray: Array.Empty<IORiN3ObjectData>()              // 子供はいない
         );

@@ -10,5 +10,5 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
     /// Equality compares Children by reference, so two entries holding equal but separate
     /// collections are unequal.
     /// </summary>
-    internal record WordDBParameter(string Id, string Name, NodeAttributeType Type, string Comment, IReadOnlyCollection<IORiN3ObjectData> ChildrenDataArray);
+    internal record WordDBParameter(string Id, string Name, NodeAttributeType Attribute, string Comment, IReadOnlyCollection<IORiN3ObjectData> ChildrenDataArray);
 }

@@ -28,6 +28,18 @@ public partial class KeyValueParameters : UserControl
     }
 
     /// <summary>
+    /// The value types offered in the grid's value type column; null leaves the choice empty.
+    /// </summary>
+    public static readonly DependencyProperty ValueTypesProperty =
+        DependencyProperty.Register(nameof(ValueTypes), typeof(System.Collections.IEnumerable), typeof(KeyValueParameters), new FrameworkPropertyMetadata(null));
+
+    public System.Collections.IEnumerable? ValueTypes
+    {
+        get => (System.Collections.IEnumerable?)GetValue(ValueTypesProperty);
+        set => SetValue(ValueTypesProperty, value);
+    }
+
+    /// <summary>
     /// Defaults to true and binds two-way, so the checkbox writes straight back to the bound
     /// source.
     /// </summary>

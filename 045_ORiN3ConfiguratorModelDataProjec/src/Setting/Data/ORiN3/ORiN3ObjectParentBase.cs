@@ -85,7 +85,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
                     wordDBParameter.Id,
                     Id.ToString()!,
                     wordDBParameter.Name,
-                    wordDBParameter.Type,
+                    wordDBParameter.Attribute,
                     wordDBParameter.Comment));
         }
 

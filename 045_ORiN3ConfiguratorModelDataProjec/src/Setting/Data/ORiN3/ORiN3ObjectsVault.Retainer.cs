@@ -47,7 +47,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
             var x = new ORiN3ObjectToWordDBParameterBranch();
             ORiN3ObjectTypeSwitcher.Execute(x, data);
             var param = x.RetValue;
-            Messenger.Send(new AddWordRootMessage(param.Id, param.Name, param.Type, param.Comment));
+            Messenger.Send(new AddWordRootMessage(param.Id, param.Name, param.Attribute, param.Comment));
         }
 
         public void MoveORiN3Data(int oldIndex, int newIndex)

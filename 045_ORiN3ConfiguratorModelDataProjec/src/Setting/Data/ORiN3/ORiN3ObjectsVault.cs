@@ -339,7 +339,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
             Messenger.Send(new AddWordRootMessage(
                 param.Id,
                 param.Name,
-                param.Type,
+                param.Attribute,
                 param.Comment
                 ));
         }

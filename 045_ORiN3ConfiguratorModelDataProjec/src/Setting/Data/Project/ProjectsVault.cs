@@ -371,7 +371,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.Project
             ORiN3ObjectTypeSwitcher.Execute(parameterBranch, orin3Object);
             var parameter = parameterBranch.RetValue;
 
-            await _wordDBService.ReplaceNodeAsync(parameter.Id, parentId, parameter.Name, parameter.Type, parameter.Comment, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+            await _wordDBService.ReplaceNodeAsync(parameter.Id, parentId, parameter.Name, parameter.Attribute, parameter.Comment, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 
             foreach (var childOrin3Object in parameter.ChildrenDataArray)
             {
