@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ORiN3.Configurator.ViewModel.ObjectConfiguration.ViewModels;
@@ -24,5 +25,12 @@ public partial class AddORiN3ObjectDialog : UserControl
             SearchTextInput.SelectAll();
             e.Handled = true;
         }
+    }
+
+    private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+    {
+        // TreeView.SelectedItem cannot be bound, so the chosen collection is handed to the view model
+        // here; its change handler refills Objects and ignores null.
+        ((AddORiN3ObjectDialogViewModel)DataContext).SelectedCollection = (AddORiN3ObjectDialogViewModel.ObjectCollection)e.NewValue;
     }
 }

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ORiN3.Configurator.ViewModel.ObjectConfiguration.ViewModels;
@@ -18,5 +19,16 @@ public partial class ORiN3ObjectEditorDialog : UserControl
         // model, for example when GetService returned null.
         if (e.Key == Key.Delete)
             ((ORiN3ObjectEditorDialogViewModel)DataContext).RemoveCommand.Execute(null);
+    }
+
+    private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+    {
+        // TreeView.SelectedItem cannot be bound, so the chosen element is handed to the view model
+        // here; the type and value boxes and Remove follow SelectedElement. The null that follows a
+        // removal is not handed on, as OnKeyDown's Remove needs an element.
+        if (e.NewValue is ORiN3ObjectEditorDialogViewModel.ObjectElement element)
+        {
+            ((ORiN3ObjectEditorDialogViewModel)DataContext).SelectedElement = element;
+        }
     }
 }

@@ -144,6 +144,14 @@ public abstract class DockItemsCollectionBindingBehaviorBase : Behavior<DockCont
     if (dockItem != null)
     {
       dockItem.DataContext = dockItemPanelViewModel;
+      if (dockItemPanelViewModel is DockItemPanelViewModelBase panelViewModel)
+      {
+        // Closing, resizing and moving the panel reach its view model.
+        var behaviors = Interaction.GetBehaviors(dockItem);
+        behaviors.Add(new ClosePanelBehavior { CloseCommand = panelViewModel.ClosePanelCommand });
+        behaviors.Add(new ChangeSizeDockItemBehavior { ChangeSizeCommand = panelViewModel.ChangeSizeCommand });
+        behaviors.Add(new LayoutUpdateDockItemBehavior { UpdateLayoutCommand = panelViewModel.UpdateLayoutCommand });
+      }
 
       try
       {

@@ -267,8 +267,17 @@ public partial class ControllerSettingPanelViewModel : ORiN3SettingPanelViewMode
     /// <summary>
     /// The arguments are read when the call is made, so the latest edited values are used.
     /// </summary>
-    [RelayCommand]
     private Task OpenControllerAsync(CancellationToken t) => Container.OpenAsync(OpenArguments, t);
-    [RelayCommand]
     private Task CloseControllerAsync(CancellationToken t) => Container.CloseAsync(CloseArguments, t);
+
+    /// <summary>
+    /// Connects the controller behind the busy dialog; a failure is shown with its exception.
+    /// </summary>
+    [RelayCommand]
+    private void Connect()
+        => ExecuteBehindBusyDialog(OpenControllerAsync, Resources.Message_FailedToConnectController);
+
+    [RelayCommand]
+    private void Disconnect()
+        => ExecuteBehindBusyDialog(CloseControllerAsync, Resources.Message_FailedToDisconnectController);
 }

@@ -83,4 +83,16 @@ public partial class KeyValueParameters : UserControl
         get { return (ICommand?)GetValue(RemoveParameterCommandProperty); }
         set { SetValue(RemoveParameterCommandProperty, value); }
     }
+
+    /// <summary>
+    /// Run by a row's Edit button after the row is selected; null leaves the button without a command.
+    /// </summary>
+    public static readonly DependencyProperty EditParameterCommandProperty =
+        DependencyProperty.Register(nameof(EditParameterCommand), typeof(ICommand), typeof(KeyValueParameters), new UIPropertyMetadata(null));
+
+    public ICommand? EditParameterCommand
+    {
+        get => (ICommand?)GetValue(EditParameterCommandProperty);
+        set => SetValue(EditParameterCommandProperty, value);
+    }
 }
