@@ -82,6 +82,7 @@ public class CellFocusNavigationBehavior : Behavior<DataGrid>
         // the source even when no next cell is found.
         AssociatedObject.CommitEdit(DataGridEditingUnit.Cell, true);
         var cellInfo = AssociatedObject.CurrentCell;
+        if (!cellInfo.IsValid) return;
         cellInfo.Column.GetCellContent(cellInfo.Item)?.BindingGroup.CommitEdit();
 
         var nextCellInfo = Orientation == OrientationType.Horizontal
@@ -106,6 +107,7 @@ public class CellFocusNavigationBehavior : Behavior<DataGrid>
     {
         AssociatedObject.CommitEdit(DataGridEditingUnit.Cell, true);
         var cellInfo = AssociatedObject.CurrentCell;
+        if (!cellInfo.IsValid) return;
         cellInfo.Column.GetCellContent(cellInfo.Item)?.BindingGroup.CommitEdit();
 
         var nextCellInfo = Orientation == OrientationType.Horizontal
@@ -257,7 +259,8 @@ public class CellFocusNavigationBehavior : Behavior<DataGrid>
     private DataGridCell? GetCell(int rowIndex, int columnIndex)
     {
         var row = GetRow(rowIndex);
-        var presenter = FindVisualChild<DataGridCellsPresenter>(row!);
+        if (row is null) return null;
+        var presenter = FindVisualChild<DataGridCellsPresenter>(row);
         return presenter?.ItemContainerGenerator.ContainerFromIndex(columnIndex) as DataGridCell;
     }
 
