@@ -56,6 +56,26 @@ public class TextBoxBehaviour
         {
             textBox.TextChanged -= OnTextBoxTextChanged;
             textBox.Unloaded -= OnTextBoxUnloaded;
+            textBox.Loaded -= OnTextBoxLoaded;
+            textBox.Loaded += OnTextBoxLoaded;
+        }
+    }
+
+    private static void OnTextBoxLoaded(object sender, RoutedEventArgs e)
+    {
+        var textBox = sender as TextBox;
+        if (textBox == null)
+        {
+            return;
+        }
+
+        textBox.Loaded -= OnTextBoxLoaded;
+        textBox.TextChanged -= OnTextBoxTextChanged;
+        textBox.Unloaded -= OnTextBoxUnloaded;
+        if (GetScrollOnTextChanged(textBox))
+        {
+            textBox.TextChanged += OnTextBoxTextChanged;
+            textBox.Unloaded += OnTextBoxUnloaded;
         }
     }
 
