@@ -277,12 +277,12 @@ public class TextBoxWithPopupListBehavior : Microsoft.Xaml.Behaviors.Behavior<Te
                 string converted = AssociatedObject.Text.Substring(0, startIndex + 1) + text;
 
                 // 検索終了文字位置
-                int endIndex = AssociatedObject.Text.IndexOf(PartialUpdateSeparateCharacter, index);
+                int endIndex = AssociatedObject.Text.IndexOf(PartialUpdateSeparateCharacter, index + 1);
 
                 int newIndex = converted.Length;
-                // With no separator after the caret, or the caret right after the separator found,
-                // everything after startIndex is replaced: "ab/cd" with caret 3 becomes "ab/xyz".
-                if (endIndex <= startIndex + 1)
+                // With no separator after the caret, everything after startIndex is replaced:
+                // "ab/cd" with caret 3 becomes "ab/xyz".
+                if (endIndex < 0)
                 {
                     AssociatedObject.Text = AssociatedObject.Text.Substring(0, startIndex + 1) + text;
                 }
@@ -324,9 +324,9 @@ public class TextBoxWithPopupListBehavior : Microsoft.Xaml.Behaviors.Behavior<Te
             }
 
             {
-                int endIndex = AssociatedObject.Text.IndexOf(PartialUpdateSeparateCharacter, index);
+                int endIndex = AssociatedObject.Text.IndexOf(PartialUpdateSeparateCharacter, index + 1);
 
-                return endIndex <= startIndex + 1
+                return endIndex < 0
                     ? AssociatedObject.Text.Substring(startIndex + 1,
                         AssociatedObject.Text.Length - (startIndex + 1))
                     : AssociatedObject.Text.Substring(startIndex + 1,
