@@ -14,57 +14,57 @@ public partial class LineChart : ChartBase
             new FrameworkPropertyMetadata(OnSourcesPropertyChanged));
 
     public static readonly DependencyProperty DataCountProperty =
-        DependencyProperty.Register(nameof(DataCount), typeof(int), typeof(LineChart), new FrameworkPropertyMetadata(100));
+        DependencyProperty.Register(nameof(DataCount), typeof(int), typeof(LineChart), new FrameworkPropertyMetadata(100, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty TimeSpanProperty
         = DependencyProperty.Register(nameof(TimeSpan), typeof(TimeSpan), typeof(LineChart),
-            new FrameworkPropertyMetadata(new TimeSpan(1, 0, 0)));
+            new FrameworkPropertyMetadata(new TimeSpan(1, 0, 0), FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty XAxisTypeProperty =
         DependencyProperty.Register(nameof(XAxisType), typeof(ChartAxisType), typeof(LineChart),
-            new FrameworkPropertyMetadata(ChartAxisType.Count));
+            new FrameworkPropertyMetadata(ChartAxisType.Count, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty YMinProperty =
-        DependencyProperty.Register(nameof(YMin), typeof(double?), typeof(LineChart), new FrameworkPropertyMetadata(null));
+        DependencyProperty.Register(nameof(YMin), typeof(double?), typeof(LineChart), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty YMaxProperty =
-        DependencyProperty.Register(nameof(YMax), typeof(double?), typeof(LineChart), new FrameworkPropertyMetadata(null));
+        DependencyProperty.Register(nameof(YMax), typeof(double?), typeof(LineChart), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty AxisPenProperty =
         DependencyProperty.Register(nameof(AxisPen), typeof(Pen), typeof(LineChart),
-            new FrameworkPropertyMetadata(new Pen(Brushes.Black, 1)));
+            new FrameworkPropertyMetadata(new Pen(Brushes.Black, 1), FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty XTicksProperty =
-        DependencyProperty.Register(nameof(XTicks), typeof(int), typeof(LineChart), new FrameworkPropertyMetadata(1));
+        DependencyProperty.Register(nameof(XTicks), typeof(int), typeof(LineChart), new FrameworkPropertyMetadata(1, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty YTicksProperty =
-        DependencyProperty.Register(nameof(YTicks), typeof(int), typeof(LineChart), new FrameworkPropertyMetadata(0));
+        DependencyProperty.Register(nameof(YTicks), typeof(int), typeof(LineChart), new FrameworkPropertyMetadata(0, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty TickPenProperty =
         DependencyProperty.Register(nameof(TickPen), typeof(Pen), typeof(LineChart),
-            new FrameworkPropertyMetadata(new Pen(Brushes.Black, 1)));
+            new FrameworkPropertyMetadata(new Pen(Brushes.Black, 1), FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty XValueFormatProperty =
         DependencyProperty.Register(nameof(XValueFormat), typeof(string), typeof(LineChart),
-            new FrameworkPropertyMetadata("0"));
+            new FrameworkPropertyMetadata("0", FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty YValueFormatProperty =
         DependencyProperty.Register(nameof(YValueFormat), typeof(string), typeof(LineChart),
-            new FrameworkPropertyMetadata("0.00"));
+            new FrameworkPropertyMetadata("0.00", FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty ShowMaxLineProperty =
-        DependencyProperty.Register(nameof(ShowMaxLine), typeof(bool), typeof(LineChart), new FrameworkPropertyMetadata(false));
+        DependencyProperty.Register(nameof(ShowMaxLine), typeof(bool), typeof(LineChart), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty MaxLinePenProperty =
         DependencyProperty.Register(nameof(MaxLinePen), typeof(Pen), typeof(LineChart),
-            new FrameworkPropertyMetadata(new Pen(Brushes.Red, 1)));
+            new FrameworkPropertyMetadata(new Pen(Brushes.Red, 1), FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty ShowMinLineProperty =
-        DependencyProperty.Register(nameof(ShowMinLine), typeof(bool), typeof(LineChart), new FrameworkPropertyMetadata(false));
+        DependencyProperty.Register(nameof(ShowMinLine), typeof(bool), typeof(LineChart), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty MinLinePenProperty =
         DependencyProperty.Register(nameof(MinLinePen), typeof(Pen), typeof(LineChart),
-            new FrameworkPropertyMetadata(new Pen(Brushes.Blue, 1)));
+            new FrameworkPropertyMetadata(new Pen(Brushes.Blue, 1), FrameworkPropertyMetadataOptions.AffectsRender));
 
 
     public LineChart()
@@ -84,17 +84,19 @@ public partial class LineChart : ChartBase
     private static void OnSourcesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
         var o = d as LineChart;
+        if (o == null)
+            return;
         if (e.OldValue is INotifyPropertyChanged oldINotifyPropertyChanged)
-            oldINotifyPropertyChanged.PropertyChanged -= ColldataOnPropertyChanged;
+            oldINotifyPropertyChanged.PropertyChanged -= o.ColldataOnPropertyChanged;
         if (e.NewValue is INotifyPropertyChanged newINotifyPropertyChanged)
-            newINotifyPropertyChanged.PropertyChanged += ColldataOnPropertyChanged;
+            newINotifyPropertyChanged.PropertyChanged += o.ColldataOnPropertyChanged;
 
-        return;
+        o.InvalidateVisual();
+    }
 
-        void ColldataOnPropertyChanged(object? sender, PropertyChangedEventArgs args)
-        {
-            o?.Dispatcher.BeginInvoke(() => { o.InvalidateVisual(); });
-        }
+    private void ColldataOnPropertyChanged(object? sender, PropertyChangedEventArgs args)
+    {
+        Dispatcher.BeginInvoke(() => { InvalidateVisual(); });
     }
 
 
@@ -275,7 +277,7 @@ public partial class LineChart : ChartBase
                             DrawDateTimeLine(drawingContext, chartArea, valueRect, series.Pen, lineData[i], lineData[i + 1]);
                         }
                     }
-                    else
+                    else if (lineData.Length == 1)
                     {
                         DrawDateTimePoint(drawingContext, chartArea, valueRect, series.Pen, lineData[0]);
                     }
@@ -343,35 +345,35 @@ public partial class LineChart : ChartBase
 
         if (point1.X < chartArea.Left)
         {
-            point1.Y += inv_ratioY * (chartArea.Left - point1.X) / w;
+            point1.Y += inv_ratioY * (chartArea.Left - point1.X);
             point1.X = chartArea.Left;
         }
 
         if (point1.Y < chartArea.Top)
         {
-            point1.X += inv_ratioX * (chartArea.Top - point1.Y) / h;
+            point1.X += inv_ratioX * (chartArea.Top - point1.Y);
             point1.Y = chartArea.Top;
         }
         else if (point1.Y > chartArea.Bottom)
         {
-            point1.X += inv_ratioX * (point1.Y - chartArea.Bottom) / h;
+            point1.X += inv_ratioX * (chartArea.Bottom - point1.Y);
             point1.Y = chartArea.Bottom;
         }
 
         if (point2.X > chartArea.Right)
         {
-            point2.Y -= inv_ratioY * (point2.X - chartArea.Right) / w;
+            point2.Y -= inv_ratioY * (point2.X - chartArea.Right);
             point2.X = chartArea.Right;
         }
 
         if (point2.Y < chartArea.Top)
         {
-            point2.X -= inv_ratioX * (chartArea.Top - point2.Y) / h;
+            point2.X -= inv_ratioX * (point2.Y - chartArea.Top);
             point2.Y = chartArea.Top;
         }
         else if (point2.Y > chartArea.Bottom)
         {
-            point2.X -= inv_ratioX * (point2.Y - chartArea.Bottom) / h;
+            point2.X -= inv_ratioX * (point2.Y - chartArea.Bottom);
             point2.Y = chartArea.Bottom;
         }
     }
@@ -517,6 +519,11 @@ public partial class LineChart : ChartBase
             yMin = param.Min;
             scaleNum = param.ScaleNum;
         }
+
+        if (YMin.HasValue)
+            yMin = YMin.Value;
+        if (YMax.HasValue)
+            yMax = YMax.Value;
 
         // Equal bounds would make GetVerticalCoordinates divide by zero, so a flat series is given
         // a one-unit range.
