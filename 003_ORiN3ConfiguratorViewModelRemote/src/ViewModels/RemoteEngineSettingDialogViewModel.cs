@@ -177,7 +177,9 @@ namespace ORiN3.Configurator.ViewModel.RemoteEngineService.ViewModels
             // The displayed strings are parsed here rather than trusting Port and ManualPort,
             // since the focus-out handlers only update those on valid input; an unparsable text
             // box blocks confirmation instead of silently using the last good value.
-            if (HasErrors || !int.TryParse(DisplayedPort, out int port) || !int.TryParse(DisplayedManualPort, out int manualPort))
+            if (HasErrors || !int.TryParse(DisplayedPort, out int port) || !int.TryParse(DisplayedManualPort, out int manualPort)
+                || port < 1 || port > 65535
+                || (ManualPortSpecified && (manualPort < 1 || manualPort > 65535)))
             {
                 _messageBoxService.ShowWarning(Resources.Message_InvalidValues);
                 return;
