@@ -106,7 +106,17 @@ internal class EncKeyCollector : IEncKeyCollector
             // Each DLL gets its own load context, so plugins with clashing dependency versions can
             // still load side by side.
             var plCtx = new PluginLoadContext(file.FullName);
-            yield return plCtx.LoadFromAssemblyPath(file.FullName);
+            Assembly assembly;
+            try
+            {
+                assembly = plCtx.LoadFromAssemblyPath(file.FullName);
+            }
+            catch (BadImageFormatException)
+            {
+                // Native (non-managed) DLLs are not assemblies and are skipped.
+                continue;
+            }
+            yield return assembly;
         }
     }
 
