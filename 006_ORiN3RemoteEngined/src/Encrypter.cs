@@ -22,7 +22,7 @@ internal static class Encrypter
         // The writer is flushed first so buffered text reaches the crypto stream before the bytes
         // are read out.
         streamWriter.Flush();
-        cryptoStream.Flush();
+        cryptoStream.FlushFinalBlock();
         memoryStream.Flush();
 
         return Convert.ToBase64String(memoryStream.ToArray());
