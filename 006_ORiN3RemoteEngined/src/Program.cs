@@ -166,12 +166,12 @@ internal class Program
             await remoteEnginedService.InitAsync(default).ConfigureAwait(true);
             await remoteEnginedService.StartAsync().ConfigureAwait(true);
         });
-        // The handler is async void, so the host does not wait for StopAsync; only the core stop
-        // below is forced to complete by blocking on Wait.
-        app.Lifetime.ApplicationStopping.Register(async () =>
+        // The handler is synchronous, so the host waits for StopAsync and for the core stop
+        // below, which is forced to complete by blocking on Wait.
+        app.Lifetime.ApplicationStopping.Register(() =>
         {
             var remoteEnginedService = app.Services.GetRequiredService<RemoteEnginedServiceImpl>();
-            await remoteEnginedService.StopAsync().ConfigureAwait(true);
+            remoteEnginedService.StopAsync().GetAwaiter().GetResult();
             var internalActionFactory = app.Services.GetRequiredService<IInternalActionFactory>();
             var stopAction = internalActionFactory.CreateStopRemoteEngineCoreAction();
             try
