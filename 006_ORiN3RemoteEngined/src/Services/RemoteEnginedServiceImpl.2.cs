@@ -291,9 +291,9 @@ namespace ORiN3.RemoteEngined.Services
                     continue;
                 }
                 var item = auth as AuthorityFileBodyData;
-                // The cast gives null for records that are not AuthorityFileBodyData, and reading
-                // ActionType on null throws.
-                if(item.ActionType != AuthorityActionType.Allow) continue;
+                // The cast gives null for records that are not AuthorityFileBodyData, and those
+                // records are skipped.
+                if(item is null || item.ActionType != AuthorityActionType.Allow) continue;
                 var response = new ListAuthorityResponse()
                 {
                     Common = new() { ResultCode = RemoteEngineResultCode.Success },
@@ -608,10 +608,9 @@ namespace ORiN3.RemoteEngined.Services
                         isOk = expirationDatetime.TryParseLocalDateTime(out var dateTime);
                         if (isOk)
                         {
-                            // The absolute time is normalised here, but line 595 writes the raw
-                            // string back over it. The stored value is therefore the string the
-                            // caller sent.
-                            request.ExpirationDatetime.ExpirationDatetime = dateTime.ToString(Definitions.DateTimeFormat);
+                            // The absolute time is normalised here, and the normalised string is
+                            // the value that is stored.
+                            expirationDatetime = dateTime.ToString(Definitions.DateTimeFormat);
                             break;
                         }
                         else
@@ -630,6 +629,8 @@ namespace ORiN3.RemoteEngined.Services
                             throw new RemoteEngineException(RemoteEngineResultCode.WrongDateTimeFormat, expirationDatetime, e.Message);
                         }
                     case ExpirationTimeType.Unlimited:
+                        expirationDatetime = AuthExpirationDatetime.UnlimitedValue;
+                        isOk = true;
                         break;
                     default:
                         throw new ArgumentOutOfRangeException(nameof(request.ExpirationDatetime.TimeType));
