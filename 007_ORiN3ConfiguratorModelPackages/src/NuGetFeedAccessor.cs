@@ -58,7 +58,7 @@ class NuGetFeedAccessor : IPackageFeedAccessor
             }
             foreach (var package in searchResult)
             {
-                var tags = package.Tags.Split(',', StringSplitOptions.TrimEntries);
+                var tags = (package.Tags ?? string.Empty).Split(',', StringSplitOptions.TrimEntries);
                 if (targetTags.Length != 0 && tags.Intersect(targetTags).Any() == false)
                 {
                     continue;
