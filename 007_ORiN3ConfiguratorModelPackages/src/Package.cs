@@ -98,7 +98,7 @@ class Package : IPackage
             LicenseUrl = data.LicenseUrl?.ToString() ?? string.Empty,
             ProjectUrl = data.ProjectUrl?.ToString() ?? string.Empty,
             Summary = data.Summary,
-            Tags = data.Tags.Split(',', StringSplitOptions.TrimEntries),
+            Tags = data.Tags?.Split(',', StringSplitOptions.TrimEntries) ?? Array.Empty<string>(),
             Title = data.Title
         };
     }
