@@ -68,7 +68,7 @@ namespace ORiN3.Configurator.Model.Packages
                 {
                     // A package is yielded only if it carries at least one of the given tags, so
                     // an empty tag array yields nothing.
-                    if (tags.Any(metadata.Tags.Contains))
+                    if (metadata.Tags != null && tags.Any(metadata.Tags.Contains))
                     {
                         yield return metadata;
                     }
