@@ -74,7 +74,7 @@ internal class ProvInstallCommand : System.CommandLine.Command
                 RemoteEngineResultCode.ProviderPackageNotFound,
                 RemoteEngineResultCode.ProviderPackageNotFound.ToMessage(pathArgument)));
             console.WriteLine("Installing provider failed");
-            return;
+            throw new ErrorHandledException(RemoteEngineResultCode.ProviderPackageNotFound);
         }
         catch (DirectoryNotFoundException)
         {
@@ -82,7 +82,7 @@ internal class ProvInstallCommand : System.CommandLine.Command
                 RemoteEngineResultCode.ProviderPackageNotFound,
                 RemoteEngineResultCode.ProviderPackageNotFound.ToMessage(pathArgument)));
             console.WriteLine("Installing provider failed");
-            return;
+            throw new ErrorHandledException(RemoteEngineResultCode.ProviderPackageNotFound);
         }
         catch (UnauthorizedAccessException)
         {
@@ -107,7 +107,9 @@ internal class ProvInstallCommand : System.CommandLine.Command
 
             console.WriteLine(message);
             console.WriteLine("Installing provider failed");
-            return;
+            throw new ErrorHandledException(allowToReadFileList ?
+                RemoteEngineResultCode.ProviderPackageCannotBeAccessed :
+                RemoteEngineResultCode.ProviderPackageDirectoryCannotBeAccessed);
         }
 
         // The connection is opened only after the package has been read, so an unreadable file

@@ -107,8 +107,8 @@ public class CliInputRuleTests : IClassFixture<CliWithoutDaemonFixture>
         var package = Path.ChangeExtension(MissingFile(), ".orin3provider");
         var result = await RunAsync("", "prov", "install", package);
 
-        // The command reports the missing package and returns without an error code.
-        Assert.Equal(0, result.ExitCode);
+        // The command reports the missing package and ends with an error code.
+        Assert.NotEqual(0, result.ExitCode);
         Assert.Contains(Code(RemoteEngineResultCode.ProviderPackageNotFound), result.StdOut);
         Assert.Contains(package, result.StdOut);
         Assert.Contains("Installing provider failed", result.StdOut);
