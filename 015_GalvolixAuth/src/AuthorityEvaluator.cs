@@ -25,8 +25,8 @@ namespace Galvolix.Auth
         /// </summary>
         private readonly Dictionary<Guid, ResourceAuthority> _resourceAuthorities = new Dictionary<Guid, ResourceAuthority>();
         /// <summary>
-        /// Results are cached per name, groups, source address and action and are never cleared
-        /// here, so adding, changing or removing rules leaves earlier cached results in place.
+        /// Results are cached per name, groups, source address and action and are cleared
+        /// whenever rules are added, changed or removed.
         /// </summary>
         private readonly Dictionary<string, AuthorityEffectType> _cache = new Dictionary<string, AuthorityEffectType>();
 
@@ -52,8 +52,7 @@ namespace Galvolix.Auth
         /// <returns>キャッシュのキー</returns>
         internal static string CreateCacheKey(string name, string[] groups, IPAddress srcIpAddress, string action)
         {
-            // Parts are concatenated with no separator, so name "ab" with group "c" and name "a"
-            // with group "bc" produce the same key and share one cached result.
+            // Parts are length-prefixed so that different combinations never produce the same key.
             var ipAddress = srcIpAddress.ToString();
 
             var sb = new StringBuilder(
@@ -62,12 +61,13 @@ namespace Galvolix.Auth
                 + ipAddress.Length
                 + action.Length);
 
-            sb.Append(name);
+            sb.Append(name.Length).Append(':').Append(name);
+            sb.Append(groups.Length).Append(':');
             foreach (var group in groups)
             {
-                sb.Append(group);
+                sb.Append(group.Length).Append(':').Append(group);
             }
-            sb.Append(ipAddress);
+            sb.Append(ipAddress.Length).Append(':').Append(ipAddress);
             sb.Append(action);
 
             return sb.ToString();
@@ -210,6 +210,7 @@ namespace Galvolix.Auth
             }
 
             _resourceAuthorities.Add(Guid.NewGuid(), resourceAuthority);
+            _cache.Clear();
         }
 
         /// <summary>
@@ -238,6 +239,7 @@ namespace Galvolix.Auth
         public void RemoveResourceAuthority(Guid key)
         {
             _resourceAuthorities.Remove(key);
+            _cache.Clear();
         }
 
         /// <summary>
@@ -250,6 +252,7 @@ namespace Galvolix.Auth
             // The indexer inserts when the key is absent, so an unknown key adds a rule rather
             // than failing.
             _resourceAuthorities[key] = resourceAuthority;
+            _cache.Clear();
         }
 
         /// <summary>
@@ -260,9 +263,8 @@ namespace Galvolix.Auth
         {
             // Converter をオプションに登録済みか確認
             bool registered = false;
-            // The converter is added to the caller's options object; after its first use a
-            // JsonSerializerOptions is read-only, and adding then throws
-            // InvalidOperationException.
+            // The converter is added to the given options object; the callers pass a fresh copy,
+            // since after its first use a JsonSerializerOptions is read-only.
             foreach (var converter in option.Converters)
             {
                 if (converter.GetType() == typeof(AuthorityEvaluatorSerializer))
@@ -286,6 +288,7 @@ namespace Galvolix.Auth
         /// <returns>JSON 文字列</returns>
         public string ConvertToJson(JsonSerializerOptions option)
         {
+            option = new JsonSerializerOptions(option);
             AddSerializerIfNeed(option);
             return JsonSerializer.Serialize(this, option);
         }
@@ -298,6 +301,7 @@ namespace Galvolix.Auth
         /// <returns>AuthorityEvaluator クラスの新しいインスタンス</returns>
         public static AuthorityEvaluator ConvertFromJson(string json, JsonSerializerOptions option)
         {
+            option = new JsonSerializerOptions(option);
             AddSerializerIfNeed(option);
             // A JSON null deserializes to null, which is turned into JsonException so callers
             // never get a null evaluator.
