@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Galvolix.Auth.Data;
 using Galvolix.CommonUtilities.Net;
@@ -145,6 +146,10 @@ namespace Galvolix.Auth.Condition
             {
                 // A non-numeric prefix throws FormatException.
                 var cider = int.Parse(pattern.Substring(slashIndex + 1, pattern.Length - slashIndex - 1)); // スラッシュ以降を切り出して整数に変換する
+                if (networkIpAddress.AddressFamily == AddressFamily.InterNetworkV6)
+                {
+                    return IsPrefixMatch(networkIpAddress.GetAddressBytes(), copiedIpAddress.GetAddressBytes(), cider);
+                }
                 var mask = GetSubnetMask(networkIpAddress, cider);
                 var network = GetIpLongValue(networkIpAddress) & mask;
                 // An IPv4 pattern against an IPv6 address compares values of different widths,
@@ -153,6 +158,28 @@ namespace Galvolix.Auth.Condition
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// 先頭 cider ビットが一致するかどうかを返します。
+        /// </summary>
+        private static bool IsPrefixMatch(byte[] network, byte[] address, int cider)
+        {
+            if (network.Length != address.Length)
+            {
+                return false;
+            }
+
+            for (var i = 0; i < network.Length * 8 && i < cider; i++)
+            {
+                var bit = 0x80 >> (i % 8);
+                if ((network[i / 8] & bit) != (address[i / 8] & bit))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         /// <summary>
