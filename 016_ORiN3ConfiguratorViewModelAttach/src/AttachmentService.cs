@@ -162,13 +162,20 @@ namespace ORiN3.Configurator.ViewModel.Attach
                         // back to the target by the id's string form.
                         var target = targets.Single(x => x.Id.ToString() == dialogResult.AttachTarget.EndPoint);
 
-                        // An error here is not reported and does not stop the walk, unlike the
-                        // single-match case, which goes through DoAttachAction.
-                        _ = this._busyDialogService.Show(async (token) =>
+                        // An error here is reported and stops the walk, as in the single-match
+                        // case, which goes through DoAttachAction.
+                        var result2 = this._busyDialogService.Show(async (token) =>
                         {
                             await this._orin3Attacher.AttachAsync(target, controllerData, token).ConfigureAwait(true);
                             await this._orin3Attacher.RefreshChildrenCacheAsync(controllerData, token).ConfigureAwait(true);
                         }, true);
+
+                        if (result2.Result == ButtonResult.Abort)
+                        {
+                            var ex = result2.Parameters.GetValue<Exception>(typeof(Exception).ToString());
+                            this._messageBoxService.ShowError(Properties.Resources.Message_FailedToAttach, ex);
+                            return AttachCoreResult.CancelAll;
+                        }
                     }
                     break;
             }
@@ -316,11 +323,18 @@ namespace ORiN3.Configurator.ViewModel.Attach
 
                         var target = targets.Single(x => x.Id.ToString() == dialogResult.AttachTarget.EndPoint);
 
-                        _ = this._busyDialogService.Show(async (token) =>
+                        var result2 = this._busyDialogService.Show(async (token) =>
                         {
                             await this._orin3Attacher.AttachAsync(target, moduleData, token).ConfigureAwait(true);
                             await this._orin3Attacher.RefreshChildrenCacheAsync(moduleData, token).ConfigureAwait(true);
                         }, true);
+
+                        if (result2.Result == ButtonResult.Abort)
+                        {
+                            var ex = result2.Parameters.GetValue<Exception>(typeof(Exception).ToString());
+                            this._messageBoxService.ShowError(Properties.Resources.Message_FailedToAttach, ex);
+                            return AttachCoreResult.CancelAll;
+                        }
                     }
                     break;
             }
