@@ -60,11 +60,7 @@ public class AppOptionSaver : IAppOptionSaver
             await _appOptionDataHandler.SaveAppOptionAsync(tempFile, cts.Token).ConfigureAwait(true);
 
             // The real file is replaced only after the temporary write has finished.
-            if (file.Exists)
-            {
-                await file.SafeDeleteAsync().ConfigureAwait(true);
-            }
-            _fileSystem.File.Move(tempFile.FullName, file.FullName);
+            _fileSystem.File.Move(tempFile.FullName, file.FullName, true);
         }
         catch (OperationCanceledException) when (token.IsCancellationRequested) { }
         catch (Exception ex)
