@@ -67,7 +67,7 @@ internal class FileReader : IFileReader
 
         // using呼出し先で展開が一時的に高くなるのを防ぐため、独自でスコープを定義している
         {
-            using var fileStream = _fileSystem.File.Open(filePath, FileMode.Open);
+            using var fileStream = _fileSystem.File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             var length = fileStream.Length;
             // The whole file is held in memory, and its length must fit in an array.
             var content = new byte[length];
