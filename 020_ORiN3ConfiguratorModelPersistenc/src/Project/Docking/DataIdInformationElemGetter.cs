@@ -54,9 +54,9 @@ namespace ORiN3.Configurator.Model.Persistence.Project.Docking
                         genericString.Append(',');
                     }
                 }
-                // The prefix is the assembly name plus the short name with its backtick arity, not
-                // the declaring namespace.
-                return $"{type.Assembly.GetName().Name}.{type.Name}[{genericString}], {type.Assembly.GetName().Name}";
+                // The prefix is the declaring namespace plus the short name with its backtick arity,
+                // not the assembly name.
+                return $"{type.Namespace}.{type.Name}[{genericString}], {type.Assembly.GetName().Name}";
             }
         }
     }
