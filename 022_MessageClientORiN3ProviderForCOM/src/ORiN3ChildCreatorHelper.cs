@@ -329,11 +329,16 @@ namespace Message.Client.ORiN3.Provider.ForCOM
             }
             catch (TypeSwitcherException ex)
             {
-                // The switcher wraps exceptions thrown inside a case. Rethrowing the inner one
-                // lets it reach the caller unchanged, but it loses its original stack trace.
+                // The switcher wraps exceptions thrown inside a case. The inner one is mapped the
+                // same way as the handlers below.
                 if (ex.InnerException != null)
                 {
-                    throw ex.InnerException;
+                    throw ex.InnerException switch
+                    {
+                        ProviderForCOMException comEx => comEx,
+                        ProviderClientException clientEx => new ProviderForCOMException(ProviderHResult.Unknown, clientEx.Message, clientEx),
+                        _ => new ProviderForCOMException(ProviderHResult.Unknown, $"Unknown error occurred. [detail={ex.InnerException}]", ex.InnerException),
+                    };
                 }
                 throw new ProviderForCOMException(ProviderHResult.Unknown, $"Unknown error occurred. [detail={ex}]", ex);
             }
