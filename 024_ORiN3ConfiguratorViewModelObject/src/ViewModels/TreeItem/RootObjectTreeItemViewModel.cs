@@ -254,6 +254,11 @@ public partial class RootObjectTreeItemViewModel :
             // Abort the exception is shown and the removal message is not sent.
             var result = _busyDialogService.Show(
                 async cancellationToken => await _orin3ContainerDisposer.DeleteAndRemoveData(Id, Parent, cancellationToken).ConfigureAwait(false));
+            if (result.Result == ButtonResult.Cancel)
+            {
+                return;
+            }
+
             if (result.Result == ButtonResult.Abort)
             {
                 var e = result.Parameters.GetData<Exception>();
