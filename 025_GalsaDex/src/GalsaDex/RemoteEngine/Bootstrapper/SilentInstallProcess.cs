@@ -137,12 +137,23 @@ namespace GalsaDex.RemoteEngine.Bootstrapper
         private void OnExecuteComplete(object? sender, ExecuteCompleteEventArgs e)
         {
             _bootstrapper.Engine.Log(LogLevel.Standard, $"{nameof(OnExecuteComplete)} : {nameof(e.Status)} = {e.Status}");
+            if (e.Status < 0)
+            {
+                _bootstrapper.ExitCode = 1;
+            }
             _bootstrapper.BootstrapperDispatcher.InvokeShutdown();
         }
 
         private void OnPlanComplete(object? sender, PlanCompleteEventArgs e)
         {
             _bootstrapper.Engine.Log(LogLevel.Standard, $"{nameof(OnPlanComplete)} : {nameof(e.Status)} = {e.Status}");
+            if (e.Status < 0)
+            {
+                _bootstrapper.Engine.Log(LogLevel.Error, "Failed to plan the " + (_bootstrapper.IsUninstall ? "uninstall" : "install") + ".");
+                _bootstrapper.ExitCode = 1;
+                _bootstrapper.BootstrapperDispatcher.InvokeShutdown();
+                return;
+            }
 
             // Apply needs a window handle. EnsureHandle creates one for the hidden window without
             // showing it.
