@@ -463,8 +463,8 @@ namespace GalsaDex.RemoteEngine.Bootstrapper
         {
             _bootstrapper.Engine.Log(LogLevel.Standard, $"{nameof(OnPlanComplete)} : {nameof(PlanCompleteEventArgs.Status)} = {e.Status}");
 
-            // A negative HRESULT means planning failed; nothing is applied and no end page is
-            // shown from here.
+            // A negative HRESULT means planning failed; nothing is applied and the end page is
+            // shown with the failed message.
             if (e.Status >= 0)
             {
                 Dispatcher.Invoke(new Action(() =>
@@ -473,6 +473,10 @@ namespace GalsaDex.RemoteEngine.Bootstrapper
                     // window.
                     _bootstrapper.Engine.Apply(new WindowInteropHelper(this).Handle);
                 }));
+            }
+            else
+            {
+                Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(ShowEndPage));
             }
         }
 
