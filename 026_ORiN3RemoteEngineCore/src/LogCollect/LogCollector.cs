@@ -236,11 +236,11 @@ internal class LogCollector : ILogCollector
             && endDateTimeUtc != DateTime.MinValue
             && startDateTimeUtc < endDateTimeUtc)
         {
-            // A file qualifies only if it was created on or after the start and last written on or
-            // before the end, i.e. wholly inside the range.
+            // A file qualifies if it was created on or before the end and last written on or
+            // after the start, i.e. its lifetime overlaps the range.
             files = files.Where(
-                x => startDateTimeUtc <= x.CreationTimeUtc
-                    && x.LastWriteTimeUtc <= endDateTimeUtc);
+                x => x.CreationTimeUtc <= endDateTimeUtc
+                    && startDateTimeUtc <= x.LastWriteTimeUtc);
         }
 
         foreach (IFileInfo file in files)
