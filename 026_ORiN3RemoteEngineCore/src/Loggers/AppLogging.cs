@@ -68,7 +68,7 @@ namespace ORiN3.RemoteEngine.Core.Loggers
 
             if (OperatingSystem.IsWindows())
             {
-                var rule = new FileSystemAccessRule(new System.Security.Principal.NTAccount("everyone"), FileSystemRights.Modify, AccessControlType.Allow);
+                var rule = new FileSystemAccessRule(new System.Security.Principal.NTAccount("everyone"), FileSystemRights.Read, AccessControlType.Allow);
                 var security = file.GetAccessControl();
                 security.AddAccessRule(rule);
                 file.SetAccessControl(security);
@@ -77,8 +77,8 @@ namespace ORiN3.RemoteEngine.Core.Loggers
 
             if (OperatingSystem.IsLinux())
             {
-                var unixFileMode = UnixFileMode.OtherExecute | UnixFileMode.OtherWrite | UnixFileMode.OtherRead | UnixFileMode.GroupExecute | UnixFileMode.GroupWrite | UnixFileMode.GroupRead
-                                 | UnixFileMode.UserExecute | UnixFileMode.UserWrite | UnixFileMode.UserRead;
+                var unixFileMode = UnixFileMode.OtherRead | UnixFileMode.GroupRead
+                                 | UnixFileMode.UserWrite | UnixFileMode.UserRead;
                 File.SetUnixFileMode(file.FullName, unixFileMode);
                 return;
             }
