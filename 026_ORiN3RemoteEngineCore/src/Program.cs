@@ -212,6 +212,7 @@ internal class Program
                             // Only HTTP/2 is offered on TLS gRPC endpoints. Plain endpoints keep
                             // the Kestrel default protocols.
                             listenOpt.Protocols = HttpProtocols.Http2;
+                            var clientEndpoint = new AsyncLocal<IPEndPoint?>();
 
                             // This middleware is registered before UseHttps, so it runs before the
                             // TLS handshake and the endpoint is in place when
@@ -221,12 +222,12 @@ internal class Program
                                 if (endpoint.EnableClientAuthentication)
                                 {
                                     var remoteEndpoint = context.RemoteEndPoint;
-                                    // The remote endpoint is stored in a singleton here so the
-                                    // certificate validation callback, which only receives the
-                                    // certificate, can compare it with the SAN. The value is
-                                    // shared by all connections, so validation reads whatever
-                                    // endpoint was stored last.
+                                    // The remote endpoint is stored here so the certificate
+                                    // validation callback, which only receives the certificate,
+                                    // can compare it with the SAN. The value kept for validation
+                                    // flows with this connection's handshake only.
                                     listenOpt.ApplicationServices.GetRequiredService<IClientAuthenticationContext>().Endpoint = remoteEndpoint as IPEndPoint;
+                                    clientEndpoint.Value = remoteEndpoint as IPEndPoint;
                                 }
 
                                 await next(context).ConfigureAwait(false);
@@ -243,7 +244,7 @@ internal class Program
                                 {
                                     // クライアント クライアント検証
                                     var context = listenOpt.ApplicationServices.GetRequiredService<IClientAuthenticationContext>();
-                                    var remoteEndpoint = context.Endpoint;
+                                    var remoteEndpoint = clientEndpoint.Value;
 
                                     GalvolixLogger.LogDebug("Client certificate validating.");
 
