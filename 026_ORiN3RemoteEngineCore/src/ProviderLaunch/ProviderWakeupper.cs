@@ -327,7 +327,7 @@ internal class ProviderWakeupper : IProviderWakeupper
 
     var authDataBuilder = new AuthDataBuilder(providerConfig);
     var contextDataBuilder = new ContextDataBuilder(providerConfig);
-    foreach (var item in context!)
+    foreach (var item in context ?? new Dictionary<string, string>())
     {
       contextDataBuilder.Add(item.Key, item.Value);
     }
@@ -501,15 +501,15 @@ internal class ProviderWakeupper : IProviderWakeupper
 
           GalvolixLogger.LogDebug("Pipe server connected.");
 
-          // The message is read in 1024-byte chunks. A read shorter than the buffer is taken as
-          // the end of the message.
+          // The message is read in 1024-byte chunks. The message ends once the bytes read form a
+          // complete JSON document or the pipe is closed.
           while (true)
           {
             var responseBytes = new byte[1024];
             var length = await pipeClient.ReadAsync(responseBytes, cts.Token).ConfigureAwait(false);
             readBuffer.AddRange(responseBytes[..length]);
 
-            if (length < responseBytes.Length)
+            if (length == 0 || IsCompleteJson(readBuffer))
             {
               break;
             }
@@ -725,6 +725,19 @@ internal class ProviderWakeupper : IProviderWakeupper
 
     return uri.Scheme == Uri.UriSchemeHttp ||
       uri.Scheme == Uri.UriSchemeHttps;
+  }
+
+  private static bool IsCompleteJson(List<byte> bytes)
+  {
+    try
+    {
+      using var document = JsonDocument.Parse(bytes.ToArray());
+      return true;
+    }
+    catch (JsonException)
+    {
+      return false;
+    }
   }
 
   private record Response(string Message, byte[] Reserved);
