@@ -75,6 +75,7 @@ internal class ProviderQueryExecutor : IProviderQueryExecutor
         // Stdout is read before waiting for exit, so a full pipe cannot block the child and hang
         // WaitForExitAsync.
         var outputTask = process.StandardOutput.ReadToEndAsync(token);
+        _ = process.StandardError.ReadToEndAsync(token);
 
         // Cancelling the token ends this wait but does not kill the child process.
         await process.WaitForExitAsync(token).ConfigureAwait(false);
