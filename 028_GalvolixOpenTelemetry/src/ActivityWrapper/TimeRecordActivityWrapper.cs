@@ -78,12 +78,12 @@ public class TimeRecordActivityWrapper : IActivityWrapper
                 if (_additionalTags != null)
                 {
                     // The histogram and the counter each get their own array copy of the tags.
-                    _histogram.Record(duration.TotalMilliseconds, new ReadOnlySpan<KeyValuePair<string, object>>(_additionalTags.ToArray()));
+                    _histogram.Record(duration.TotalSeconds, new ReadOnlySpan<KeyValuePair<string, object>>(_additionalTags.ToArray()));
                     _counter.Add(CounterDelta, new ReadOnlySpan<KeyValuePair<string, object>>(_additionalTags.ToArray()));
                 }
                 else
                 {
-                    _histogram.Record(duration.TotalMilliseconds);
+                    _histogram.Record(duration.TotalSeconds);
                     _counter.Add(CounterDelta);
                 }
 
