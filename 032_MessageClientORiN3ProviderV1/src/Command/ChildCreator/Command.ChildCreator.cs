@@ -26,16 +26,18 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
         Option = option.Trim(),
       };
       // ConfigureAwait(false) avoids resuming on the caller's context, which could deadlock if the
-      // caller blocks on the task. The timeout held by the base class is not applied to this call
-      // here; only the token can cancel it.
-      var response = await this.Client.CreateFileAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      // caller blocks on the task. The call ends at the base class's timeout or when the token is
+      // cancelled.
+      var response = await this.Client.CreateFileAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
 
   internal class CreateJobCommand : Command<ChildCreatorService.ChildCreatorServiceClient>
   {
-    internal CreateJobCommand(ChildCreatorService.ChildCreatorServiceClient client, uint timeoutIntervalMilliseconds) : base(client, timeoutIntervalMilliseconds) { }
+    private readonly uint timeoutMilliseconds;
+
+    internal CreateJobCommand(ChildCreatorService.ChildCreatorServiceClient client, uint timeoutIntervalMilliseconds) : base(client, timeoutIntervalMilliseconds) { this.timeoutMilliseconds = timeoutIntervalMilliseconds; }
 
     internal async Task<CreateJobResponse?> ExecuteAsync(Guid id, string name, string typeName, string option, CancellationToken token)
     {
@@ -48,7 +50,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
         TypeName = typeName.Trim(),
         Option = option.Trim(),
       };
-      var response = await this.Client.CreateJobAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.CreateJobAsync(request, deadline: DateTime.UtcNow.AddMilliseconds(this.timeoutMilliseconds), cancellationToken: token).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
@@ -68,7 +70,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
         TypeName = typeName.Trim(),
         Option = option.Trim(),
       };
-      var response = await this.Client.CreateModuleAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.CreateModuleAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
@@ -91,14 +93,16 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
         TypeName = typeName.Trim(),
         Option = option.Trim(),
       };
-      var response = await this.Client.CreateStreamAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.CreateStreamAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
 
   internal class CreateVariableCommand : Command<ChildCreatorService.ChildCreatorServiceClient>
   {
-    internal CreateVariableCommand(ChildCreatorService.ChildCreatorServiceClient client, uint timeoutIntervalMilliseconds) : base(client, timeoutIntervalMilliseconds) { }
+    private readonly uint timeoutMilliseconds;
+
+    internal CreateVariableCommand(ChildCreatorService.ChildCreatorServiceClient client, uint timeoutIntervalMilliseconds) : base(client, timeoutIntervalMilliseconds) { this.timeoutMilliseconds = timeoutIntervalMilliseconds; }
 
     internal async Task<Tuple<CreateVariableResponse,ORiN3ValueType>> ExecuteAsync<T>(Guid id, string name, string typeName, string option, CancellationToken token)
     {
@@ -106,7 +110,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
       var _request = new CreateVariableRequestBranch(id, name.Trim(), typeName.Trim(), option.Trim());
       Message.ORiN3.Provider.V1.Branch.Switcher.TypeSwitcher.Execute(typeof(T), _request);
       var request = _request.Request;
-      var response = await this.Client.CreateVariableAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.CreateVariableAsync(request, deadline: DateTime.UtcNow.AddMilliseconds(this.timeoutMilliseconds), cancellationToken: token).ResponseAsync.ConfigureAwait(false);
       // The response is paired with its value type so the caller receives both.
       return Tuple.Create(response, request.ValueType);
     }
