@@ -49,7 +49,7 @@ namespace Message.Client.ORiN3.Provider.V1
                 // Handlers run inside the lock, so a handler that calls Subscribe or Unsubscribe
                 // on this event still gets in, but any other thread waits until all handlers
                 // return.
-                foreach (var handler in _handlers)
+                foreach (var handler in new List<KeyValuePair<int, Action<IDictionary<string, object>>>>(_handlers))
                 {
                     handler.Value?.Invoke(argument);
                 }
