@@ -436,8 +436,14 @@ namespace Message.Client.ORiN3.Provider.V1
             {
                 // The listener is stopped before the shutdown request, so the event stream is
                 // closed cleanly while the server is still running.
-                await StopEventListenerAsync(token).ConfigureAwait(false);
-                await _shutdownCommand.ExecuteAsync(token).ConfigureAwait(false);
+                try
+                {
+                    await StopEventListenerAsync(token).ConfigureAwait(false);
+                }
+                finally
+                {
+                    await _shutdownCommand.ExecuteAsync(token).ConfigureAwait(false);
+                }
             }
             catch (ProviderClientException)
             {
@@ -505,7 +511,14 @@ namespace Message.Client.ORiN3.Provider.V1
             {
                 // Blocks on async work, and waits for the listener to end, so it can hang if the
                 // server never sends the end notice.
-                StopEventListenerAsync().Wait();
+                try
+                {
+                    StopEventListenerAsync().Wait();
+                }
+                catch (AggregateException)
+                {
+                    // The listener's error is dropped; the stream and channel are still released below.
+                }
                 // The stream call is disposed only after the listener has stopped reading from it.
                 _eventStreamCall?.Dispose();
                 _eventStreamCall = null;
