@@ -88,7 +88,16 @@ internal class ProjectSettingDataWriter : IProjectSettingDataWriter
 
         // The directory must exist before writing; CreateDirectory does nothing when it is already
         // there, so the two concurrent callers do not conflict.
-        fileSystem.Directory.CreateDirectory(directory);
+        try
+        {
+            fileSystem.Directory.CreateDirectory(directory);
+        }
+        catch (Exception e)
+        {
+            var result = new ProjectDataWritingResult();
+            result.Notifications.Add(NotificationLevel.Error, $"[{filePath}] {e.Message}");
+            return result;
+        }
 
         return await WriteAsync(filePath, dataGetter, cancellationToken).ConfigureAwait(false);
     }
