@@ -85,9 +85,9 @@ namespace ORiN3.Configurator.ViewModel.AdvancedSetting.ViewModels
 			DataDialogResult dialogResult;
 
 			BooleanDialogResult choiceResult = _messageBoxService!.ShowQuestionWithBoolean(Resources.Message_Question_DeleteAccessPolicy, Resources.Title_AdvancedSettingTreeCategory_Authority);
-			// Only an explicit No cancels; a null answer falls through and the removal still goes
-			// ahead.
-			if (choiceResult.BoolValue is not null && choiceResult.BoolValue == false)
+			// Only an explicit Yes goes ahead; No or a null answer cancels and the removal does not
+			// go ahead.
+			if (choiceResult.BoolValue != true)
 			{
 				return;
 			}
