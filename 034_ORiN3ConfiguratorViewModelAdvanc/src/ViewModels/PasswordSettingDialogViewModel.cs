@@ -36,8 +36,12 @@ namespace ORiN3.Configurator.ViewModel.AdvancedSetting.ViewModels
 		[RelayCommand]
 		private void DecisionDialog()
 		{
+			if (Password != RetypePassword)
+			{
+				return;
+			}
 			DataDialogResult dialogResult = new(ButtonResult.OK);
-			// Only Password is returned; RetypePassword is never compared with it here.
+			// Only Password is returned once it matches RetypePassword.
 			dialogResult.Parameters.AddData(new PasswordDialogResultData(Password));
 			RequestClose?.Invoke(dialogResult);
 		}
