@@ -138,9 +138,10 @@ internal class AvailableProvidersStore : ObservableRecipient, IAvailableProvider
     {
         using (await _lock.LockAsync(cancellationToken).ConfigureAwait(false))
         {
-            // Cleared first: if the remote call throws, the cache stays empty and the timestamp
-            // and endpoint stay unchanged, so the next read retries.
+            // Cleared first: if the remote call throws, the cache stays empty and the cached
+            // endpoint stays reset, so the next read retries.
             _cache.Clear();
+            _cachedEndpoint = null;
             using (var remoteEngine = await _remoteEngineGetter.GetAsync(cancellationToken).ConfigureAwait(false))
             {
                 await foreach (var it in remoteEngine.GetAvailableProvidersAsync(GetAvailableProvidersOption.Update, cancellationToken).ConfigureAwait(false))
