@@ -214,6 +214,7 @@ namespace ORiN3.Configurator.Model.ORiN3s.Containers
                     catch { NotifyDeleted(); }
                     throw;
                 }
+                throw;
             }
             NotifyDeleted();
         }
