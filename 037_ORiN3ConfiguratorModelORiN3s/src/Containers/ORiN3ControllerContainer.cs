@@ -144,8 +144,15 @@ internal class ORiN3ControllerContainer : ORiN3OpenerContainer<IORiN3ControllerD
         // The parent's cache must be refreshed first, because AttachCoreAsync only reads
         // ChildrenCache and would otherwise miss objects created since the last refresh.
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
-        var helper = await AttachCoreAsync(token).ConfigureAwait(false);
-        return helper;
+        try
+        {
+            var helper = await AttachCoreAsync(token).ConfigureAwait(false);
+            return helper;
+        }
+        catch (System.InvalidOperationException)
+        {
+            return null;
+        }
     }
 
     protected override async Task OpenCoreAsync(CancellationToken token)
