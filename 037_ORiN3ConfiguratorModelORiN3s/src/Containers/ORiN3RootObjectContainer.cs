@@ -159,16 +159,15 @@ internal class ORiN3RootObjectContainer : ORiN3Container<IORiN3RootObjectData, I
                         }
                     }
 
-                    // Parse here has no fallback: if the host is a name rather than an IP literal,
-                    // it throws, and the catch below reports it as a failure to create the root
-                    // object.
-                    var settingHostIPAddress = IPAddressEx.ParseWithoutScopeId(_data.Host);
-                    // Only an endpoint whose host equals the configured IP address is taken. If
+                    // If the host is a name rather than an IP literal, endpoints are matched by
+                    // host name instead of by IP address.
+                    // Only an endpoint whose host equals the configured host is taken. If
                     // none matches, _data.Port keeps its old value, which is still 0 when
                     // auto-allocation is on.
-                    var matched = endpoints.FirstOrDefault(it => IPAddressEx
-                        .ParseWithoutScopeId(it.Host)
-                        .Equals(settingHostIPAddress));
+                    var matched = IPAddressEx.TryParseWithoutScopeId(_data.Host, out var settingHostIPAddress)
+                        ? endpoints.FirstOrDefault(it => IPAddressEx.TryParseWithoutScopeId(it.Host, out var endpointIPAddress)
+                            && endpointIPAddress.Equals(settingHostIPAddress))
+                        : endpoints.FirstOrDefault(it => string.Equals(it.Host, _data.Host, StringComparison.OrdinalIgnoreCase));
                     if (matched is not null)
                     {
                         _data.Port = matched.Port;
