@@ -52,8 +52,20 @@ namespace ORiN3.Configurator.Model.ORiN3s
                     }
                 }
                 // Probes "<base>manual/", so each base is expected to end with '/'. Network errors
-                // propagate instead of moving on to the next address.
-                var isSuccessed = (await client.GetAsync(connectionTestTarget + "manual/", cancellationToken).ConfigureAwait(false)).IsSuccessStatusCode;
+                // move on to the next address.
+                bool isSuccessed;
+                try
+                {
+                    isSuccessed = (await client.GetAsync(connectionTestTarget + "manual/", cancellationToken).ConfigureAwait(false)).IsSuccessStatusCode;
+                }
+                catch (HttpRequestException)
+                {
+                    continue;
+                }
+                catch (TaskCanceledException) when (!cancellationToken.IsCancellationRequested)
+                {
+                    continue;
+                }
                 if (isSuccessed)
                 {
                     return connectionTestTarget;
