@@ -65,6 +65,10 @@ public static class GalvolixLoggingExtensions
     {
         try
         {
+            if (!configuration.GetSection(key).Exists())
+            {
+                return;
+            }
             var value = configuration.GetValue<T>(key);
             set(value);
         }
