@@ -251,6 +251,7 @@ namespace Galvolix.Logging.Loggers
             };
 
             var config = new LoggingConfiguration();
+            Target ruleTarget = galvolixTarget;
             if (options.IsAsync)
             {
                 var asyncTarget = new AsyncTargetWrapper()
@@ -260,13 +261,14 @@ namespace Galvolix.Logging.Loggers
                 };
 
                 config.AddTarget(asyncTarget);
+                ruleTarget = asyncTarget;
             }
             else
             {
                 config.AddTarget(galvolixTarget);
             }
-            // The rule points at the file target itself rather than at the async wrapper.
-            config.AddRule(new LoggingRule("*", options.InternalLogLevel, galvolixTarget));
+            // The rule points at the async wrapper when one is used, otherwise at the file target.
+            config.AddRule(new LoggingRule("*", options.InternalLogLevel, ruleTarget));
 
             // Assigning Configuration replaces any earlier configuration, so each Setup call
             // discards the previous target.
