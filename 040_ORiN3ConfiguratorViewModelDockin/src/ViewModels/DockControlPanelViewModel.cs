@@ -322,7 +322,7 @@ public partial class DockControlPanelViewModel : Galvolix.CommonUtilities.Window
             {
                 message.Project.IsEnabled = true;
 
-                if (message.IsNew == false)
+                if (message.IsNew == false && message.Project.Childrens.Any())
                 {
                     ((message.Project).Childrens[^1] as IIsEnabledPropertyData).IsEnabled = false;
                 }
