@@ -12,6 +12,13 @@ namespace ORiN3.Configurator.ViewModel.Docking.Views;
 /// </summary>
 public partial class DockControlPanel : DockControl
 {
+    static DockControlPanel()
+    {
+        // This overrides metadata for every DockControl type, not just this instance; WPF throws
+        // if metadata is overridden twice for the same type, so it is done once here.
+        KeyboardNavigation.TabNavigationProperty.OverrideMetadata(typeof(DockControl), new FrameworkPropertyMetadata(KeyboardNavigationMode.Contained));
+    }
+
     public DockControlPanel()
     {
         // デザインモードかどうか判定して動的なデータコンテキスト生成を回避
@@ -20,11 +27,6 @@ public partial class DockControlPanel : DockControl
             // ViewModel を DI で生成
             this.DataContext = Ioc.Default.GetService<DockControlPanelViewModel>();
         }
-
-        // This overrides metadata for every DockControl type, not just this instance; WPF throws
-        // if metadata is overridden twice for the same type, so a second DockControlPanel
-        // construction would fail here.
-        KeyboardNavigation.TabNavigationProperty.OverrideMetadata(typeof(DockControl), new FrameworkPropertyMetadata(KeyboardNavigationMode.Contained));
 
         // The DataContext is set before InitializeComponent so bindings resolve against the view
         // model from the start.
