@@ -190,8 +190,9 @@ public abstract class DockItemsCollectionBindingBehaviorBase : Behavior<DockCont
           }
           else
           {
-            // A floating position off every screen is not shown at all here; only the warning is
-            // logged.
+            // A floating position off every screen is shown floating at the control's default
+            // position instead.
+            dockItem.Show(AssociatedObject, DockPosition.Float, showAsFloatingAction.ShowMethod);
             GalvolixLogger.LogWarning("The default display position is used because it is out of the displayable range.");
           }
         }
