@@ -35,6 +35,9 @@ namespace Galvolix.CommonUtilities.Windows.Wpf.Docking
                 columnInformations.Add(mixedSize.Clone());
             }
 
+            cloned.SetDataIds(dataIds);
+            cloned.SetColumnInformations(columnInformations);
+
             return cloned;
         }
 
