@@ -306,8 +306,20 @@ public abstract partial class DockControlPanelViewModelBase
             BuildNotTargetDockItemViewModels(candidateViewModels, notTargetingUnpinDockStates);
         }
 
-        // Appends rather than replaces, so callers wanting a fresh layout must clear
-        // DockItemViewModels first or duplicates are kept.
+        // Items already shown are released and removed one by one (the behavior closes panels only
+        // on Remove, not on Reset), so a rebuild never keeps duplicates; their states stay in the vault.
+        foreach (var viewModel in DockItemViewModels.ToArray())
+        {
+            if (viewModel is IDisposable disposable)
+            {
+                disposable.Dispose();
+            }
+
+            viewModel.Cleanup();
+            DockItemViewModels.Remove(viewModel);
+        }
+
+        SelectedDockItemViewModel = null;
         DockItemViewModels.AddRange(candidateViewModels);
 
         // Among TabFocus states the last match in DockItemViewModels order wins; a Focus state
