@@ -99,12 +99,21 @@ namespace ORiN3.Configurator.ViewModel.ConfiguratorLog.ViewModels
             {
                 // Covers a panel that was initialised before an engine existed, so the first
                 // parameter update can still find the engine.
-                if (_engineId is null)
+                var idWasNull = _engineId is null;
+                if (idWasNull)
                 {
                     UpdateId();
                 }
                 // Messages for any other engine ID are ignored.
-                this.DoIfEngineIdEquals(message.Id, UpdateConnectionParameter);
+                this.DoIfEngineIdEquals(message.Id, () =>
+                {
+                    UpdateConnectionParameter();
+                    if (idWasNull)
+                    {
+                        AttachLogReceiver();
+                        this.UpdateTitle();
+                    }
+                });
             }
             catch (Exception ex)
             {
