@@ -111,7 +111,10 @@ public abstract partial class LogPanelViewModelBase : Galvolix.CommonUtilities.W
     protected void ClearLogs()
     {
         Logs.Clear();
-        _unmonitoredLogs.Clear();
+        lock (_unmonitoredLogs)
+        {
+            _unmonitoredLogs.Clear();
+        }
     }
 
     [RelayCommand]
@@ -176,12 +179,17 @@ public abstract partial class LogPanelViewModelBase : Galvolix.CommonUtilities.W
             {
                 // Replaying through AddLog keeps the cap. If 12000 entries were buffered with a
                 // cap of 10000, only the newest 10000 of the combined list remain.
-                foreach (var log in _unmonitoredLogs)
+                List<LogItemViewModel> bufferedLogs;
+                lock (_unmonitoredLogs)
+                {
+                    bufferedLogs = new List<LogItemViewModel>(_unmonitoredLogs);
+                    _unmonitoredLogs.Clear();
+                }
+
+                foreach (var log in bufferedLogs)
                 {
                     AddLog(log);
                 }
-
-                _unmonitoredLogs.Clear();
             });
         }
     }
@@ -337,7 +345,21 @@ public abstract partial class LogPanelViewModelBase : Galvolix.CommonUtilities.W
             // While paused, entries are converted now and buffered here with no cap.
             // OnIsMonitoringChanged replays them through AddLog on resume, so the cap is applied
             // then.
-            _unmonitoredLogs.Add(e.Log.ToViewModel(_appOption.CurrentDateTimeKind));
+            var bufferedLog = e.Log.ToViewModel(_appOption.CurrentDateTimeKind);
+            bool isBuffered;
+            lock (_unmonitoredLogs)
+            {
+                isBuffered = !IsMonitoring;
+                if (isBuffered)
+                {
+                    _unmonitoredLogs.Add(bufferedLog);
+                }
+            }
+
+            if (!isBuffered)
+            {
+                Dispatcher.Invoke(() => AddLog(bufferedLog));
+            }
         }
     }
 
