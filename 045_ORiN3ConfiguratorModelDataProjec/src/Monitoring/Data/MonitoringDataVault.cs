@@ -43,14 +43,19 @@ internal class MonitoringDataVault : IMonitoringDataVault
 
     public void SetMonitoringGroups(IReadOnlyCollection<IMonitoringGroup> monitoringGroups)
     {
+        var newGroups = new List<IMonitoringGroup>(monitoringGroups);
+
         // 消去
         foreach (var monitoringGroup in _monitoringGroups)
         {
-            monitoringGroup.Dispose();
+            if (!newGroups.Exists(g => ReferenceEquals(g, monitoringGroup)))
+            {
+                monitoringGroup.Dispose();
+            }
         }
         _monitoringGroups.Clear();
 
-        _monitoringGroups.AddRange(monitoringGroups);
+        _monitoringGroups.AddRange(newGroups);
     }
 
     public void AddMonitoringGroup(IMonitoringGroup monitoringGroup)
