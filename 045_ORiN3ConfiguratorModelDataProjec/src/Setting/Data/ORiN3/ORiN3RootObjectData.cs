@@ -440,7 +440,7 @@ internal class ORiN3RootObjectData : ORiN3ObjectParentBase<IORiN3RootObjectData>
         TelemetryTypeFlag telemetryTypeFlag,
         TelemetryProtocolType protocolType)
     {
-        var oldValue = TelemetryEndpoints;
+        var oldValue = TelemetryEndpoints.ToArray();
         var newValue = CreateTelemetryEndpoint(uri, proxyAddress, proxySetting, telemetryTypeFlag, protocolType);
         _telemetryEndpoints.Add(newValue);
         _diffKey.Update();
@@ -451,7 +451,7 @@ internal class ORiN3RootObjectData : ORiN3ObjectParentBase<IORiN3RootObjectData>
 
     public void RemoveTelemetryEndpoint(ITelemetryEndpointData data)
     {
-        var oldValue = TelemetryEndpoints;
+        var oldValue = TelemetryEndpoints.ToArray();
         _telemetryEndpoints.Remove(data);
         _diffKey.Update();
         _ = Messenger.Send(new ObjectCollectionChangedMessage<IORiN3RootObjectData>(Id));
