@@ -319,11 +319,11 @@ public partial class ExecuteTabViewModel<T> : ObservableRecipientBase, IDisposab
             Selected = null!;
         }
 
-        ExecuteCommand.NotifyCanExecuteChanged();
-
         // Duplicate flags must be recomputed because removing one of a pair of equal keys makes
         // the remaining one unique.
         CheckExistingParameters();
+
+        ExecuteCommand.NotifyCanExecuteChanged();
     }
 
     /// <summary>
@@ -336,7 +336,9 @@ public partial class ExecuteTabViewModel<T> : ObservableRecipientBase, IDisposab
             // Key comparison is ordinal and case-sensitive, so "Speed" and "speed" are not treated
             // as duplicates.
             var isDuplicated = Parameters.Except([parameter]).Any(x => x.Key == parameter.Key);
-            parameter.HasError = isDuplicated;
+            parameter.HasError = string.IsNullOrWhiteSpace(parameter.Key)
+                || isDuplicated
+                || !_objectValueDeserializer.TryToObject(parameter.ValueType, parameter.Value, out _);
         }
     }
 
