@@ -231,8 +231,8 @@ public partial class FileSettingPanelViewModel
     {
         await OpenCoreAsync(async t => await Container.OpenAsync(OpenArguments, t).ConfigureAwait(false)).ConfigureAwait(false);
 
-        // Seeking 0 from End returns the file length and leaves the position at the end. The first
-        // read seeks absolutely, because _readEndPos + 1 is 1 and differs from a start of 0.
+        // Seeking 0 from End returns the file length and leaves the position at the end. A first
+        // read from 0 finds the position at the end and wraps to the beginning.
         var length = await Container.Object.SeekAsync(0, ORiN3FileSeekOrigin.End, CancellationToken.None).ConfigureAwait(false);
         _dispatcherWrapper.Invoke(() =>
         {
@@ -240,6 +240,8 @@ public partial class FileSettingPanelViewModel
             // Position options matter only when the file is larger than one chunk of
             // DefaultBufferSize bytes.
             IsVisibleOptions = DefaultBufferSize < length;
+            _readStartPos = 0;
+            _readEndPos = -1;
             ShowReadResult();
         });
     }
