@@ -207,26 +207,27 @@ public partial class JobSettingPanelViewModel : ORiN3SettingPanelViewModel<IORiN
   private async Task ReadAsync()
   {
     // Each call makes a fresh source. Detach, panel close and the finally block are what end it.
-    _cts = new CancellationTokenSource();
+    var cts = new CancellationTokenSource();
+    _cts = cts;
     // Output starts empty here because MakeOutputText appends to the current OutputText.
     OutputText = string.Empty;
     try
     {
-      while (!_cts.IsCancellationRequested)
+      while (!cts.IsCancellationRequested)
       {
-        var standardOutput = await Container.Object.GetStandardOutputAsync(_cts.Token).ConfigureAwait(true);
-        var standardError = await Container.Object.GetStandardErrorAsync(_cts.Token).ConfigureAwait(true);
+        var standardOutput = await Container.Object.GetStandardOutputAsync(cts.Token).ConfigureAwait(true);
+        var standardError = await Container.Object.GetStandardErrorAsync(cts.Token).ConfigureAwait(true);
         OutputText = MakeOutputText(standardOutput, standardError);   // UIスレッドから呼び出していることが前提となっているため、ConfigureAwait(false)は行わない
         // The delay takes the token, so a cancel ends the wait at once instead of after up to a
         // second.
-        await Task.Delay(1000, _cts.Token).ConfigureAwait(true);
+        await Task.Delay(1000, cts.Token).ConfigureAwait(true);
       }
     }
     catch (Exception ex)
     {
       // Cancelling makes the awaits throw. Only failures that happen without a cancel are
       // reported.
-      if (!_cts.IsCancellationRequested)
+      if (!cts.IsCancellationRequested)
       {
         AdditionalNotification = Resources.Message_FailedToReadJobOutput;
         AdditionalNotificationDetail = ex.Message;
@@ -234,11 +235,14 @@ public partial class JobSettingPanelViewModel : ORiN3SettingPanelViewModel<IORiN
     }
     finally
     {
-      // The source is disposed and the field cleared, so later Cancel or Dispose calls through
-      // _cts?. find null.
-      using (_cts)
+      // The source is disposed and the field cleared if it still holds this source, so later
+      // Cancel or Dispose calls through _cts?. find null.
+      using (cts)
       {
-        _cts = null;
+        if (ReferenceEquals(_cts, cts))
+        {
+          _cts = null;
+        }
       }
     }
   }
