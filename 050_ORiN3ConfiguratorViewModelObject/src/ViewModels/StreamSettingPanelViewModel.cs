@@ -222,14 +222,15 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
             // The token cancels itself after the configured timeout. A closed panel or a detach
             // cancels it early through the same source, so the timeout and a user stop both end in
             // the cancelled path below.
-            _cts = new CancellationTokenSource(_timeoutMilliseconds);
+            var cts = new CancellationTokenSource(_timeoutMilliseconds);
+            _cts = cts;
 
             DataText = string.Empty;
             AdditionalNotification = Resources.Message_OnReadingStream;
             try
             {
                 StringBuilder sb = new();
-                await foreach (var result in Container.Object.ReadAsync(_cts.Token).ConfigureAwait(true))
+                await foreach (var result in Container.Object.ReadAsync(cts.Token).ConfigureAwait(true))
                 {
                     // The builder is refilled from DataText on every chunk, so each pass appends
                     // the new bytes to everything shown so far and the display grows cumulatively.
@@ -254,7 +255,7 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
                 {
                     // Cancellation, whether from the timeout, a closed panel or a detach, is
                     // reported as "stopped" rather than as a failure.
-                    if (_cts.IsCancellationRequested)
+                    if (cts.IsCancellationRequested)
                     {
                         AdditionalNotification = Resources.Message_StoppedToReadStream;
                         AdditionalNotificationDetail = string.Empty;
@@ -268,11 +269,14 @@ namespace ORiN3.Configurator.ViewModel.ObjectEditor.ViewModels
             }
             finally
             {
-                // The finally block disposes the source and clears the field, so a later ReadAsync
-                // starts with a fresh source. The cancel paths elsewhere check for null before
+                // The finally block disposes this read's source and clears the field if it still
+                // holds that source, so a later ReadAsync keeps its own. The cancel paths elsewhere check for null before
                 // cancelling.
-                using var __ = _cts;
-                _cts = null;
+                using var __ = cts;
+                if (ReferenceEquals(_cts, cts))
+                {
+                    _cts = null;
+                }
             }
         }
 
