@@ -184,21 +184,24 @@ namespace ORiN3.Configurator.ViewModel.Monitor.Behaviors
 
 		private void OnPreviewKeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.Key == Key.Space)//スペースキーで削除
+			if (e.Key == Key.Space && !(e.OriginalSource is TextBox))//スペースキーで削除
 			{
 				if (RemoveRowFunc != null)
 				{
 					// Index and column are read before removal because the row and CurrentCell
 					// change once RemoveRowFunc runs.
 					int selectIndex = AssociatedObject.SelectedIndex;
-					int col = AssociatedObject.CurrentCell.Column.DisplayIndex;
+					int col = AssociatedObject.CurrentCell.Column?.DisplayIndex ?? -1;
 
 					RemoveRowFunc(selectIndex);
 
 					// Focus is restored to the grid and the current cell rebuilt on the new
 					// selection in the same column, so the next Space removes the next row.
 					AssociatedObject.Focus();
-					AssociatedObject.CurrentCell = new DataGridCellInfo(AssociatedObject.SelectedItem, AssociatedObject.Columns[col]);
+					if (col >= 0)
+					{
+						AssociatedObject.CurrentCell = new DataGridCellInfo(AssociatedObject.SelectedItem, AssociatedObject.Columns[col]);
+					}
 
 					// Marking the key handled keeps Space from also reaching the grid or the cell
 					// editor.
