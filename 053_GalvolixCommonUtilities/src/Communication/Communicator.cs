@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Galvolix.CommonUtilities.IO.StreamHelper;
@@ -28,10 +29,12 @@ namespace Galvolix.CommonUtilities.Communication
             var receivedDataLength = 0;
             do
             {
-                // A read that returns 0 adds nothing and the loop reads again. If the stream has
-                // closed, this can repeat without end.
+                // A read that returns 0 while bytes are still expected means the stream has
+                // closed, so the method stops with an error.
                 var length = await stream.ReadAsync(receiveByte.AsMemory(receivedDataLength), token).ConfigureAwait(false);
                 token.ThrowIfCancellationRequested();
+                if (length == 0 && responseSize > receivedDataLength)
+                    throw new EndOfStreamException($"The stream ended before the response was complete. [ResponseSize={responseSize}, Actual={receivedDataLength}]");
                 receivedDataLength += length;
 
                 if (responseSize > receivedDataLength)
