@@ -63,9 +63,9 @@ namespace Galvolix.CommonUtilities.Communication
                 receivedDataLength += length;
                 if (foundDelimiter)
                     break;
-                // A read that returns 0 keeps the loop going, so a closed stream with no delimiter
-                // loops until cancelled.
-                if (maximumResponseSize > receivedDataLength)
+                // A read that returns 0 means the stream has closed, so with no delimiter the loop
+                // stops and throws.
+                if (length != 0 && maximumResponseSize > receivedDataLength)
                     continue;
                 var commandString = BytesToString(command);
                 var responseString = BytesToString(receiveByte.AsMemory(0, receivedDataLength));
@@ -137,7 +137,7 @@ namespace Galvolix.CommonUtilities.Communication
                 receivedDataLength += length;
                 if (foundDelimiter)
                     break;
-                if (maximumResponseSize > receivedDataLength)
+                if (length != 0 && maximumResponseSize > receivedDataLength)
                     continue;
                 var commandString = BytesToString(command);
                 var responseString = BytesToString(receiveByte.AsMemory(0, receivedDataLength));
