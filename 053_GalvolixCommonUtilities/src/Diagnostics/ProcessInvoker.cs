@@ -51,8 +51,8 @@ namespace Galvolix.CommonUtilities.Diagnostics
 
             process.StartInfo.RedirectStandardInput = RedirectStandardInput;
 
-            // The error handler is attached, but BeginErrorReadLine is never called, so no lines
-            // from this stream are echoed.
+            // The error handler is attached, and BeginErrorReadLine is called after Start when
+            // this stream is redirected.
             process.StartInfo.RedirectStandardError = RedirectStandardError;
             // stderr
             process.ErrorDataReceived += (sender, e) =>
@@ -73,6 +73,7 @@ namespace Galvolix.CommonUtilities.Diagnostics
             // owns the returned process and must dispose it.
             process.Start();
             process.BeginOutputReadLine();
+            if (RedirectStandardError) process.BeginErrorReadLine();
 
             return process;
         }
