@@ -1,6 +1,7 @@
 using Galvolix.CommonUtilities.IO.Persistence.Exceptions;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
 {
@@ -13,7 +14,7 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
                 throw new SerializedValueNothingException($"Tried to read data \"{key}\" but the value is nothing.");
             }
 
-            dic.Add(key, ((DateTime)value).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffffffZ"));
+            dic.Add(key, ((DateTime)value).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffffffZ", CultureInfo.InvariantCulture));
         }
 
         public override void ValueToSetter<T>(Serializer e, IDataSetter<T> setter, T key, object value)
@@ -23,7 +24,7 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
                 throw new DeserializedValueNothingException($"Tried to read data \"{key}\" but the value is nothing.");
             }
 
-            base.ValueToSetter(e, setter, key, DateTime.Parse((string)value).ToUniversalTime());
+            base.ValueToSetter(e, setter, key, DateTime.Parse((string)value, CultureInfo.InvariantCulture).ToUniversalTime());
         }
     }
 }
