@@ -113,6 +113,10 @@ namespace Galvolix.CommonUtilities.IO.Persistence
                             throw new JsonException($"Invalid token type. [type={reader.TokenType}]");
                     }
                 }
+                else
+                {
+                    reader.Skip();
+                }
             }
             throw new JsonException();
         }
