@@ -108,7 +108,7 @@ namespace Galvolix.CommonUtilities.Net.Sockets {
                         token.ThrowIfCancellationRequested();
                         // An empty response sends nothing and no OnDataSend is raised.
                         if (response.Length > 0) {
-                            await stream.WriteAsync(response, 0, response.Length).ConfigureAwait(false);
+                            await stream.WriteAsync(response, 0, response.Length, token).ConfigureAwait(false);
                             try {
                                 OnDataSend?.Invoke(this, new DataSendEventArgs(client.Client.RemoteEndPoint, response));
 							}catch { }
@@ -131,7 +131,7 @@ namespace Galvolix.CommonUtilities.Net.Sockets {
             int offset = 0;
             int rest = buff.Length;
             while (rest > 0) {
-                int read = await stream.ReadAsync(buff, offset, rest).ConfigureAwait(false);
+                int read = await stream.ReadAsync(buff, offset, rest, token).ConfigureAwait(false);
                 offset += read;
                 token.ThrowIfCancellationRequested();
                 // Zero bytes means the peer closed; OnDisconnected is raised here and the
