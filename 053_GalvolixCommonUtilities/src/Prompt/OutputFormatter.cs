@@ -14,15 +14,15 @@ namespace Galvolix.CommonUtilities.Prompt
                 throw new ArgumentException("Column count does not match in each row.");
             }
             var charCountOfColumn = Enumerable.Range(0, rows[0].Length)
-                                            .Select(i => rows.Select(it => it[i].Length).ToArray())
+                                            .Select(i => rows.Select(it => it[i]?.Length ?? 0).ToArray())
                                             .Select(it => Math.Max(16, it.Max() + 1)).ToArray();
             StringBuilder builder = new();
             foreach (var row in rows)
             {
                 for (var i = 0; i < row.Length; i++)
                 {
-                    // A null cell throws here and when measuring widths above.
-                    builder.Append(row[i].PadRight(charCountOfColumn[i]));
+                    // A null cell is written and measured as an empty string.
+                    builder.Append((row[i] ?? string.Empty).PadRight(charCountOfColumn[i]));
                 }
                 builder.AppendLine();
             }
