@@ -43,6 +43,7 @@ namespace Galvolix.CommonUtilities.Tasks
                 }
                 catch (ThreadInterruptedException)
                 {
+                    break;
                 }
                 catch (Exception ex)
                 {
