@@ -17,6 +17,7 @@ namespace Galvolix.CommonUtilities.Tasks
         private readonly WaitableCancellationTokenSource _waitableSource;
         private readonly CancellationTokenSource _source;
         private readonly CancellationToken _token;
+        private readonly CancellationTokenRegistration _registration;
         private bool _disposed;
 
         public bool IsCancellationRequested { get; private set; }
@@ -36,7 +37,7 @@ namespace Galvolix.CommonUtilities.Tasks
             _token = _source.Token;
 
             var self = this;
-            originalToken.Register(() =>
+            _registration = originalToken.Register(() =>
             {
                 try
                 {
@@ -102,6 +103,7 @@ namespace Galvolix.CommonUtilities.Tasks
             {
                 try
                 {
+                    _registration.Dispose();
                     _source.Dispose();
                 }
                 catch
