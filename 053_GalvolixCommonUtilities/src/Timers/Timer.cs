@@ -14,7 +14,7 @@ namespace Galvolix.CommonUtilities.Timers
     public class Timer : Component, ISupportInitialize
     {
         private bool _paused;
-        private double _interval;
+        private double _interval = 100;
         private double _remainingTime;
         private readonly System.Timers.Timer _timer = new();
         private readonly Stopwatch _stopwatch = new();
@@ -60,6 +60,7 @@ namespace Galvolix.CommonUtilities.Timers
         public void Start()
         {
             // Resets any shortened remainder left by Pause so every start waits a full interval.
+            _paused = false;
             _timer.Interval = _interval;
             _timer.Start();
             _stopwatch.Restart();
@@ -82,10 +83,10 @@ namespace Galvolix.CommonUtilities.Timers
                 _paused = true;
                 // Remainder is clamped at zero, e.g. interval 1000 ms with 1200 ms elapsed gives
                 // 0; Resume then leaves the timer stopped.
-                _remainingTime = Math.Max(0, _timer.Interval - _stopwatch.Elapsed.TotalMilliseconds);
-                // Keeps the full interval, since the inner interval becomes the remainder on
-                // resume.
-                _interval = _timer.Interval;
+                _remainingTime = Math.Max(0, _interval - _stopwatch.Elapsed.TotalMilliseconds);
+                // Restores the full interval on the inner timer, since it may hold only the
+                // remainder after a resume.
+                _timer.Interval = _interval;
             }
         }
 
