@@ -102,12 +102,14 @@ namespace Galvolix.CommonUtilities.Versioning
 
                 if (left_is_number && right_is_number)
                 {
-                    // int.Parse throws OverflowException when a digit-only part is longer than
-                    // int.MaxValue allows.
-                    var l_number = int.Parse(this._versions[i]);
-                    var r_number = int.Parse(other._versions[i]);
+                    // Digit-only parts compare by value without parsing, so parts of any length
+                    // are ordered.
+                    var l_number = this._versions[i].TrimStart('0');
+                    var r_number = other._versions[i].TrimStart('0');
 
-                    var result = l_number.CompareTo(r_number);
+                    var result = l_number.Length != r_number.Length
+                        ? l_number.Length.CompareTo(r_number.Length)
+                        : string.CompareOrdinal(l_number, r_number);
                     if (result != 0)
                         return result;
 
@@ -123,10 +125,10 @@ namespace Galvolix.CommonUtilities.Versioning
         public static bool operator >=(ExtraVersion lhs, ExtraVersion rhs) => lhs.CompareTo(rhs) >= 0;
         public static bool operator <=(ExtraVersion lhs, ExtraVersion rhs) => lhs.CompareTo(rhs) <= 0;
         /// <summary>
-        /// Both == and the other operators call lhs.CompareTo, so a null left operand throws a
+        /// The ordering operators call lhs.CompareTo, so a null left operand throws a
         /// NullReferenceException.
         /// </summary>
-        public static bool operator ==(ExtraVersion lhs, ExtraVersion rhs) => lhs.CompareTo(rhs) == 0;
+        public static bool operator ==(ExtraVersion lhs, ExtraVersion rhs) => lhs is null ? rhs is null : lhs.CompareTo(rhs) == 0;
         public static bool operator !=(ExtraVersion lhs, ExtraVersion rhs) => !(lhs == rhs);
 
         public override bool Equals(object obj) => Equals(obj as ExtraVersion);
