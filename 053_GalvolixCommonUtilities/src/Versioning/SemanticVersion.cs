@@ -164,15 +164,17 @@ namespace Galvolix.CommonUtilities.Versioning
             return this.PreReleaseVersion.CompareTo(other.PreReleaseVersion);
         }
 
-        public static bool operator >(SemanticVersion lhs, SemanticVersion rhs) => lhs.CompareTo(rhs) > 0;
-        public static bool operator <(SemanticVersion lhs, SemanticVersion rhs) => lhs.CompareTo(rhs) < 0;
-        public static bool operator >=(SemanticVersion lhs, SemanticVersion rhs) => lhs.CompareTo(rhs) >= 0;
-        public static bool operator <=(SemanticVersion lhs, SemanticVersion rhs) => lhs.CompareTo(rhs) <= 0;
+        private static int Compare(SemanticVersion lhs, SemanticVersion rhs) => lhs is null ? (rhs is null ? 0 : -1) : lhs.CompareTo(rhs);
+
+        public static bool operator >(SemanticVersion lhs, SemanticVersion rhs) => Compare(lhs, rhs) > 0;
+        public static bool operator <(SemanticVersion lhs, SemanticVersion rhs) => Compare(lhs, rhs) < 0;
+        public static bool operator >=(SemanticVersion lhs, SemanticVersion rhs) => Compare(lhs, rhs) >= 0;
+        public static bool operator <=(SemanticVersion lhs, SemanticVersion rhs) => Compare(lhs, rhs) <= 0;
         /// <summary>
         /// == compares the order only, so it ignores build metadata, while Equals also compares it.
         /// The two can disagree.
         /// </summary>
-        public static bool operator ==(SemanticVersion lhs, SemanticVersion rhs) => lhs.CompareTo(rhs) == 0;
+        public static bool operator ==(SemanticVersion lhs, SemanticVersion rhs) => Compare(lhs, rhs) == 0;
         public static bool operator !=(SemanticVersion lhs, SemanticVersion rhs) => !(lhs == rhs);
 
         public override bool Equals(object obj) => Equals(obj as SemanticVersion);
