@@ -37,9 +37,9 @@ public static class ScreenBoundsValidator
     public static bool IsWindowWithinScreenBounds(Rectangle windowRect, Rectangle[] workingAreas)
     {
         var topLeft = new Point(windowRect.Left, windowRect.Top);
-        var topRight = new Point(windowRect.Right, windowRect.Top);
-        var bottomLeft = new Point(windowRect.Left, windowRect.Bottom);
-        var bottomRight = new Point(windowRect.Right, windowRect.Bottom);
+        var topRight = new Point(windowRect.Right - 1, windowRect.Top);
+        var bottomLeft = new Point(windowRect.Left, windowRect.Bottom - 1);
+        var bottomRight = new Point(windowRect.Right - 1, windowRect.Bottom - 1);
 
         var containsTopLeft = IsPointWithinAnyScreen(topLeft, workingAreas);
         var containsTopRight = IsPointWithinAnyScreen(topRight, workingAreas);
