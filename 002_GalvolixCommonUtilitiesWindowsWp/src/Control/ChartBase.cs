@@ -7,11 +7,11 @@ public class ChartBase : UserControl
 {
     public static readonly DependencyProperty ChartAreaLeftProperty =
         DependencyProperty.Register("ChartAreaLeft", typeof(double), typeof(ChartBase),
-            new FrameworkPropertyMetadata(60.0));
+            new FrameworkPropertyMetadata(60.0, FrameworkPropertyMetadataOptions.AffectsRender));
 
     public static readonly DependencyProperty ChartAreaTopProperty =
         DependencyProperty.Register("ChartAreaTop", typeof(double), typeof(ChartBase),
-            new FrameworkPropertyMetadata(10.0));
+            new FrameworkPropertyMetadata(10.0, FrameworkPropertyMetadataOptions.AffectsRender));
 
     /// <summary>
     /// Keeps 30 units below the plot. With ActualHeight 300 and top 10 the height is 260.
