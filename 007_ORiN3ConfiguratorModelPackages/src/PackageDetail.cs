@@ -111,7 +111,7 @@ namespace ORiN3.Configurator.Model.Packages
             packageDetail.LicenseUrl = detail.LicenseUrl?.ToString() ?? string.Empty;
             packageDetail.Published = detail.Published?.ToString() ?? string.Empty;
             packageDetail.ProjectURL = detail.ProjectUrl?.ToString() ?? string.Empty;
-            packageDetail.Tags = detail.Tags.Split(',', StringSplitOptions.TrimEntries);
+            packageDetail.Tags = detail.Tags?.Split(',', StringSplitOptions.TrimEntries) ?? Array.Empty<string>();
             packageDetail.DependencyGroups = detail.DependencySets.ToArray();
             packageDetail._author = detail.Authors;
             packageDetail._name = detail.Title;
