@@ -22,7 +22,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.BaseObject
         ItemId = id.ToByteString(),
       };
       // No return code is checked here; the caller in Client checks it after this returns.
-      var response = await this.Client.GetObjectInfoAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.GetObjectInfoAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
@@ -37,7 +37,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.BaseObject
         ItemId = id.ToByteString(),
       };
       // As with object info, the return code is left to the caller to check.
-      var response = await this.Client.GetStatusAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.GetStatusAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
@@ -54,7 +54,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.BaseObject
         ItemId = id.ToByteString(),
         Key = key,
       };
-      var response = await this.Client.GetTagAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.GetTagAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
@@ -70,7 +70,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.BaseObject
         ItemId = id.ToByteString(),
         Key = key,
       };
-      var response = await this.Client.RemoveTagAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.RemoveTagAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
@@ -85,7 +85,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.BaseObject
       {
         ItemId = id.ToByteString(),
       };
-      var response = await this.Client.GetTagKeysAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.GetTagKeysAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
@@ -105,7 +105,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.BaseObject
       var _request = new SetTagRequestBranch(request, tag);
       // The request sent is the one handed to the branch, so whatever the branch sets on it goes
       // out with the call.
-      var response = await this.Client.SetTagAsync(request, cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.SetTagAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
