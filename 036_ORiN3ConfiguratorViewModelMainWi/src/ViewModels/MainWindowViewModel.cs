@@ -256,12 +256,8 @@ namespace ORiN3.Configurator.ViewModel.MainWindow.ViewModels
                     return;
                 }
 
-                // The existing file is deleted before the move because File.Move throws when the
-                // destination already exists. Between this delete and the move, no state file
-                // exists on disk.
-                await DeleteFileIfExistsAsync(currentFile).ConfigureAwait(true);
-
-                _fileSystem.File.Move(tempFile.FullName, currentFile.FullName);
+                // The existing file is replaced by the move, so a state file stays on disk throughout.
+                _fileSystem.File.Move(tempFile.FullName, currentFile.FullName, true);
             }
             finally
             {
