@@ -155,8 +155,15 @@ internal class ORiN3EventContainer :
         // The parent's cache must be refreshed first, because AttachCoreAsync only reads
         // ChildrenCache.
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
-        var helper = await AttachCoreAsync(token).ConfigureAwait(false);
-        return helper;
+        try
+        {
+            var helper = await AttachCoreAsync(token).ConfigureAwait(false);
+            return helper;
+        }
+        catch (System.InvalidOperationException)
+        {
+            return null;
+        }
     }
 
     protected override string GetTagData()

@@ -120,7 +120,14 @@ internal class ORiN3FileContainer : ORiN3OpenerContainer<IORiN3FileData, IFile>
         }
 
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
-        return await AttachCoreAsync(token).ConfigureAwait(false);
+        try
+        {
+            return await AttachCoreAsync(token).ConfigureAwait(false);
+        }
+        catch (System.InvalidOperationException)
+        {
+            return null;
+        }
     }
 
     protected override async Task OpenCoreAsync(CancellationToken token)

@@ -112,7 +112,14 @@ internal class ORiN3StreamContainer : ORiN3OpenerContainer<IORiN3StreamData, ISt
         }
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
 
-        return await AttachCoreAsync(token).ConfigureAwait(false);
+        try
+        {
+            return await AttachCoreAsync(token).ConfigureAwait(false);
+        }
+        catch (System.InvalidOperationException)
+        {
+            return null;
+        }
     }
 
     protected override async Task OpenCoreAsync(CancellationToken token)

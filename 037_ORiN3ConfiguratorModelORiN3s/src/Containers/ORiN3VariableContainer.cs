@@ -188,7 +188,14 @@ internal partial class ORiN3VariableContainer
         await _hwContainer.RefreshCacheAsync(token).ConfigureAwait(false);
 
         // IORiN3Objectをオブジェクトツリーから検索して、取得を試みる
-        return await AttachCoreAsync(token).ConfigureAwait(false);
+        try
+        {
+            return await AttachCoreAsync(token).ConfigureAwait(false);
+        }
+        catch (System.InvalidOperationException)
+        {
+            return null;
+        }
     }
 
     /// <summary>
