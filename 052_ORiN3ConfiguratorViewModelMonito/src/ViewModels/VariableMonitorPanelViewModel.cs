@@ -253,7 +253,7 @@ public partial class VariableMonitorPanelViewModel : DockItemPanelViewModelBase,
     [RelayCommand]
     private void KeyDown(KeyEventArgs keyEventArgs)
     {
-        if (keyEventArgs.Key == Key.Delete && SelectedItem != null)
+        if (keyEventArgs.Key == Key.Delete && SelectedItem != null && !SelectedItem.IsEditing)
         {
             if (SelectedItem is not NewMonitoringItemRowViewModel)
             {
