@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
+using Galvolix.Auth;
 using Galvolix.Auth.Condition;
 using Galvolix.Auth.Data;
 using Xunit;
@@ -174,6 +176,39 @@ namespace ORiN3.Suite.Tests.Auth
             // Types the checker does not evaluate refuse.
             var startsWith = new AuthCondition { Name = AuthConditionName.SelfIpAddress, Type = AuthConditionType.StartsWith, Value = "Engine" };
             Assert.False(checker.AreAnyConditionsMatch(new[] { startsWith }, resources));
+        }
+
+        [Fact]
+        public void Ipv6RangeConditionMatchesOnlyItsOwnPrefix()
+        {
+            var checker = new ConditionChecker();
+            var resources = new ConnectionResources(IPAddress.Parse("2001:db8:1::5"), IPAddress.IPv6Loopback);
+
+            AuthCondition Ip(string value) =>
+                new AuthCondition { Name = AuthConditionName.DstIpAddress, Type = AuthConditionType.IPAddress, Value = value };
+
+            Assert.True(checker.AreAnyConditionsMatch(new[] { Ip("2001:db8:1::/48") }, resources));
+            Assert.False(checker.AreAnyConditionsMatch(new[] { Ip("2001:db8:2::/48") }, resources));
+            // An IPv6 range never holds an IPv4 client.
+            Assert.False(checker.AreAnyConditionsMatch(new[] { Ip("2001:db8:1::/64") }, new ConnectionResources(IPAddress.Parse("10.1.2.3"), IPAddress.Loopback)));
+        }
+
+        private static Galvolix.Auth.ResourceAuthority AllowRead(params UserCondition[] users) =>
+            new Galvolix.Auth.ResourceAuthority(
+                new SrcConditions(users, Array.Empty<GroupCondition>(), Array.Empty<IPAddressCondition>()),
+                new DateTimeCondition(DateTime.UtcNow.AddDays(1)), "read", Galvolix.Auth.AuthorityEffectType.Allow, "");
+
+        [Fact]
+        public void EvaluatorCachesPerCallerAndSeesRuleChanges()
+        {
+            var evaluator = new AuthorityEvaluator(AllowRead(new UserCondition(new Regex("^ab$"))));
+            Assert.Equal(AuthorityEffectType.Allow, evaluator.Evaluate("ab", new[] { "c" }, IPAddress.Loopback, IPAddress.Loopback, "read"));
+            Assert.Equal(AuthorityEffectType.ImplicitDeny, evaluator.Evaluate("a", new[] { "bc" }, IPAddress.Loopback, IPAddress.Loopback, "read"));
+
+            var empty = new AuthorityEvaluator();
+            Assert.Equal(AuthorityEffectType.ImplicitDeny, empty.Evaluate("user", new[] { "g" }, IPAddress.Loopback, IPAddress.Loopback, "read"));
+            empty.AddResourceAuthority(AllowRead());
+            Assert.Equal(AuthorityEffectType.Allow, empty.Evaluate("user", new[] { "g" }, IPAddress.Loopback, IPAddress.Loopback, "read"));
         }
     }
 }

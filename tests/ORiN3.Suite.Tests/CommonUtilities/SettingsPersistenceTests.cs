@@ -252,5 +252,19 @@ namespace ORiN3.Suite.Tests.CommonUtilities
             File.WriteAllText(file.FullName, json.Replace("\"Port\": 80,", string.Empty));
             Assert.Throws<InvalidOperationException>(() => Read(file));
         }
+
+        [Fact]
+        public void UnknownElementHoldingAnObjectIsSkippedOnReading()
+        {
+            var file = GetSettingsFile();
+            Write(file, new Settings { Name = "a", Port = 80 });
+            var json = File.ReadAllText(file.FullName);
+            var brace = json.IndexOf('{');
+            File.WriteAllText(file.FullName, json.Substring(0, brace + 1) + " \"Extra\": { \"Name\": \"x\", \"List\": [1, 2] }," + json.Substring(brace + 1));
+
+            var read = Read(file).Settings;
+            Assert.Equal("a", read.Name);
+            Assert.Equal(80, read.Port);
+        }
     }
 }

@@ -296,4 +296,26 @@ public class ConfiguratorEngineTests : IClassFixture<StandInEngineFixture>
             await running.DeleteAsync(CancellationToken.None);
         }
     }
+
+    [Fact(Timeout = 180_000)]
+    public async Task AFailedProviderListReload_IsRetriedOnTheNextRead()
+    {
+        using var cts = new CancellationTokenSource(Timeout);
+        using var configurator = new ConfiguratorEngineServices(_engine.CorePort);
+        var store = configurator.Services.GetRequiredService<IAvailableProvidersStore>();
+        Assert.Single(await store.GetAsync(cts.Token));
+
+        // The engine is briefly unreachable (a port nothing listens on) while a reload is forced: it fails.
+        var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var deadPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        configurator.Engine.Port = deadPort;
+        await Assert.ThrowsAnyAsync<Exception>(() => store.GetAsync(cts.Token));
+
+        // Reachable again at the same address: the kept list is read again, not left empty.
+        configurator.Engine.Port = _engine.CorePort;
+        var standIn = Assert.Single(await store.GetCacheAsync(cts.Token));
+        Assert.Equal(StandInProvider.UniqueId, standIn.ProviderConfig.UniqueId);
+    }
 }

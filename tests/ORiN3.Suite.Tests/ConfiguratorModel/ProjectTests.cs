@@ -147,5 +147,30 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
                 Assert.DoesNotContain(services.GetRequiredService<IAppStateVault>().RecentlyUsedProjects, x => x.ProjectFilePath == projectFile);
             }
         }
+
+        [Fact]
+        public async Task AProjectFileOpenElsewhereForReadingStillLoads()
+        {
+            using var location = new TestRootDirectoryLocationProvider(AppVersion);
+            using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(60));
+            string projectFile;
+            using (var services = ConfiguratorServices.Create(location))
+            {
+                projectFile = await CreateAndSaveAsync(services, Path.Combine(location.Root, "projects"), timeout.Token);
+                services.GetRequiredService<IProjectDataHandler>().Close();
+            }
+
+            // Another program (a viewer, a backup tool) has the project file open for reading.
+            using var reader = File.Open(projectFile, FileMode.Open, FileAccess.Read, FileShare.Read);
+            using (var services = ConfiguratorServices.Create(location))
+            {
+                var handler = services.GetRequiredService<IProjectDataHandler>();
+                var result = await handler.LoadProjectAsync(projectFile, timeout.Token);
+                Assert.False(result.HasError, string.Join(Environment.NewLine, result.Notifications.Select(x => x.Message)));
+                result.Apply();
+                AssertSameTree(services);
+                handler.Close();
+            }
+        }
     }
 }

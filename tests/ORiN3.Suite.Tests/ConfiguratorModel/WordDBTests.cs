@@ -92,5 +92,21 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
             Assert.Empty(await _wordDB.FindIdAndAttributeByNameAsync("Engine1.Root1.Controller1.Speed", _timeout.Token));
             Assert.Empty(await _wordDB.FindFullNameAsync("Speed", new[] { NodeAttributeType.Variable }, _timeout.Token));
         }
+
+        [Fact]
+        public void SettingTheGroupsAlreadyHeldKeepsThemAndTheirTargets()
+        {
+            var monitoring = _vault.GetMonitoringDataVault();
+            var group = monitoring.CreateMonitoringGroup(1);
+            group.AddMonitoringTarget(group.CreateMonitoringTarget(VariableFullName));
+            monitoring.AddMonitoringGroup(group);
+
+            monitoring.SetMonitoringGroups(monitoring.MonitoringGroups.ToArray());
+            Assert.Same(group, Assert.Single(monitoring.MonitoringGroups));
+            Assert.Equal(VariableFullName, Assert.Single(group.MonitoringTargets).Name);
+
+            monitoring.SetMonitoringGroups(monitoring.MonitoringGroups);
+            Assert.Same(group, Assert.Single(monitoring.MonitoringGroups));
+        }
     }
 }

@@ -107,6 +107,21 @@ public sealed class DaemonTests
         await daemon.StartAndWaitAsync();
         await DaemonProcess.WaitUntilAsync(() => DaemonProcess.IsListening(corePort), DaemonProcess.StartTimeout, () => $"the core was not started again: {daemon.Output}");
     }
+
+    [Fact]
+    public async Task ANativeDllInThePluginsFolderIsSkippedWhenTheKeyIsCollected()
+    {
+        await using var daemon = DaemonProcess.Prepare();
+        var plugins = daemon.CreateLocalFileSupplier().GetPluginsDirectory();
+        plugins.Create();
+        // An ELF header: a native library, not a .NET assembly.
+        File.WriteAllBytes(Path.Combine(plugins.FullName, "native.dll"), [0x7F, (byte)'E', (byte)'L', (byte)'F', 2, 1, 1, 0]);
+
+        var encKeyManager = daemon.CreateEncKeyManager();
+
+        var plain = Encoding.UTF8.GetBytes("settings");
+        Assert.Equal(plain, encKeyManager.DecryptData(encKeyManager.EncryptData(plain, ""), ""));
+    }
 }
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Galvolix.Logging;
 using Galvolix.Logging.Loggers;
 using Microsoft.Extensions.Logging;
@@ -97,6 +98,22 @@ namespace ORiN3.Suite.Tests.Logging
             using var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             using var reader = new StreamReader(stream);
             return reader.ReadToEnd();
+        }
+
+        [Fact]
+        public void TheCoresLoggingSettingsFileIsCreatedWritableByItsOwnerOnly()
+        {
+            Assert.True(OperatingSystem.IsLinux());
+            var file = Path.Combine(_folder, "1.2", "remoteengine.core.logging.json");
+            var appLogging = typeof(ORiN3.RemoteEngine.Core.Lifetime.DotNetVersionChecker).Assembly
+                .GetType("ORiN3.RemoteEngine.Core.Loggers.AppLogging", throwOnError: true)!;
+
+            appLogging.GetMethod("SafeRead", BindingFlags.Public | BindingFlags.Static)!.Invoke(null, [new FileInfo(file)]);
+
+            Assert.True(File.Exists(file));
+            Assert.Equal(
+                UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.GroupRead | UnixFileMode.OtherRead,
+                File.GetUnixFileMode(file));
         }
     }
 }
