@@ -100,18 +100,18 @@ namespace ORiN3.RemoteEngine.Command
             // the error, never a partial table.
             while (await stream.MoveNext(token).ConfigureAwait(false))
             {
-                GetAuthorityResourcesResponse rep = stream.Current;
+                GetAuthorityResourcesResponse resource = stream.Current;
 
-                if (rep.Common.ResultCode != RemoteEngineResultCode.Succeeded)
+                if (resource.Common.ResultCode != RemoteEngineResultCode.Succeeded)
                 {
-                    console.WriteLine(ResponseFormatter.Format(rep.Common));
+                    console.WriteLine(ResponseFormatter.Format(resource.Common));
                     console.WriteLine("Showing the list failed");
-                    throw new ErrorHandledException(rep.Common.ResultCode);
+                    throw new ErrorHandledException(resource.Common.ResultCode);
                 }
 
-                var name = rep.Name;
+                var name = resource.Name;
                 // Only condition names are shown for resources; types and values are omitted.
-                var conditions = string.Join(", ", rep.Conditions.Select(x => x.Name));
+                var conditions = string.Join(", ", resource.Conditions.Select(x => x.Name));
 
                 authList.Add((name, conditions));
             }
@@ -136,20 +136,20 @@ namespace ORiN3.RemoteEngine.Command
             var authList = new List<(int index, string name, string effect, string conditions, string targets)>();
             while (await stream.MoveNext(token).ConfigureAwait(false))
             {
-                ListAuthorityResponse rep = stream.Current;
+                ListAuthorityResponse authority = stream.Current;
 
-                if (rep.Common.ResultCode != RemoteEngineResultCode.Succeeded)
+                if (authority.Common.ResultCode != RemoteEngineResultCode.Succeeded)
                 {
-                    console.WriteLine(ResponseFormatter.Format(rep.Common));
+                    console.WriteLine(ResponseFormatter.Format(authority.Common));
                     console.WriteLine("Showing the list failed");
-                    throw new ErrorHandledException(rep.Common.ResultCode);
+                    throw new ErrorHandledException(authority.Common.ResultCode);
                 }
 
                 // An empty join means no conditions or targets; "-" keeps the table column from
                 // being blank.
-                string conditions = string.Join(", ", rep.Conditions);
-                string targets = string.Join(", ", rep.Targets);
-                authList.Add((rep.Index, rep.Name, rep.Effect, string.IsNullOrEmpty(conditions) ? "-" : conditions, string.IsNullOrEmpty(targets) ? "-" : targets));
+                string conditions = string.Join(", ", authority.Conditions);
+                string targets = string.Join(", ", authority.Targets);
+                authList.Add((authority.Index, authority.Name, authority.Effect, string.IsNullOrEmpty(conditions) ? "-" : conditions, string.IsNullOrEmpty(targets) ? "-" : targets));
             }
 
             // Index comes from the engine and is the value "delete --index" expects.
