@@ -243,7 +243,6 @@ internal class Program
                                 httpsOptions.ClientCertificateValidation = (certificate, chain, errors) =>
                                 {
                                     // クライアント クライアント検証
-                                    var context = listenOpt.ApplicationServices.GetRequiredService<IClientAuthenticationContext>();
                                     var remoteEndpoint = clientEndpoint.Value;
 
                                     GalvolixLogger.LogDebug("Client certificate validating.");
@@ -293,10 +292,9 @@ internal class Program
                                         // "IP Address=127.0.0.1" の形式を "127.0.0.1" に変換
                                         .Select(it =>
                                         {
-                                            var body = it;
                                             var startIndex = it.IndexOfAny(new[] { '=', ':' }) + 1;
 
-                                            return body[startIndex..].Trim();
+                                            return it[startIndex..].Trim();
                                         })
 
                                         // IPアドレスとして有効であるかを確認
@@ -375,25 +373,25 @@ internal class Program
                 await mainService.StartAsync().ConfigureAwait(false);
 
                 // maintenanceService
-                var mtb = WebApplication.CreateBuilder(args);
-                mtb.Services.AddGrpc();
+                var maintenanceBuilder = WebApplication.CreateBuilder(args);
+                maintenanceBuilder.Services.AddGrpc();
                 var applicationStopManager = new ApplicationStopManager();
 
                 try
                 {
-                    mtb.Services.AddSingleton<IApplicationStopper>(applicationStopManager);
+                    maintenanceBuilder.Services.AddSingleton<IApplicationStopper>(applicationStopManager);
                     // The maintenance host gets its activity monitor factory from the main
                     // service's container, so mainService must already be built. Both hosts then
                     // share one instance.
-                    mtb.Services.AddSingleton((activityMonitorFactory) => mainService.Services.GetRequiredService<IActivityMonitorFactory>());
-                    mtb.WebHost.UseKestrel(options =>
+                    maintenanceBuilder.Services.AddSingleton((_) => mainService.Services.GetRequiredService<IActivityMonitorFactory>());
+                    maintenanceBuilder.WebHost.UseKestrel(options =>
                     {
                         options.Listen(IPEndPoint.Parse(remoteEngineCoreSettings.MaintenanceEndpoint), listenOpt =>
                         {
                             listenOpt.Use(LogConnection);
                         });
                     });
-                    using var maintenanceService = mtb.Build();
+                    using var maintenanceService = maintenanceBuilder.Build();
 
                     maintenanceService.Use(LogRequest);
 
