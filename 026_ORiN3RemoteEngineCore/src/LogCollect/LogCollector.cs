@@ -142,9 +142,9 @@ internal class LogCollector : ILogCollector
             string outputLogDir = string.IsNullOrEmpty(json.OutputLogDir) ? providerDir : Path.GetFullPath(json.OutputLogDir, providerDir);
             string providerName = _fileSystem.FileInfo.New(json.ProviderPath).Name;
 
-            string odir = Path.Combine(destinationDir.FullName, json.ActualProviderName, json.Version ?? "UnknownVersion");
+            string providerLogDestinationDir = Path.Combine(destinationDir.FullName, json.ActualProviderName, json.Version ?? "UnknownVersion");
 
-            await CopyLogFilesAsync(Path.Combine(outputLogDir, _logsDirName), odir, startDateTimeUtc, endDateTimeUtc, cancellationToken).ConfigureAwait(false);
+            await CopyLogFilesAsync(Path.Combine(outputLogDir, _logsDirName), providerLogDestinationDir, startDateTimeUtc, endDateTimeUtc, cancellationToken).ConfigureAwait(false);
         }
     }
 
