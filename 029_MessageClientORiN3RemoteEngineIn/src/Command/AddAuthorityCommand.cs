@@ -70,12 +70,12 @@ namespace Message.Client.ORiN3.RemoteEngine.Internal.V1.Command
                     }
                     // Targets are copied in the same order as given; an empty target list sends
                     // none.
-                    foreach(var tor in authority.Targets)
+                    foreach(var target in authority.Targets)
                     {
                         request.Targets.Add(new AuthTarget
                         {
-                            Name = tor.Name,
-                            Type = tor.Type.ToString()
+                            Name = target.Name,
+                            Type = target.Type.ToString()
                         });
                     }
 

@@ -69,12 +69,12 @@ namespace Message.Client.ORiN3.RemoteEngine.Internal.V1.Command
                             Value = cond.Value
                         });
                     }
-                    foreach (var tor in authority.Targets)
+                    foreach (var target in authority.Targets)
                     {
                         request.Targets.Add(new AuthTarget
                         {
-                            Name = tor.Name,
-                            Type = tor.Type.ToString()
+                            Name = target.Name,
+                            Type = target.Type.ToString()
                         });
                     }
 
