@@ -150,13 +150,13 @@ namespace Message.Client.ORiN3.Provider.V1
         {
             // Item1 is the user-defined process ID and Item2 is the root object ID; only Item2 is
             // needed to look up the object's information.
-            var processAndrootObjectId = await GetRootObjectIdAsync(callInvoker, timeoutIntervalMilliseconds, token).ConfigureAwait(false);
-            var response = await GetRootObjectInfoAsync(callInvoker, processAndrootObjectId.Item2, timeoutIntervalMilliseconds, token).ConfigureAwait(false);
+            var processAndRootObjectId = await GetRootObjectIdAsync(callInvoker, timeoutIntervalMilliseconds, token).ConfigureAwait(false);
+            var response = await GetRootObjectInfoAsync(callInvoker, processAndRootObjectId.Item2, timeoutIntervalMilliseconds, token).ConfigureAwait(false);
             // CreatedDatetime carries a DateTime.ToBinary value, so FromBinary restores both the
             // ticks and the Kind.
             var createTime = DateTime.FromBinary(response.CreatedDatetime);
 
-            var rootObject = new ORiN3RootObject(channel, callInvoker,  timeoutIntervalMilliseconds, processAndrootObjectId.Item1, processAndrootObjectId.Item2,
+            var rootObject = new ORiN3RootObject(channel, callInvoker,  timeoutIntervalMilliseconds, processAndRootObjectId.Item1, processAndRootObjectId.Item2,
                 response.Name, response.TypeName, response.Option, createTime);
 
             // The listener is started before the object is returned, so events pushed right after
