@@ -7,7 +7,7 @@ using Microsoft.Extensions.DependencyInjection;
 using ORiN3.Configurator.Model.ORiN3s;
 using Xunit;
 
-namespace ORiN3.Suite.Tests.ConfiguratorModel2
+namespace ORiN3.Suite.Tests.ConfiguratorModelServices
 {
     /// <summary>
     /// 037's value serializers: the text form of variable values and tags that the panels show and edit, and back.

@@ -24,7 +24,7 @@ using NuGet.Versioning;
 using ORiN3.Configurator.Model.Packages;
 using Xunit;
 
-namespace ORiN3.Suite.Tests.ConfiguratorModel2
+namespace ORiN3.Suite.Tests.ConfiguratorModelServices
 {
     /// <summary>
     /// 007, the provider configuration dialog's model: the package feeds of the settings file and the provider

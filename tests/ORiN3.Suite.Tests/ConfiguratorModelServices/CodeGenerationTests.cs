@@ -12,7 +12,7 @@ using Microsoft.Extensions.DependencyInjection;
 using ORiN3.Configurator.Model.CodeGenerator;
 using Xunit;
 
-namespace ORiN3.Suite.Tests.ConfiguratorModel2
+namespace ORiN3.Suite.Tests.ConfiguratorModelServices
 {
     /// <summary>
     /// 047: the C# and Python code that the object tree's "Generate code" menu copies, for an engine, a root

@@ -19,7 +19,7 @@ using ORiN3.Configurator.Model.ConfiguratorLog;
 using ORiN3.RemoteEngine.Client;
 using Xunit;
 
-namespace ORiN3.Suite.Tests.ConfiguratorModel2
+namespace ORiN3.Suite.Tests.ConfiguratorModelServices
 {
     /// <summary>
     /// GalvolixLogger is static and these tests turn its queue on: they run alone.
