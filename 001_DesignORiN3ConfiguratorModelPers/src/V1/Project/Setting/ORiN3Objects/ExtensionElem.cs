@@ -12,7 +12,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// 拡張属性キーを表す要素
         /// </summary>
         /// <remarks>文字列．最大の文字列長は256</remarks>
-        [StringValue(256)]
+        [StringValue(SizeLimit.KeySize)]
         Key,
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// 名前を表す要素
         /// </summary>
         /// <remarks>文字列。最大の文字列長は128</remarks>
-        [StringValue(128), Required]
+        [StringValue(SizeLimit.NameSize), Required]
         Name,
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// 備考を表す要素
         /// </summary>
         /// <remarks>文字列。最大の文字列長は300</remarks>
-        [StringValue(300)]
+        [StringValue(SizeLimit.CommentSize)]
         Comment,
 
         /// <summary>
@@ -49,21 +49,21 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// インスタンス化するクラスのタイプを表す要素
         /// </summary>
         /// <remarks>文字列。最大の文字列長は1,000</remarks>
-        [StringValue(1000)]
+        [StringValue(SizeLimit.TypeNameSize)]
         Type,
 
         /// <summary>
         /// 初期化オプションを表す要素
         /// </summary>
         /// <remarks>文字列。最大の文字列長は2,000,000</remarks>
-        [StringValue(2000000)]
+        [StringValue(SizeLimit.JsonSize)]
         Option,
 
         /// <summary>
         /// 属性を表す要素
         /// </summary>
         /// <remarks>文字列。最大の文字列長は2,000,000</remarks>
-        [StringValue(2000000)]
+        [StringValue(SizeLimit.JsonSize)]
         Tag
     }
 }

@@ -20,21 +20,21 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// 名前を表す要素
         /// </summary>
         /// <remarks>文字列．最大の文字列長は128</remarks>
-        [StringValue(128)]
+        [StringValue(SizeLimit.NameSize)]
         Name,
 
         /// <summary>
         /// 備考 を表す要素
         /// </summary>
         /// <remarks>文字列．最大の文字列長は300</remarks>
-        [StringValue(300)]
+        [StringValue(SizeLimit.CommentSize)]
         Comment,
 
         /// <summary>
         /// リモートサーバのホストを表す要素
         /// </summary>
         /// <remarks>文字列．リモートサーバのホスト．最大の文字列長は253</remarks>
-        [StringValue(253)]
+        [StringValue(SizeLimit.AddressSize)]
         Host,
 
         /// <summary>
@@ -69,14 +69,14 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// クライアント証明書ファイルのパス(相対パス)を表す要素
         /// </summary>
         /// <remarks>文字列．最大の文字列長は260</remarks>
-        [StringValue(260)]
+        [StringValue(SizeLimit.CertificatePathSize)]
         CertificateFile,
 
         /// <summary>
         /// クライアント証明書ファイルのパスワードを表す要素
         /// </summary>
         /// <remarks>文字列．最大の文字列長は200</remarks>
-        [StringValue(200)]
+        [StringValue(SizeLimit.CertificatePasswordSize)]
         CertificatePassword
     }
 }

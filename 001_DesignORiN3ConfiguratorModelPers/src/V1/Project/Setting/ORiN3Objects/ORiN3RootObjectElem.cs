@@ -26,7 +26,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// 名前を表す要素
         /// </summary>
         /// <remarks>文字列。最大の文字列長は128</remarks>
-        [StringValue(128), Required]
+        [StringValue(SizeLimit.NameSize), Required]
         Name,
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// 備考を表す要素
         /// </summary>
         /// <remarks>文字列。最大の文字列長は300</remarks>
-        [StringValue(300)]
+        [StringValue(SizeLimit.CommentSize)]
         Comment,
 
         /// <summary>
@@ -54,21 +54,21 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// プロバイダIDを表す要素
         /// </summary>
         /// <remarks>文字列．プロバイダID．最大の文字列長は256</remarks>
-        [StringValue(256)]
+        [StringValue(SizeLimit.ProviderIdSize)]
         ProviderId,
 
         /// <summary>
         /// ORiNのバージョンを表す要素
         /// </summary>
         /// <remarks>文字列．最大の文字列長は128</remarks>
-        [StringValue(128)]
+        [StringValue(SizeLimit.VersionSize)]
         Version,
 
         /// <summary>
         /// ホスト名のみ指定 or IPアドレスのみ指定 or 手動設定ポートを表す要素
         /// </summary>
         /// <remarks>文字列．ホスト名のみ指定 or IPアドレスのみ指定 or 手動設定ポート．最大の文字列長は253</remarks>
-        [StringValue(253)]
+        [StringValue(SizeLimit.AddressSize)]
         Host,
 
         /// <summary>
@@ -127,14 +127,14 @@ namespace Design.ORiN3.Configurator.Model.Persistence.V1.Project.Setting.ORiN3Ob
         /// クライアント証明書ファイルのパスを表す要素
         /// </summary>
         /// <remarks>文字列．最大の文字列長は260</remarks>
-        [StringValue(260)]
+        [StringValue(SizeLimit.CertificatePathSize)]
         CertificateFile,
 
         /// <summary>
         /// クライアント証明書ファイルのパスワードを表す要素
         /// </summary>
         /// <remarks>文字列．最大の文字列長は200</remarks>
-        [StringValue(200)]
+        [StringValue(SizeLimit.CertificatePasswordSize)]
         CertificatePassword,
 
         /// <summary>
