@@ -56,7 +56,7 @@ public partial class DataGridBehavior : Behavior<DataGrid>
         }
         else
         {
-            UnsubscribeAutoScrollHander(dataGrid);
+            UnsubscribeAutoScrollHandler(dataGrid);
             dataGrid.Unloaded -= DataGridOnUnloaded;
             dataGrid.Loaded -= DataGridOnLoaded;
         }
@@ -76,7 +76,7 @@ public partial class DataGridBehavior : Behavior<DataGrid>
         ScrollToEnd(dataGrid);
     }
 
-    private static void UnsubscribeAutoScrollHander(DataGrid dataGrid)
+    private static void UnsubscribeAutoScrollHandler(DataGrid dataGrid)
     {
         _handlersDict.TryGetValue(dataGrid, out var handler);
         if (handler == null)
@@ -102,7 +102,7 @@ public partial class DataGridBehavior : Behavior<DataGrid>
         var dataGrid = (DataGrid)sender;
         if (GetAutoscroll(dataGrid))
         {
-            UnsubscribeAutoScrollHander(dataGrid);
+            UnsubscribeAutoScrollHandler(dataGrid);
         }
     }
 

@@ -87,14 +87,14 @@ public partial class LineChart : ChartBase
         if (o == null)
             return;
         if (e.OldValue is INotifyPropertyChanged oldINotifyPropertyChanged)
-            oldINotifyPropertyChanged.PropertyChanged -= o.ColldataOnPropertyChanged;
+            oldINotifyPropertyChanged.PropertyChanged -= o.SourcesOnPropertyChanged;
         if (e.NewValue is INotifyPropertyChanged newINotifyPropertyChanged)
-            newINotifyPropertyChanged.PropertyChanged += o.ColldataOnPropertyChanged;
+            newINotifyPropertyChanged.PropertyChanged += o.SourcesOnPropertyChanged;
 
         o.InvalidateVisual();
     }
 
-    private void ColldataOnPropertyChanged(object? sender, PropertyChangedEventArgs args)
+    private void SourcesOnPropertyChanged(object? sender, PropertyChangedEventArgs args)
     {
         Dispatcher.BeginInvoke(() => { InvalidateVisual(); });
     }
