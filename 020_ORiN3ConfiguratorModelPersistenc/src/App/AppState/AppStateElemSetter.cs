@@ -14,7 +14,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
     /// </summary>
     public class AppStateElemSetter : ElemSetterBase<AppStateElem>, IAppStateElemSetter
     {
-        private readonly IDataInformationElemSetter _createdDateElemSetter;
+        private readonly IDataInformationElemSetter _dataInformationElemSetter;
         private readonly IMainWindowStateElemSetter _mainWindowStateElemSetter;
         private readonly IProjectInformationElemSetter _projectInformationElemSetter;
         private readonly IList<IProjectInformationElemSetter> _projectInformationElemSetters;
@@ -23,7 +23,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
         private readonly ILogPanelStateElemSetter _logPanelStateElemSetter;
         private readonly IPackageSourceStateElemSetter _packageSourceStateElemSetter;
 
-        public IDataInformationElemSetter DataInformationElemSetter => _createdDateElemSetter;
+        public IDataInformationElemSetter DataInformationElemSetter => _dataInformationElemSetter;
         public IMainWindowStateElemSetter MainWindowStateElemSetter => _mainWindowStateElemSetter;
 
         public IProjectInformationElemSetter LastUsedProjectElemSetter => _projectInformationElemSetter;
@@ -39,7 +39,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
         public AppStateElemSetter()
         {
             // This tag differs from the one the getter writes (nameof(AppStateElem)).
-            _createdDateElemSetter = new DataInformationElemSetter("AppStateElemCurrent");
+            _dataInformationElemSetter = new DataInformationElemSetter("AppStateElemCurrent");
             _mainWindowStateElemSetter = new MainWindowStateElemSetter();
             _undoBufferStateElemSetter = new UndoBufferStateElemSetter();
             _projectInformationElemSetter = new ProjectInformationElemSetter();

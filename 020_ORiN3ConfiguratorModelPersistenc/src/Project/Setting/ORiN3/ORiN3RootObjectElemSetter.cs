@@ -68,11 +68,11 @@ public class ORiN3RootObjectElemSetter : ElemSetterBase<ORiN3RootObjectElem>, IO
         switch (parentEnumElement)
         {
             case ORiN3RootObjectElem.TelemetryEndpoints:
-                var tes = new TelemetryEndpointElemSetter();
-                TelemetryEndpointElemSetters.Add(tes);
+                var telemetryEndpointSetter = new TelemetryEndpointElemSetter();
+                TelemetryEndpointElemSetters.Add(telemetryEndpointSetter);
 
                 // The cast throws if T does not match the child setter type for that element.
-                return (IDataSetter<T>)tes;
+                return (IDataSetter<T>)telemetryEndpointSetter;
 
             case ORiN3RootObjectElem.Extension:
                 var re = new ExtensionElemSetter();
