@@ -148,11 +148,11 @@ public class VariableTreeItemViewModel : ORiN3TreeItemViewModel<IORiN3VariableDa
         var rootObjectId = Messenger.Send(new RequestRootObjectIdMessage(this)).Response.ToString();
         var myDataId = Id.ToString();
 
-        var datainfo_rootId = _dockingDataCreator.CreateDataIdInformation(typeof(IId<IORiN3RootObjectData>), Guid.Parse(rootObjectId));
-        var datainfo_myDataId = _dockingDataCreator.CreateDataIdInformation(typeof(IId<IORiN3VariableData>), Guid.Parse(myDataId));
+        var rootIdInformation = _dockingDataCreator.CreateDataIdInformation(typeof(IId<IORiN3RootObjectData>), Guid.Parse(rootObjectId));
+        var variableIdInformation = _dockingDataCreator.CreateDataIdInformation(typeof(IId<IORiN3VariableData>), Guid.Parse(myDataId));
 
         _dockingPanelControlService.Show<VariableSettingPanelViewModel>([
-            datainfo_rootId, datainfo_myDataId ]);
+            rootIdInformation, variableIdInformation ]);
     }
 
     public override void Remove()
