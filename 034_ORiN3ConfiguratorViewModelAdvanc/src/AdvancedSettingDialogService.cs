@@ -220,11 +220,11 @@ internal class AdvancedSettingDialogService : IAdvancedSettingDialogService
         if (result.Result == Prism.Services.Dialogs.ButtonResult.Abort)
         {
             var ret = result.Parameters.GetData<Exception>();
-            if (ret is RemoteEngineClientException rece)
+            if (ret is RemoteEngineClientException clientException)
             {
                 // The two auth codes below are read as password-state answers, not failures. They
                 // are the only codes that avoid the error message box.
-                var code = (RemoteEngineResultCode)rece.ResultCode;
+                var code = (RemoteEngineResultCode)clientException.ResultCode;
                 if (code == RemoteEngineResultCode.AUTH_ERROR_ENUM_INIT_AUTH_IS_RUNNING)
                 {
                     return IsPasswordExists.Yes;
