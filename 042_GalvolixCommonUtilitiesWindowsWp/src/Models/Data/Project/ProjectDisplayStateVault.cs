@@ -627,14 +627,14 @@ internal class ProjectDisplayStateVault : IProjectDisplayStateVault
             for (var j = 1; j < updateList.Count - i; j++)
             {
                 var showAction = updateList[j].ShowActionData;
-                var preshowAction = updateList[j - 1].ShowActionData;
-                if (preshowAction.Index > showAction.Index)
+                var previousShowAction = updateList[j - 1].ShowActionData;
+                if (previousShowAction.Index > showAction.Index)
                 {
                     var showActionIndex = showAction.Index;
-                    showAction.SetIndex(preshowAction.Index);
-                    preshowAction.SetIndex(showActionIndex);
+                    showAction.SetIndex(previousShowAction.Index);
+                    previousShowAction.SetIndex(showActionIndex);
                 }
-                else if (preshowAction.Index == showAction.Index)
+                else if (previousShowAction.Index == showAction.Index)
                 {
                     var showActionIndex = showAction.Index;
                     showAction.SetIndex(showActionIndex + 1);
