@@ -325,10 +325,10 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 
 			using (var cmd = this._conn.CreateCommand())
 			{
-				var attarts = GetAttributeParameters(attributeTypes);
+				var attributeParameters = GetAttributeParameters(attributeTypes);
 
-				cmd.CommandText = string.Format(Sql.SelectFullNameRecordByAttributeAndName, ParametersToString(attarts));
-				cmd.Parameters.AddRange(attarts);
+				cmd.CommandText = string.Format(Sql.SelectFullNameRecordByAttributeAndName, ParametersToString(attributeParameters));
+				cmd.Parameters.AddRange(attributeParameters);
 				cmd.Parameters.Add(new SQLiteParameter("word", wordQuery));
 				await ExecuteReadAsync(cmd,
 					reader => ret.Add(new WordDBFullNameRecordData(reader.GetString(0), reader.GetString(1), reader.GetString(2), reader.GetString(3), reader.GetString(4))),
@@ -355,10 +355,10 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 
 			using (var cmd = this._conn.CreateCommand())
 			{
-				var attarts = GetAttributeParameters(attributeTypes);
+				var attributeParameters = GetAttributeParameters(attributeTypes);
 
-				cmd.CommandText = string.Format(Sql.SelectFullNameRecordByAttributeAndComment, ParametersToString(attarts));
-				cmd.Parameters.AddRange(attarts);
+				cmd.CommandText = string.Format(Sql.SelectFullNameRecordByAttributeAndComment, ParametersToString(attributeParameters));
+				cmd.Parameters.AddRange(attributeParameters);
 				cmd.Parameters.Add(new SQLiteParameter("word", wordQuery));
 				await ExecuteReadAsync(cmd,
 					reader => ret.Add(new WordDBFullNameRecordData(reader.GetString(0), reader.GetString(1), reader.GetString(2), reader.GetString(3), reader.GetString(4))),
@@ -385,13 +385,13 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 
 			using (var cmd = this._conn.CreateCommand())
 			{
-				var attarts = GetAttributeParameters(attributeTypes);
+				var attributeParameters = GetAttributeParameters(attributeTypes);
 
-				cmd.CommandText = string.Format(Sql.SelectRecordByParentIdAttributeAndName, ParametersToString(attarts));
+				cmd.CommandText = string.Format(Sql.SelectRecordByParentIdAttributeAndName, ParametersToString(attributeParameters));
 				// Parameters are bound by name, so adding parent_id before the attribute list does
 				// not affect the order in the SQL.
 				cmd.Parameters.Add(new SQLiteParameter("parent_id", parentId));
-				cmd.Parameters.AddRange(attarts);
+				cmd.Parameters.AddRange(attributeParameters);
 				cmd.Parameters.Add(new SQLiteParameter("word", wordQuery));
 				await ExecuteReadAsync(cmd,
 					reader => ret.Add(new WordDBRecordData(reader.GetString(0), reader.GetString(1), reader.GetString(2), reader.GetString(3))),
@@ -442,11 +442,11 @@ namespace ORiN3.Configurator.Model.Data.Project.WordDB
 
 			using (var cmd = this._conn.CreateCommand())
 			{
-				var attarts = GetAttributeParameters(attributeTypes);
+				var attributeParameters = GetAttributeParameters(attributeTypes);
 
-				cmd.CommandText = string.Format(Sql.SelectRecordByParentIdAndAttribute, ParametersToString(attarts));
+				cmd.CommandText = string.Format(Sql.SelectRecordByParentIdAndAttribute, ParametersToString(attributeParameters));
 				cmd.Parameters.Add(new SQLiteParameter("parent_id", parentId));
-				cmd.Parameters.AddRange(attarts);
+				cmd.Parameters.AddRange(attributeParameters);
 				await ExecuteReadAsync(cmd,
 					reader => ret.Add(new WordDBRecordData(reader.GetString(0), reader.GetString(1), reader.GetString(2), reader.GetString(3))),
 					cancellationToken).ConfigureAwait(false);
