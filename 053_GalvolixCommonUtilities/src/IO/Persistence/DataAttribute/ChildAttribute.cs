@@ -34,10 +34,10 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
                 throw new DeserializedValueNothingException($"Tried to read data \"{key}\" but the value is nothing.");
             }
 
-            var gds = typeof(IDataSetter<T>).GetMethod("GetChildDataSetter").MakeGenericMethod(Type);
+            var getChildDataSetter = typeof(IDataSetter<T>).GetMethod("GetChildDataSetter").MakeGenericMethod(Type);
             var mi = typeof(Serializer).GetMethod("DeserializeCore", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(Type);
 
-            var childSetter = gds.Invoke(setter, new object[] { key });
+            var childSetter = getChildDataSetter.Invoke(setter, new object[] { key });
             mi.Invoke(serializer, new object[] { childSetter, value });
         }
     }

@@ -21,9 +21,9 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
 
             using (var ms = new MemoryStream())
             {
-                using (var iar = Aes.Create())
+                using (var aes = Aes.Create())
                 {
-                    using (var encryptor = iar.CreateEncryptor(Encoding.UTF8.GetBytes(_aesKey), Encoding.UTF8.GetBytes(_aesIv)))
+                    using (var encryptor = aes.CreateEncryptor(Encoding.UTF8.GetBytes(_aesKey), Encoding.UTF8.GetBytes(_aesIv)))
                     using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
                     using (var sw = new StreamWriter(cs))
                     {
@@ -46,8 +46,8 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
 
             using (var ms = new MemoryStream(b))
             {
-                using (var iar = Aes.Create())
-                using (var decryptor = iar.CreateDecryptor(Encoding.UTF8.GetBytes(_aesKey), Encoding.UTF8.GetBytes(_aesIv)))
+                using (var aes = Aes.Create())
+                using (var decryptor = aes.CreateDecryptor(Encoding.UTF8.GetBytes(_aesKey), Encoding.UTF8.GetBytes(_aesIv)))
                 using (var cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read))
                 {
                     var bytes = new byte[b.Length];
