@@ -75,10 +75,10 @@ public class ORiN3RootObjectElemSetter : ElemSetterBase<ORiN3RootObjectElem>, IO
                 return (IDataSetter<T>)telemetryEndpointSetter;
 
             case ORiN3RootObjectElem.Extension:
-                var re = new ExtensionElemSetter();
-                ExtensionElemSetters.Add(re);
+                var extensionSetter = new ExtensionElemSetter();
+                ExtensionElemSetters.Add(extensionSetter);
 
-                return (IDataSetter<T>)re;
+                return (IDataSetter<T>)extensionSetter;
         }
 
         return base.GetChildDataSetter<T>(parentEnumElement);
