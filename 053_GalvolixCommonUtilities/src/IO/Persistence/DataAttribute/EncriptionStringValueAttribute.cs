@@ -35,7 +35,7 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
             }
         }
 
-        public override void ValueToSetter<T>(Serializer serizlizer, IDataSetter<T> setter, T key, object value)
+        public override void ValueToSetter<T>(Serializer serializer, IDataSetter<T> setter, T key, object value)
         {
             if (value == null)
             {
@@ -58,7 +58,7 @@ namespace Galvolix.CommonUtilities.IO.Persistence.DataAttribute
                         numBytes += read;
                     }
                     var str = Encoding.UTF8.GetString(bytes, 0, numBytes);
-                    base.ValueToSetter(serizlizer, setter, key, str);
+                    base.ValueToSetter(serializer, setter, key, str);
                 }
             }
         }
