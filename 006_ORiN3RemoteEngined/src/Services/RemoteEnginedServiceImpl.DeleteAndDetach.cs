@@ -17,13 +17,13 @@ namespace ORiN3.RemoteEngined.Services
 
         public override async Task<DeleteOpenTelemetryResponse> DeleteOpenTelemetry(DeleteOpenTelemetryRequest request, ServerCallContext context)
         {
-            using var _ = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteOpenTelemetry));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteOpenTelemetry));
             // Held for the whole request, so only one remote-engine request runs at a time.
             // Waiting stops when the client cancels, and then no result code is returned.
-            using var __ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             try
             {
-                IDeleteOpenTelemetryAction action = jy.CreateDeleteOpenTelemetryAction();
+                IDeleteOpenTelemetryAction action = _actionFactory.CreateDeleteOpenTelemetryAction();
                 // The same client token is passed on, so cancelling the request cancels the
                 // delete. That cancellation is caught below and reported as a result code.
                 await action.ExecuteAsync(request.Index, context.CancellationToken).ConfigureAwait(false);
@@ -40,7 +40,7 @@ namespace ORiN3.RemoteEngined.Services
             {
                 // Failures are logged and turned into a result code with the exception message as
                 // detail, so the client gets a response instead of an RPC error.
-                _.LogException(ex);
+                methodLogger.LogException(ex);
                 return new DeleteOpenTelemetryResponse
                 {
                     Common = new()
@@ -53,11 +53,11 @@ namespace ORiN3.RemoteEngined.Services
         }
         public override async Task<DeleteProvidersPfxResponse> DeleteProvidersPfx(DeleteProvidersPfxRequest request, ServerCallContext context)
         {
-            using var _ = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteProvidersPfx));
-            using var __ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteProvidersPfx));
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             try
             {
-                IDeleteProvidersPfxAction action = jy.CreateDeleteProvidersPfxAction();
+                IDeleteProvidersPfxAction action = _actionFactory.CreateDeleteProvidersPfxAction();
                 await action.ExecuteAsync(request.IpAddress, context.CancellationToken).ConfigureAwait(false);
                 return new DeleteProvidersPfxResponse
                 {
@@ -70,7 +70,7 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                _.LogException(ex);
+                methodLogger.LogException(ex);
                 return new DeleteProvidersPfxResponse
                 {
                     Common = new()
@@ -84,11 +84,11 @@ namespace ORiN3.RemoteEngined.Services
 
         public override async Task<DetachProviderResponse> DetachProvider(DetachProviderRequest request, ServerCallContext context)
         {
-            using var _ = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DetachProvider));
-            using var __ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DetachProvider));
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             try
             {
-                IDetachProviderAction action = jy.CreateDetachProviderAction();
+                IDetachProviderAction action = _actionFactory.CreateDetachProviderAction();
                 await action.ExecuteAsync(request.Path, context.CancellationToken).ConfigureAwait(false);
                 return new DetachProviderResponse
                 {
@@ -100,7 +100,7 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                _.LogException(ex);
+                methodLogger.LogException(ex);
                 return new DetachProviderResponse
                 {
                     Common = new()
@@ -120,14 +120,14 @@ namespace ORiN3.RemoteEngined.Services
         /// </summary>
         private async Task DoRestart()
         {
-            using var _ = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DoRestart));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DoRestart));
             using CancellationTokenSource timeoutCts = new();
             CancellationToken timeoutToken = timeoutCts.Token;
             timeoutCts.CancelAfter(TimeSpan.FromMinutes(10));
             try
             {
-                IStopRemoteEngineCoreAction stopAction = jy.CreateStopRemoteEngineCoreAction();
-                IStartRemoteEngineCoreAction startAction = jy.CreateStartRemoteEngineCoreAction();
+                IStopRemoteEngineCoreAction stopAction = _actionFactory.CreateStopRemoteEngineCoreAction();
+                IStartRemoteEngineCoreAction startAction = _actionFactory.CreateStartRemoteEngineCoreAction();
 
                 // The stop sequence is enumerated to the end before start begins, so the core is
                 // fully stopped before the new one starts. The stop kills the core if a clean shutdown
@@ -141,7 +141,7 @@ namespace ORiN3.RemoteEngined.Services
             {
                 // Errors, including the timeout, are only logged. No caller here learns that the
                 // restart failed.
-                _.LogException(ex);
+                methodLogger.LogException(ex);
             }
         }
     }

@@ -17,12 +17,12 @@ internal partial class RemoteEnginedServiceImpl
     /// </summary>
     public override async Task<RemoteEngineMessage.DeactivateLicenseResponse> DeactivateLicense(RemoteEngineMessage.DeactivateLicenseRequest request, ServerCallContext context)
     {
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeactivateLicense));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeactivateLicense));
 
         // The lock is awaited outside the try, so a cancelled or failed wait reaches the gRPC
         // caller as an exception rather than as a result code. While held, it serializes this
         // handler with every other handler that shares _asyncLock, for the whole action.
-        using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             _logger.LogInformation($"Deactivating license: [{nameof(request.LicenseId)}={request.LicenseId}]");
@@ -46,7 +46,7 @@ internal partial class RemoteEnginedServiceImpl
         {
             // The exception is logged through the method logger, while the progress messages above
             // go to _logger.
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
             return new RemoteEngineMessage.DeactivateLicenseResponse
             {
                 Common = new CommonMessage.CommonResponse
@@ -63,9 +63,9 @@ internal partial class RemoteEnginedServiceImpl
     /// </summary>
     public override async Task<RemoteEngineMessage.DeleteAuthorityResponse> DeleteAuthority(RemoteEngineMessage.DeleteAuthorityRequest request, ServerCallContext context)
     {
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteAuthority));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteAuthority));
 
-        using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             var action = _actionFactory.CreateDeleteAuthorityAction();
@@ -86,7 +86,7 @@ internal partial class RemoteEnginedServiceImpl
         }
         catch (Exception ex)
         {
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
             return new RemoteEngineMessage.DeleteAuthorityResponse
             {
                 Common = new CommonMessage.CommonResponse
@@ -103,9 +103,9 @@ internal partial class RemoteEnginedServiceImpl
     /// </summary>
     public override async Task<RemoteEngineMessage.DeleteEndpointResponse> DeleteEndpoint(RemoteEngineMessage.DeleteEndpointRequest request, ServerCallContext context)
     {
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteEndpoint));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteEndpoint));
 
-        using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             var action = _actionFactory.CreateDeleteEndpointAction();
@@ -122,7 +122,7 @@ internal partial class RemoteEnginedServiceImpl
         }
         catch (Exception ex)
         {
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
             return new RemoteEngineMessage.DeleteEndpointResponse
             {
                 Common = new CommonMessage.CommonResponse
@@ -139,9 +139,9 @@ internal partial class RemoteEnginedServiceImpl
     /// </summary>
     public override async Task<RemoteEngineMessage.DeleteLicenseResponse> DeleteLicense(RemoteEngineMessage.DeleteLicenseRequest request, ServerCallContext context)
     {
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteLicense));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteLicense));
 
-        using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             _logger.LogInformation($"Deleting license: [{nameof(request.LicenseId)}={request.LicenseId}]");
@@ -156,7 +156,7 @@ internal partial class RemoteEnginedServiceImpl
         }
         catch (Exception ex)
         {
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
             return new RemoteEngineMessage.DeleteLicenseResponse
             {
                 Common = new CommonMessage.CommonResponse
@@ -173,9 +173,9 @@ internal partial class RemoteEnginedServiceImpl
     /// </summary>
     public override async Task<RemoteEngineMessage.DeleteManualEndpointResponse> DeleteManualEndpoint(RemoteEngineMessage.DeleteManualEndpointRequest request, ServerCallContext context)
     {
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteManualEndpoint));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteManualEndpoint));
 
-        using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             var action = _actionFactory.CreateDeleteManualEndpointAction();
@@ -190,7 +190,7 @@ internal partial class RemoteEnginedServiceImpl
         }
         catch (Exception ex)
         {
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
             return new RemoteEngineMessage.DeleteManualEndpointResponse
             {
                 Common = new CommonMessage.CommonResponse
@@ -202,15 +202,15 @@ internal partial class RemoteEnginedServiceImpl
         }
     }
 
-#if false // competing version of DeleteOpenTelemetry (IDeleteOpenTelemetryAction takes the index; .5 is built), kept out
+#if false // competing version of DeleteOpenTelemetry (IDeleteOpenTelemetryAction takes the index; the one in RemoteEnginedServiceImpl.DeleteAndDetach.cs is built), kept out
     /// <summary>
     /// Deletes the telemetry settings. The request carries no fields that are used.
     /// </summary>
     public override async Task<RemoteEngineMessage.DeleteOpenTelemetryResponse> DeleteOpenTelemetry(RemoteEngineMessage.DeleteOpenTelemetryRequest request, ServerCallContext context)
     {
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteOpenTelemetry));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(DeleteOpenTelemetry));
 
-        using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             var action = _actionFactory.CreateDeleteOpenTelemetryAction();
@@ -224,7 +224,7 @@ internal partial class RemoteEnginedServiceImpl
         {
             // Every exception type ends here; ToRemoteEngineResultCode decides the code, and the
             // exception message is returned to the client as Detail.
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
             return new RemoteEngineMessage.DeleteOpenTelemetryResponse
             {
                 Common = new CommonMessage.CommonResponse

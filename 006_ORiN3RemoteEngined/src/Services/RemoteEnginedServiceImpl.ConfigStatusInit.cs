@@ -13,7 +13,7 @@ namespace ORiN3.RemoteEngined.Services
     {
         public override async Task<GetRemoteEngineConfigDataResponse> GetRemoteEngineConfigData(GetRemoteEngineConfigDataRequest request, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(GetRemoteEngineConfigData));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(GetRemoteEngineConfigData));
 
             // Serializes with the other calls; a cancelled call stops waiting for the lock.
             using (await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false))
@@ -28,7 +28,7 @@ namespace ORiN3.RemoteEngined.Services
                 }
                 catch (System.Exception ex)
                 {
-                    logger.LogException(ex);
+                    methodLogger.LogException(ex);
                     // Failures become a response carrying the mapped result code rather than an
                     // RPC error.
                     return new GetRemoteEngineConfigDataResponse() { Common = new() { ResultCode = ex.ToRemoteEngineResultCode(), Detail = ex.Message } };
@@ -38,20 +38,20 @@ namespace ORiN3.RemoteEngined.Services
 
         public override async Task GetRemoteEngineCoreStatus(GetRemoteEngineCoreStatusRequest request, IServerStreamWriter<GetRemoteEngineCoreStatusResponse> responseStream, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(GetRemoteEngineCoreStatus));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(GetRemoteEngineCoreStatus));
 
             // Holds the shared lock for the whole stream, so other calls on this service wait
             // until every chunk is written.
             using (await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false))
             {
-                RemoteEngineCoreStatusInfo? local = default;
+                RemoteEngineCoreStatusInfo? status = default;
                 try
                 {
-                    local = await _actionFactory.CreateGetRemoteEngineCoreStatusAction().ExecuteAsync(context.CancellationToken).ConfigureAwait(false);
+                    status = await _actionFactory.CreateGetRemoteEngineCoreStatusAction().ExecuteAsync(context.CancellationToken).ConfigureAwait(false);
                 }
                 catch (System.Exception ex)
                 {
-                    logger.LogException(ex);
+                    methodLogger.LogException(ex);
 
                     GetRemoteEngineCoreStatusResponse errorResponse = new()
                     {
@@ -65,26 +65,24 @@ namespace ORiN3.RemoteEngined.Services
 
                 // 本当はforeach文にネストしたくない。
                 // streamを使いたい。
-                Queue<EndpointInfo> endpoints = new(local.EndPoints.Select(ep => new EndpointInfo()
+                Queue<EndpointInfo> endpoints = new(status.EndPoints.Select(ep => new EndpointInfo()
                 {
                     Address = $"{ep.IPAddress}:{ep.Port}",
                     Protocol = ep.Protocol.ToUpper(),
                 }));
                 // Provider roots are queued before provider configs, so roots are streamed first.
-                Queue<string> names = new();
-                var namesip = local.AttachedProviderRoots;
-                foreach (var name in namesip)
-                    names.Enqueue(name);
-                var namesic = local.AttachedProviderConfigs;
-                foreach (var name in namesic)
-                    names.Enqueue(name);
+                Queue<string> providerNames = new();
+                foreach (var name in status.AttachedProviderRoots)
+                    providerNames.Enqueue(name);
+                foreach (var name in status.AttachedProviderConfigs)
+                    providerNames.Enqueue(name);
                 // This loop ends only when a built response holds neither endpoints nor providers,
                 // so the helper must take items from the queues on each call or the stream never
                 // ends. If the status has no endpoints and no providers, nothing is written and
                 // the call finishes with an empty stream.
                 while (true)
                 {
-                    GetRemoteEngineCoreStatusResponse response = CreateGetRemoteEngineCoreStatusResponseData(local.StartTime, endpoints, names);
+                    GetRemoteEngineCoreStatusResponse response = CreateGetRemoteEngineCoreStatusResponseData(status.StartTime, endpoints, providerNames);
                     if (response.EndPoints.Count == 0 && response.Providers.Count == 0)
                         break;
 
@@ -95,14 +93,14 @@ namespace ORiN3.RemoteEngined.Services
 
         public async Task InitAsync(CancellationToken cancellationToken)
         {
-            using var lck = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(InitAsync));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(InitAsync));
 
             try
             {
                 // Storage is prepared before the core may start.
-                await _storage.CreateIfNotExistsAsync(cancellationToken).ConfigureAwait(false);
+                await _reConfigFileManager.CreateIfNotExistsAsync(cancellationToken).ConfigureAwait(false);
 
-                if (_autoStartFile.Exists)
+                if (_runningFileManager.Exists)
                 {
                     // The start action runs only as the sequence is enumerated, so every item is
                     // pulled even though each is discarded.

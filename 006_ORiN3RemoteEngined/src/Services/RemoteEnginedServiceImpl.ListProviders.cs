@@ -21,11 +21,11 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
 {
     public override async Task ListProvider(ListProviderRequest request, IServerStreamWriter<ListProviderResponse> responseStream, ServerCallContext context)
     {
-        using var log = GalvolixLogger.CreateMethodLogger<RemoteEnginedServiceImpl>();
+        using var methodLogger = GalvolixLogger.CreateMethodLogger<RemoteEnginedServiceImpl>();
         // All three handlers take the same async lock, so listing runs one call at a time. A
         // waiting call gives up when the client cancels, and that cancellation happens before the
         // try, so it surfaces as a gRPC error, not a result code.
-        using var l = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             // An option outside the three known values throws inside the try and is returned to
@@ -104,7 +104,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            log.LogException(ex);
+            methodLogger.LogException(ex);
             // Any failure, including an unmapped option or path type, is reported as one final
             // stream message with a result code rather than a gRPC status, so entries already
             // written stay with the client.
@@ -121,8 +121,8 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
 
     public override async Task<ListProviderPathResponse> ListProviderPath(ListProviderPathRequest request, ServerCallContext context)
     {
-        using var log = GalvolixLogger.CreateMethodLogger<RemoteEnginedServiceImpl>();
-        using var l = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var methodLogger = GalvolixLogger.CreateMethodLogger<RemoteEnginedServiceImpl>();
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             // 検出
@@ -143,7 +143,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            log.LogException(ex);
+            methodLogger.LogException(ex);
             // The failure response fills only Common, so DefaultPath and AttachedPaths keep their
             // protobuf defaults: an empty string and an empty list.
             return new()
@@ -159,8 +159,8 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
 
     public override async Task ListProviderProcess(ListProviderProcessRequest request, IServerStreamWriter<ListProviderProcessResponse> responseStream, ServerCallContext context)
     {
-        using var log = GalvolixLogger.CreateMethodLogger<RemoteEnginedServiceImpl>();
-        using var l = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+        using var methodLogger = GalvolixLogger.CreateMethodLogger<RemoteEnginedServiceImpl>();
+        using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
         try
         {
             var listProviderProcessAction = _actionFactory.CreateListProviderProcessAction();
@@ -189,7 +189,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            log.LogException(ex);
+            methodLogger.LogException(ex);
             // A failure part way through the list is sent as one last message after the processes
             // already written.
             await responseStream.WriteAsync(new()

@@ -24,23 +24,23 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
     /// </summary>
     public override async Task<ActivateLicenseResponse> ActivateLicense(ActivateLicenseRequest request, ServerCallContext context)
     {
-        using var _llogger = GalvolixLogger.CreateMethodLogger(_className, nameof(ActivateLicense));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(_className, nameof(ActivateLicense));
 
         try
         {
             // Every handler in this class takes the same lock, so only one request runs against
             // the engine at a time. A cancelled wait throws inside the try and is reported through
             // the response.
-            using var _lock = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
             // The activation key is masked in both log lines, so it never reaches the log in clear
             // text.
-            this.kd.LogInformation($"Activating license: [{nameof(request.ActivationKey)}=***]");
+            this._logger.LogInformation($"Activating license: [{nameof(request.ActivationKey)}=***]");
 
-            var action = this.jy.CreateActivationLicenseAction();
+            var action = this._actionFactory.CreateActivationLicenseAction();
             await action.ExecuteAsync(request.ActivationKey, context.CancellationToken).ConfigureAwait(false);
 
-            this.kd.LogInformation($"Activated license: [{nameof(request.ActivationKey)}=***]");
+            this._logger.LogInformation($"Activated license: [{nameof(request.ActivationKey)}=***]");
 
             return new ActivateLicenseResponse()
             {
@@ -51,7 +51,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         {
             // The logging here is per method. The caller gets the exception message in Detail
             // along with a mapped result code.
-            _llogger.LogException(ex);
+            methodLogger.LogException(ex);
 
             return new ActivateLicenseResponse()
             {
@@ -66,13 +66,13 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
 
     public override async Task<AddAuthorityResponse> AddAuthority(AddAuthorityRequest request, ServerCallContext context)
     {
-        using var _llogger = GalvolixLogger.CreateMethodLogger(_className, nameof(AddAuthority));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(_className, nameof(AddAuthority));
 
         try
         {
-            using var _lock = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
-            var action = this.jy.CreateAddAuthorityAction();
+            var action = this._actionFactory.CreateAddAuthorityAction();
 
             // An authority name that is not a member of the enum is reported as
             // AddAuthorityWizardNoProviders, not as an invalid-name code.
@@ -187,7 +187,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            _llogger.LogException(ex);
+            methodLogger.LogException(ex);
 
             return new AddAuthorityResponse()
             {
@@ -202,17 +202,17 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
 
     #endregion IRemoteEngined
 
-    #region IEndpoints FFU
+    #region IEndpoints
 
     public override async Task<AddManualEndpointResponse> AddManualEndpoint(AddManualEndpointRequest request, ServerCallContext context)
     {
-        using var _llogger = GalvolixLogger.CreateMethodLogger(_className, nameof(AddManualEndpoint));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(_className, nameof(AddManualEndpoint));
 
         try
         {
-            using var _lock = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
-            var action = this.jy.CreateAddManualEndpointAction();
+            var action = this._actionFactory.CreateAddManualEndpointAction();
             // The PFX bytes are copied out of the protobuf ByteString before they are passed on.
             // An absent field gives an empty array rather than null.
             await action.ExecuteAsync(request.IpAddress, request.Port, request.Pfx.ToByteArray(), request.Password, context.CancellationToken).ConfigureAwait(false);
@@ -226,7 +226,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            _llogger.LogException(ex);
+            methodLogger.LogException(ex);
 
             return new AddManualEndpointResponse()
             {
@@ -241,13 +241,13 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
 
     public override async Task<AddEndpointResponse> AddEndpoint(AddEndpointRequest request, ServerCallContext context)
     {
-        using var _llogger = GalvolixLogger.CreateMethodLogger(_className, nameof(AddEndpoint));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(_className, nameof(AddEndpoint));
 
         try
         {
-            using var _lock = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
-            var action = this.jy.CreateAddEndpointAction();
+            var action = this._actionFactory.CreateAddEndpointAction();
             // Unlike AddManualEndpoint, this call also passes the client-authentication flag from
             // the request.
             await action.ExecuteAsync(request.IpAddress, request.Port, request.Pfx.ToByteArray(), request.Password, request.EnableClientAuthentication, context.CancellationToken).ConfigureAwait(false);
@@ -259,7 +259,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            _llogger.LogException(ex);
+            methodLogger.LogException(ex);
 
             return new AddEndpointResponse()
             {
@@ -274,18 +274,18 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
 
     #endregion IEndpoints
 
-#if false // competing version of AddOpenTelemetry (Url/Protocol/Token/Interval stand not in the descriptor; .4 is built), kept out
+#if false // competing version of AddOpenTelemetry (Url/Protocol/Token/Interval stand not in the descriptor; the one in RemoteEnginedServiceImpl.AttachPfxTelemetryPassword.cs is built), kept out
     #region IOpenTelemetry
 
     public override async Task<AddOpenTelemetryResponse> AddOpenTelemetry(AddOpenTelemetryRequest request, ServerCallContext context)
     {
-        using var _llogger = GalvolixLogger.CreateMethodLogger(_className, nameof(AddOpenTelemetry));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(_className, nameof(AddOpenTelemetry));
 
         try
         {
-            using var _lock = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
-            var action = this.jy.CreateOpenTelemetryAction();
+            var action = this._actionFactory.CreateOpenTelemetryAction();
             // Url, protocol, token and interval are passed through unchecked, so any validation is
             // left to the action.
             await action.ExecuteAsync(request.Url, request.Protocol, request.Token, request.Interval, context.CancellationToken).ConfigureAwait(false);
@@ -297,7 +297,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            _llogger.LogException(ex);
+            methodLogger.LogException(ex);
 
             return new AddOpenTelemetryResponse()
             {

@@ -30,11 +30,11 @@ namespace ORiN3.RemoteEngined.Services
             using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(ListLicense));
             // Held for the whole stream, so a slow reader keeps other calls on this lock waiting
             // until every write finishes.
-            using var l = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
             try
             {
-                var action = _jobKeeper.CreateGetPlDataAction();
+                var action = _actionFactory.CreateGetPlDataAction();
                 var data = await action.ExecuteAsync(context.CancellationToken).ConfigureAwait(false);
                 foreach (var i in data.Licenses)
                 {
@@ -78,11 +78,11 @@ namespace ORiN3.RemoteEngined.Services
         public override async Task ListManualEndpoint(ListManualEndpointRequest request, IServerStreamWriter<ListManualEndpointResponse> responseStream, ServerCallContext context)
         {
             using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(ListManualEndpoint));
-            using var l = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
             try
             {
-                var action = _jobKeeper.CreateListManualEndpointAction();
+                var action = _actionFactory.CreateListManualEndpointAction();
                 var data = await action.ExecuteAsync(context.CancellationToken).ConfigureAwait(false);
                 foreach (var i in data)
                 {
@@ -107,11 +107,11 @@ namespace ORiN3.RemoteEngined.Services
         public override async Task ListOpenTelemetry(ListOpenTelemetryRequest request, IServerStreamWriter<ListOpenTelemetryResponse> responseStream, ServerCallContext context)
         {
             using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(ListOpenTelemetry));
-            using var l = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
             try
             {
-                var action = _jobKeeper.CreateListOpenTelemetryAction();
+                var action = _actionFactory.CreateListOpenTelemetryAction();
                 var endpoints = await action.ExecuteAsync(context.CancellationToken).ConfigureAwait(false);
                 // Index is the zero-based position in the order the action returned, counted only
                 // over entries written, so it matches each endpoint's place in that sequence.

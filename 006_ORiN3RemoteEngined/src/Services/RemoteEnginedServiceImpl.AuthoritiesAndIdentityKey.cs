@@ -20,14 +20,14 @@ namespace ORiN3.RemoteEngined.Services
         /// </summary>
         public override async Task GetAuthorities(GetAuthoritiesRequest request, IServerStreamWriter<GetAuthoritiesResponse> responseStream, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetAuthorities));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetAuthorities));
 
             try
             {
                 // Every call in this class takes the same async lock, so configuration and license
                 // reads never interleave with each other; the lock is released when the call ends,
                 // including on exceptions.
-                using var lockInfo = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+                using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
                 var ayConfigAction = _actionFactory.CreateGetAyConfigAction();
                 var plDataAction = _actionFactory.CreateGetPlDataAction();
@@ -63,7 +63,7 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                logger.LogException(ex);
+                methodLogger.LogException(ex);
                 // Errors are reported in-band as a final stream message with a result code rather
                 // than as a gRPC status, so a client may already have received some authorities
                 // before this one arrives.
@@ -84,11 +84,11 @@ namespace ORiN3.RemoteEngined.Services
         /// </summary>
         public override async Task GetAuthorityResources(GetAuthorityResourcesRequest request, IServerStreamWriter<GetAuthorityResourcesResponse> responseStream, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetAuthorityResources));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetAuthorityResources));
 
             try
             {
-                using var lockInfo = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+                using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
                 var names = Enum.GetValues<AuthorityName>();
                 foreach (var name in names)
@@ -131,7 +131,7 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                logger.LogException(ex);
+                methodLogger.LogException(ex);
                 await responseStream.WriteAsync(new GetAuthorityResourcesResponse
                 {
                     Common = new CommonResponse
@@ -149,11 +149,11 @@ namespace ORiN3.RemoteEngined.Services
         /// </summary>
         public override async Task<GetIdentityKeyResponse> GetIdentityKey(GetIdentityKeyRequest request, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetIdentityKey));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetIdentityKey));
 
             try
             {
-                using var lockInfo = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+                using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
                 var action = _actionFactory.CreateCreateMachineIdAction();
                 var identityKey = action.Execute();
@@ -166,7 +166,7 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                logger.LogException(ex);
+                methodLogger.LogException(ex);
                 return new GetIdentityKeyResponse
                 {
                     Common = new CommonResponse
@@ -178,17 +178,17 @@ namespace ORiN3.RemoteEngined.Services
             }
         }
         
-#if false // competing version of GetLicenses (its IdentityKey/ExpandedAt stand neither in the descriptor nor in ActivatedLicenseEx; GetLicensesAsync in .7 is built), kept out
+#if false // competing version of GetLicenses (its IdentityKey/ExpandedAt stand neither in the descriptor nor in ActivatedLicenseEx; GetLicensesAsync in RemoteEnginedServiceImpl.GetHelpers.cs is built), kept out
         /// <summary>
         /// Lists every stored license, activated or not, one message per license.
         /// </summary>
         public override async Task GetLicenses(Empty request, IServerStreamWriter<GetLicensesResponse> responseStream, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetLicenses));
+            using var methodLogger = GalvolixLogger.CreateMethodLogger("RemoteEnginedServiceImpl", nameof(GetLicenses));
 
             try
             {
-                using var lockInfo = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+                using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
                 var action = _actionFactory.CreateGetPlDataAction();
                 var data = await action.ExecuteAsync(context.CancellationToken).ConfigureAwait(false);
@@ -214,7 +214,7 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                logger.LogException(ex);
+                methodLogger.LogException(ex);
                 await responseStream.WriteAsync(new GetLicensesResponse
                 {
                     Common = new CommonResponse

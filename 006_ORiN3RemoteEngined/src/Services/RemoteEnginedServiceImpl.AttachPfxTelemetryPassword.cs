@@ -19,8 +19,8 @@ namespace ORiN3.RemoteEngined.Services
     {
         public override async Task<AttachProviderResponse> AttachProvider(AttachProviderRequest request, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger();
-            using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var methodLogger = GalvolixLogger.CreateMethodLogger();
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             try
             {
                 var action = _actionFactory.CreateAttachProviderAction();
@@ -30,15 +30,15 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                logger.LogException(ex);
+                methodLogger.LogException(ex);
                 return new AttachProviderResponse { Common = new() { ResultCode = ex.ToRemoteEngineResultCode(), Detail = ex.Message } };
             }
         }
 
         public override async Task<AddProvidersPfxResponse> AddProvidersPfx(AddProvidersPfxRequest request, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger();
-            using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var methodLogger = GalvolixLogger.CreateMethodLogger();
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             try
             {
                 var action = _actionFactory.CreateAddProvidersPfxAction();
@@ -48,15 +48,15 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                logger.LogException(ex);
+                methodLogger.LogException(ex);
                 return new AddProvidersPfxResponse { Common = new() { ResultCode = ex.ToRemoteEngineResultCode(), Detail = ex.Message } };
             }
         }
 
         public override async Task<AddOpenTelemetryResponse> AddOpenTelemetry(AddOpenTelemetryRequest request, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger();
-            using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var methodLogger = GalvolixLogger.CreateMethodLogger();
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             try
             {
                 var action = _actionFactory.CreateAddOpenTelemetryAction();
@@ -66,15 +66,15 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                logger.LogException(ex);
+                methodLogger.LogException(ex);
                 return new AddOpenTelemetryResponse { Common = new() { ResultCode = ex.ToRemoteEngineResultCode(), Detail = ex.Message } };
             }
         }
 
         public override async Task<CheckPasswordResponse> CheckPassword(CheckPasswordRequest request, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger();
-            using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var methodLogger = GalvolixLogger.CreateMethodLogger();
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             try
             {
                 await _actionFactory.CreateCheckPasswordAction().ExecuteAsync(request.Password, context.CancellationToken).ConfigureAwait(false);
@@ -85,7 +85,7 @@ namespace ORiN3.RemoteEngined.Services
             {
                 if (!request.NoLog)
                 {
-                    logger.LogException(ex);
+                    methodLogger.LogException(ex);
                 }
                 return new CheckPasswordResponse { Common = new() { ResultCode = ex.ToRemoteEngineResultCode(), Detail = ex.Message } };
             }
@@ -93,8 +93,8 @@ namespace ORiN3.RemoteEngined.Services
 
         public override async Task<ChangePasswordResponse> ChangePassword(ChangePasswordRequest request, ServerCallContext context)
         {
-            using var logger = GalvolixLogger.CreateMethodLogger();
-            using var _ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var methodLogger = GalvolixLogger.CreateMethodLogger();
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             try
             {
                 // まずはパスワードが正しいかどうかを確認する
@@ -127,7 +127,7 @@ namespace ORiN3.RemoteEngined.Services
             }
             catch (Exception ex)
             {
-                logger.LogException(ex);
+                methodLogger.LogException(ex);
 
                 // ServerPasswordNotSet, ServerPasswordNotMatch エラーの場合は ServerPasswordInvalid を返す
                 if (ex is RemoteEngineException reex)

@@ -26,7 +26,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         {
             try
             {
-                ISetOpenTelemetryLogLevelAction action = _remoteEngineCore.CreateSetOpenTelemetryLogLevelAction();
+                ISetOpenTelemetryLogLevelAction action = _actionFactory.CreateSetOpenTelemetryLogLevelAction();
                 // The protobuf value is cast straight to the Microsoft.Extensions.Logging LogLevel
                 // enum, so the request's numeric values must match that enum's order (Trace = 0 up
                 // to None = 6).
@@ -57,14 +57,12 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         {
             try
             {
-                string? msg = null;
-                IStartRemoteEngineCoreAction action = _remoteEngineCore.CreateStartRemoteEngineCoreAction();
+                IStartRemoteEngineCoreAction action = _actionFactory.CreateStartRemoteEngineCoreAction();
                 // Each progress message is written as soon as the action yields it; if the action
                 // yields nothing, the client gets no message and the stream simply ends.
-                await foreach (var itm in action.ExecuteAsync(context.CancellationToken).ConfigureAwait(false))
+                await foreach (var message in action.ExecuteAsync(context.CancellationToken).ConfigureAwait(false))
                 {
-                    msg = itm;
-                    await responseStream.WriteAsync(new StartResponse { Common = new CommonResponse { ResultCode = RemoteEngineResultCode.Success }, Message = msg  }).ConfigureAwait(false);
+                    await responseStream.WriteAsync(new StartResponse { Common = new CommonResponse { ResultCode = RemoteEngineResultCode.Success }, Message = message  }).ConfigureAwait(false);
                 }
             }
             catch (RemoteEngineException rex)
@@ -102,14 +100,12 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         {
             try
             {
-                string? msg = null;
-                IStopRemoteEngineCoreAction action = _remoteEngineCore.CreateStopRemoteEngineCoreAction();
+                IStopRemoteEngineCoreAction action = _actionFactory.CreateStopRemoteEngineCoreAction();
                 // The stop action is always run with true here; each message it yields is
                 // forwarded as its own Success response.
-                await foreach (var itm in action.ExecuteAsync(true, context.CancellationToken).ConfigureAwait(false))
+                await foreach (var message in action.ExecuteAsync(true, context.CancellationToken).ConfigureAwait(false))
                 {
-                    msg = itm;
-                    await responseStream.WriteAsync(new StopResponse { Common = new CommonResponse { ResultCode = RemoteEngineResultCode.Success }, Message = msg }).ConfigureAwait(false);
+                    await responseStream.WriteAsync(new StopResponse { Common = new CommonResponse { ResultCode = RemoteEngineResultCode.Success }, Message = message }).ConfigureAwait(false);
                 }
             }
             catch (Exception ex)

@@ -38,13 +38,13 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
     {
         // All three endpoints report failure through the result code and detail in the response
         // body rather than as a gRPC error status.
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(TerminateProvider));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(TerminateProvider));
 
         try
         {
             // The shared lock serializes terminate, uninstall and authority updates so they never
             // run concurrently; waiting for it honours the call's cancellation.
-            using var __ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
 
             // An empty Id selects termination by process number, so Pid is only consulted when Id
             // is null or empty.
@@ -72,7 +72,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         {
             // Any exception, including cancellation while waiting for the lock, is logged and
             // mapped to a result code instead of propagating.
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
 
             return new TerminateProviderResponse
             {
@@ -95,11 +95,11 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         UninstallProviderRequest request,
         ServerCallContext context)
     {
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(UninstallProvider));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(UninstallProvider));
 
         try
         {
-            using var __ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             var action = _actionFactory.CreateUninstallProviderAction();
 
             // Id takes precedence over Name; Name is only used when Id is empty, and an empty
@@ -141,7 +141,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
 
             return new UninstallProviderResponse
             {
@@ -164,11 +164,11 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         UpdateAuthorityRequest request,
         ServerCallContext context)
     {
-        using var logger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(UpdateAuthority));
+        using var methodLogger = GalvolixLogger.CreateMethodLogger(nameof(RemoteEnginedServiceImpl), nameof(UpdateAuthority));
 
         try
         {
-            using var __ = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
+            using var asyncLockReleaser = await _asyncLock.LockAsync(context.CancellationToken).ConfigureAwait(false);
             // Each validation failure below throws, so nothing is passed to the action unless the
             // whole request is valid.
             var action = _actionFactory.CreateUpdateAuthorityAction();
@@ -301,7 +301,7 @@ internal partial class RemoteEnginedServiceImpl : RemoteEnginedService.RemoteEng
         }
         catch (Exception ex)
         {
-            logger.LogException(ex);
+            methodLogger.LogException(ex);
 
             return new UpdateAuthorityResponse
             {
