@@ -66,7 +66,7 @@ internal class AddEndpointAction : IAddEndpointAction
         // included, is range-checked below.
         var port = portNumber != 0
             ? portNumber
-            : useSecureProtocol ? 6103 : 7103;
+            : useSecureProtocol ? 6103 : RemoteEngineConfigData.DefaultRemoteEngineHttpPort;
 
         if (port < 1 || 65535 < port)
         {

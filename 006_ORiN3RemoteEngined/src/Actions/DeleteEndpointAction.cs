@@ -77,7 +77,6 @@ internal class DeleteEndpointAction : IDeleteEndpointAction
         // ポートを指定しない場合、これらのIPアドレスは削除できない
         var countEqualsIpAddress = 0;
         var constBlockPortDeleteIpAddress = IPAddress.Parse("0.0.0.0");
-        var constBlockPortDeleteIpPort = 7103;
 
         // ポート番号未指定ならIpが一致するかどうかのみを確認
         if (!isPortSpecified)
@@ -110,7 +109,7 @@ internal class DeleteEndpointAction : IDeleteEndpointAction
             countEqualsIpAddress = reConfigData.EndPoints.Count(x => x.IPAddressObject.Equals(ipAddress) && x.Port == portNumber);
             if (countEqualsIpAddress == 0)
             {
-                if (ipAddress.Equals(constBlockPortDeleteIpAddress) && portNumber == constBlockPortDeleteIpPort)
+                if (ipAddress.Equals(constBlockPortDeleteIpAddress) && portNumber == RemoteEngineConfigData.DefaultRemoteEngineHttpPort)
                 {
                     throw new RemoteEngineException(RemoteEngineResultCode.InvalidDeleteEndpointIpAddress);
                 }

@@ -83,7 +83,6 @@ namespace ORiN3.RemoteEngined.Actions
             var targetEndpoint = new Data.EndpointData();
             int foundNumber = 0;
             var defaultIpAddress = System.Net.IPAddress.Parse("0.0.0.0");
-            var defaultPortNumber = 8103;
 
             if (!isPortSpecified)
             {
@@ -111,7 +110,7 @@ namespace ORiN3.RemoteEngined.Actions
                 foundNumber = reConfig.ManualEndPoints.Count(x => x.IPAddressObject.Equals(ipAddress) && x.Port == portNumber);
                 if (foundNumber == 0)
                 {
-                    if (ipAddress.Equals(defaultIpAddress) && portNumber == defaultPortNumber) { throw new RemoteEngineException(RemoteEngineResultCode.ManualEndpointDefaultEndpointNotDeleted); }
+                    if (ipAddress.Equals(defaultIpAddress) && portNumber == Data.RemoteEngineConfigData.DefaultManualHttpPort) { throw new RemoteEngineException(RemoteEngineResultCode.ManualEndpointDefaultEndpointNotDeleted); }
                     else { throw new RemoteEngineException(RemoteEngineResultCode.ManualEndpointNotFound); }
                 }
                 targetEndpoint = reConfig.ManualEndPoints.First(x => x.IPAddressObject.Equals(ipAddress) && x.Port == portNumber);
