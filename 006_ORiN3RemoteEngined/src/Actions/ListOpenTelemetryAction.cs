@@ -29,14 +29,13 @@ namespace ORiN3.RemoteEngined.Actions
             try
             {
                 await reConfigFileManager.CreateIfNotExistsAsync(cancellationToken).ConfigureAwait(false);
-                var re = await reConfigFileManager.ReadAsync(cancellationToken).ConfigureAwait(false);
-                var ls = re.TelemetryUris;
+                var config = await reConfigFileManager.ReadAsync(cancellationToken).ConfigureAwait(false);
 
                 // The Select is deferred, so the mapping runs only when the caller enumerates the
                 // result, outside this try block. A null Proxy on an entry then throws a
                 // NullReferenceException to the caller and is not wrapped as
                 // ReadingOtlpStartUpSettingFailed.
-                return ls.Select(it => new OpenTelemetryEndPointData
+                return config.TelemetryUris.Select(it => new OpenTelemetryEndPointData
                 {
                     Uri = it.Uri,
                     Metrics = it.Metrics,

@@ -26,14 +26,14 @@ namespace ORiN3.RemoteEngined.Actions
         {
             //いずれにせよ返値を作らないといけないのでチェック不要
             await reConfigFileManager.CreateIfNotExistsAsync(cancellationToken).ConfigureAwait(false);
-            var re = await reConfigFileManager.ReadAsync(cancellationToken).ConfigureAwait(false);
+            var config = await reConfigFileManager.ReadAsync(cancellationToken).ConfigureAwait(false);
 
             // The first value is the default provider directory. The second holds the added roots
             // first, then the added providers, each resolved to a full path, with no
             // deduplication.
             return new ProviderPaths(
                 localFileSupplier.GetProviderDirectory().FullName,
-                re.AddedProviderRoots.Concat(re.AddedProviders).Select(PathEx.GetFullPathFromAssemblyPath).ToList()
+                config.AddedProviderRoots.Concat(config.AddedProviders).Select(PathEx.GetFullPathFromAssemblyPath).ToList()
                 );
 
         }

@@ -61,13 +61,13 @@ namespace ORiN3.RemoteEngined.Actions
             var ipPfxMap = OnUpdateRuntimeSetting.ProviderEndPoints;
             // A failure for one endpoint is turned into an error result and the loop goes on, so
             // one bad certificate does not hide the others.
-            foreach (var EndP in ipPfxMap)
+            foreach (var endpoint in ipPfxMap)
             {
-                var ip = EndP.IPAddress;
+                var ip = endpoint.IPAddress;
                 ListProviderPfxResult result;
                 try
                 {
-                    var pfxId = EndP.Pfx;
+                    var pfxId = endpoint.Pfx;
                     // new Guid throws FormatException when the Pfx id is not a GUID. That
                     // exception is caught below as a per-endpoint error.
                     var pfxDir = localFileSupplier.GetPfxDirectory(new Guid(pfxId));
