@@ -1,4 +1,6 @@
 using System;
+using System.IO.Abstractions;
+using ORiN3.RemoteEngined.Migration.Ver1_0;
 
 namespace ORiN3.RemoteEngined.Migration;
 

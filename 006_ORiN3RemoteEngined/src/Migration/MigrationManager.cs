@@ -5,6 +5,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using Galvolix.CommonUtilities.IO.Abstractions;
 using Galvolix.Logging;
+using Microsoft.Extensions.Logging;
+using ORiN3.RemoteEngined.Loggers;
+using ORiN3.RemoteEngined.Migration.Ver1_0;
 
 namespace ORiN3.RemoteEngined.Migration;
 
