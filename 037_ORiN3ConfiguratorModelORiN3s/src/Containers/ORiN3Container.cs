@@ -120,8 +120,14 @@ namespace ORiN3.Configurator.Model.ORiN3s.Containers
             catch (System.Exception) when (token.IsCancellationRequested)
             {
                 // TryAttachAsync returns default in this base class, so without an override a
-                // half-created object with no reference is not deleted here.
-                _object ??= await TryAttachAsync(System.Threading.CancellationToken.None).ConfigureAwait(false);
+                // half-created object with no reference is not deleted here. An override finding no
+                // object of that name throws InvalidOperationException; the cancellation is reported
+                // instead.
+                try
+                {
+                    _object ??= await TryAttachAsync(System.Threading.CancellationToken.None).ConfigureAwait(false);
+                }
+                catch (System.InvalidOperationException) { }
                 await DeleteOneAsync(System.Threading.CancellationToken.None).ConfigureAwait(false);
                 throw;
             }

@@ -144,15 +144,8 @@ internal class ORiN3ControllerContainer : ORiN3OpenerContainer<IORiN3ControllerD
         // The parent's cache must be refreshed first, because AttachCoreAsync only reads
         // ChildrenCache and would otherwise miss objects created since the last refresh.
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
-        try
-        {
-            var helper = await AttachCoreAsync(token).ConfigureAwait(false);
-            return helper;
-        }
-        catch (System.InvalidOperationException)
-        {
-            return null;
-        }
+        var helper = await AttachCoreAsync(token).ConfigureAwait(false);
+        return helper;
     }
 
     protected override async Task OpenCoreAsync(CancellationToken token)

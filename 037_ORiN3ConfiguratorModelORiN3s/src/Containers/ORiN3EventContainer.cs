@@ -155,15 +155,8 @@ internal class ORiN3EventContainer :
         // The parent's cache must be refreshed first, because AttachCoreAsync only reads
         // ChildrenCache.
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
-        try
-        {
-            var helper = await AttachCoreAsync(token).ConfigureAwait(false);
-            return helper;
-        }
-        catch (System.InvalidOperationException)
-        {
-            return null;
-        }
+        var helper = await AttachCoreAsync(token).ConfigureAwait(false);
+        return helper;
     }
 
     protected override string GetTagData()

@@ -120,14 +120,7 @@ internal class ORiN3FileContainer : ORiN3OpenerContainer<IORiN3FileData, IFile>
         }
 
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
-        try
-        {
-            return await AttachCoreAsync(token).ConfigureAwait(false);
-        }
-        catch (System.InvalidOperationException)
-        {
-            return null;
-        }
+        return await AttachCoreAsync(token).ConfigureAwait(false);
     }
 
     protected override async Task OpenCoreAsync(CancellationToken token)

@@ -120,14 +120,7 @@ internal class ORiN3JobContainer : ORiN3OpenerContainer<IORiN3JobData, IJob>
         }
 
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
-        try
-        {
-            return await AttachCoreAsync(token).ConfigureAwait(false);
-        }
-        catch (System.InvalidOperationException)
-        {
-            return null;
-        }
+        return await AttachCoreAsync(token).ConfigureAwait(false);
     }
 
     /// <summary>

@@ -78,21 +78,14 @@ namespace ORiN3.Configurator.Model.ORiN3s.Containers
         /// Refreshes the parent's child list before the lookup, so a module created elsewhere since
         /// the last refresh can still be found.
         /// </summary>
-        protected override async Task<IModule?> TryAttachAsync(CancellationToken token)
+        protected override async Task<IModule> TryAttachAsync(CancellationToken token)
         {
             if (Attached)
             {
                 return Object;
             }
             await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
-            try
-            {
-                return await AttachCoreAsync(token).ConfigureAwait(false);
-            }
-            catch (System.InvalidOperationException)
-            {
-                return null;
-            }
+            return await AttachCoreAsync(token).ConfigureAwait(false);
         }
 
         protected override string GetTagData() => _data.Tag;

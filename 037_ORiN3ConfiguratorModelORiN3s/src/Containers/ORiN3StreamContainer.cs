@@ -112,14 +112,7 @@ internal class ORiN3StreamContainer : ORiN3OpenerContainer<IORiN3StreamData, ISt
         }
         await _parent.RefreshCacheAsync(token).ConfigureAwait(false);
 
-        try
-        {
-            return await AttachCoreAsync(token).ConfigureAwait(false);
-        }
-        catch (System.InvalidOperationException)
-        {
-            return null;
-        }
+        return await AttachCoreAsync(token).ConfigureAwait(false);
     }
 
     protected override async Task OpenCoreAsync(CancellationToken token)

@@ -188,14 +188,7 @@ internal partial class ORiN3VariableContainer
         await _hwContainer.RefreshCacheAsync(token).ConfigureAwait(false);
 
         // IORiN3Objectをオブジェクトツリーから検索して、取得を試みる
-        try
-        {
-            return await AttachCoreAsync(token).ConfigureAwait(false);
-        }
-        catch (System.InvalidOperationException)
-        {
-            return null;
-        }
+        return await AttachCoreAsync(token).ConfigureAwait(false);
     }
 
     /// <summary>
