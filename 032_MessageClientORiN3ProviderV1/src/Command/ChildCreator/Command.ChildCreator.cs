@@ -35,9 +35,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
 
   internal class CreateJobCommand : Command<ChildCreatorService.ChildCreatorServiceClient>
   {
-    private readonly uint timeoutMilliseconds;
-
-    internal CreateJobCommand(ChildCreatorService.ChildCreatorServiceClient client, uint timeoutIntervalMilliseconds) : base(client, timeoutIntervalMilliseconds) { this.timeoutMilliseconds = timeoutIntervalMilliseconds; }
+    internal CreateJobCommand(ChildCreatorService.ChildCreatorServiceClient client, uint timeoutIntervalMilliseconds) : base(client, timeoutIntervalMilliseconds) { }
 
     internal async Task<CreateJobResponse?> ExecuteAsync(Guid id, string name, string typeName, string option, CancellationToken token)
     {
@@ -50,7 +48,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
         TypeName = typeName.Trim(),
         Option = option.Trim(),
       };
-      var response = await this.Client.CreateJobAsync(request, deadline: DateTime.UtcNow.AddMilliseconds(this.timeoutMilliseconds), cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.CreateJobAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       return response;
     }
   }
@@ -100,9 +98,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
 
   internal class CreateVariableCommand : Command<ChildCreatorService.ChildCreatorServiceClient>
   {
-    private readonly uint timeoutMilliseconds;
-
-    internal CreateVariableCommand(ChildCreatorService.ChildCreatorServiceClient client, uint timeoutIntervalMilliseconds) : base(client, timeoutIntervalMilliseconds) { this.timeoutMilliseconds = timeoutIntervalMilliseconds; }
+    internal CreateVariableCommand(ChildCreatorService.ChildCreatorServiceClient client, uint timeoutIntervalMilliseconds) : base(client, timeoutIntervalMilliseconds) { }
 
     internal async Task<Tuple<CreateVariableResponse,ORiN3ValueType>> ExecuteAsync<T>(Guid id, string name, string typeName, string option, CancellationToken token)
     {
@@ -110,7 +106,7 @@ namespace Message.Client.ORiN3.Provider.V1.Command.ChildCreator
       var _request = new CreateVariableRequestBranch(id, name.Trim(), typeName.Trim(), option.Trim());
       Message.ORiN3.Provider.V1.Branch.Switcher.TypeSwitcher.Execute(typeof(T), _request);
       var request = _request.Request;
-      var response = await this.Client.CreateVariableAsync(request, deadline: DateTime.UtcNow.AddMilliseconds(this.timeoutMilliseconds), cancellationToken: token).ResponseAsync.ConfigureAwait(false);
+      var response = await this.Client.CreateVariableAsync(request, CreateCallOptions(token)).ResponseAsync.ConfigureAwait(false);
       // The response is paired with its value type so the caller receives both.
       return Tuple.Create(response, request.ValueType);
     }
