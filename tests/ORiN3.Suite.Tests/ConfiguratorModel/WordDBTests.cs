@@ -7,6 +7,7 @@ using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Design.ORiN3.Configurator.Model.Data.Project.Setting.Data.Project;
 using Design.ORiN3.Configurator.Model.Data.Project.WordDB;
 using Microsoft.Extensions.DependencyInjection;
+using ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 using Xunit;
 
 namespace ORiN3.Suite.Tests.ConfiguratorModel
@@ -107,6 +108,13 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
 
             monitoring.SetMonitoringGroups(monitoring.MonitoringGroups);
             Assert.Same(group, Assert.Single(monitoring.MonitoringGroups));
+        }
+
+        [Fact]
+        public void ControllerAndModuleIdsOfTheEmptyGuidAreTheirTypesEmptyId()
+        {
+            Assert.True(new ORiN3ControllerId(Guid.Empty).Equals(ORiN3ControllerId.Empty));
+            Assert.True(new ORiN3ModuleId(Guid.Empty).Equals(ORiN3ModuleId.Empty));
         }
     }
 }

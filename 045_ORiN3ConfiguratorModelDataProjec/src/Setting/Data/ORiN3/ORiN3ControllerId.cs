@@ -12,7 +12,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
     {
         private readonly Guid _guid;
 
-        public static readonly ORiN3Id Empty = new ORiN3Id(Guid.Empty);
+        public static readonly ORiN3ControllerId Empty = new ORiN3ControllerId(Guid.Empty);
 
         public ORiN3ControllerId(Guid id)
         {

@@ -10,10 +10,10 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3
     public readonly struct ORiN3ModuleId : IId<IORiN3ModuleData>
     {
         /// <summary>
-        /// Empty is declared as an ORiN3Id built from Guid.Empty, not as an ORiN3ModuleId, so it
-        /// never compares equal to a module id through Equals.
+        /// Empty is the ORiN3ModuleId built from Guid.Empty, so a module id holding Guid.Empty
+        /// compares equal to it through Equals.
         /// </summary>
-        public static readonly ORiN3Id Empty = new(Guid.Empty);
+        public static readonly ORiN3ModuleId Empty = new(Guid.Empty);
 
         private readonly Guid _guid;
 
