@@ -14,7 +14,7 @@ public readonly struct ORiN3EventId : IId<IORiN3EventData>
 {
 	private readonly Guid _guid;
 
-	public static readonly ORiN3Id Empty = new ORiN3Id(Guid.Empty);
+	public static readonly ORiN3EventId Empty = new ORiN3EventId(Guid.Empty);
 
 	public ORiN3EventId(Guid id) { _guid = id; }
 	/// <summary>

@@ -14,7 +14,7 @@ public readonly struct ORiN3FileId : IId<IORiN3FileData>
 {
 	private readonly Guid _guid;
 
-	public static readonly ORiN3Id Empty = new ORiN3Id(Guid.Empty);
+	public static readonly ORiN3FileId Empty = new ORiN3FileId(Guid.Empty);
 
 	public ORiN3FileId(Guid id) { _guid = id; }
 	/// <summary>

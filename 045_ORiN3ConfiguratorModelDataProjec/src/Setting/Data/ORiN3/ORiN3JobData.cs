@@ -14,7 +14,7 @@ public readonly struct ORiN3JobId : IId<IORiN3JobData>
 {
 	private readonly Guid _guid;
 
-	public static readonly ORiN3Id Empty = new ORiN3Id(Guid.Empty);
+	public static readonly ORiN3JobId Empty = new ORiN3JobId(Guid.Empty);
 
 	public ORiN3JobId(Guid id) { _guid = id; }
 	/// <summary>

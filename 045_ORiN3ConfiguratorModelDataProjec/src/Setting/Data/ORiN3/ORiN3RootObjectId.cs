@@ -9,7 +9,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 /// </summary>
 public readonly struct ORiN3RootObjectId : IId<IORiN3RootObjectData>
 {
-    public static readonly ORiN3Id Empty = new(Guid.Empty);
+    public static readonly ORiN3RootObjectId Empty = new(Guid.Empty);
 
     private readonly Guid _guid;
 

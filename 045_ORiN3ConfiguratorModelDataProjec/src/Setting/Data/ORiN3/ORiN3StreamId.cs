@@ -9,7 +9,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 /// </summary>
 public readonly struct ORiN3StreamId : IId<IORiN3StreamData>
 {
-    public static readonly ORiN3Id Empty = new(Guid.Empty);
+    public static readonly ORiN3StreamId Empty = new(Guid.Empty);
 
     private readonly Guid _guid;
 

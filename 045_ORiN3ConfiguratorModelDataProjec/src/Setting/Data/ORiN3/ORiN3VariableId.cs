@@ -8,7 +8,7 @@ namespace ORiN3.Configurator.Model.Data.Project.Setting.Data.ORiN3;
 /// </summary>
 public readonly struct ORiN3VariableId : IId<IORiN3VariableData>
 {
-    public static readonly ORiN3Id Empty = new(Guid.Empty);
+    public static readonly ORiN3VariableId Empty = new(Guid.Empty);
 
     private readonly Guid _guid;
 
