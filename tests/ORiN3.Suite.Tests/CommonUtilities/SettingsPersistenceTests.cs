@@ -40,6 +40,15 @@ namespace ORiN3.Suite.Tests.CommonUtilities
             RetryCount,
         }
 
+        public enum CounterElem
+        {
+            [UInt64Value]
+            Total,
+
+            [Int64Value]
+            Offset,
+        }
+
         public enum ProxyElem
         {
             [StringValue]
@@ -265,6 +274,17 @@ namespace ORiN3.Suite.Tests.CommonUtilities
             var read = Read(file).Settings;
             Assert.Equal("a", read.Name);
             Assert.Equal(80, read.Port);
+        }
+
+        [Fact]
+        public void SixtyFourBitElementsHoldingNumbersAreRead()
+        {
+            var options = new JsonSerializerOptions { Converters = { new ObjectDictionaryConverter<CounterElem>() } };
+
+            var data = JsonSerializer.Deserialize<IDictionary<CounterElem, object>>("{ \"Total\": 18446744073709551615, \"Offset\": -5000000000 }", options);
+
+            Assert.Equal((object)ulong.MaxValue, data[CounterElem.Total]);
+            Assert.Equal((object)-5000000000L, data[CounterElem.Offset]);
         }
     }
 }

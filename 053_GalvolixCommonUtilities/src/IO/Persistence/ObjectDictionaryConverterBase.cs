@@ -147,6 +147,8 @@ namespace Galvolix.CommonUtilities.IO.Persistence
             if (key.HasAttribute<DataAttribute.Int16ValueAttribute>()) { return reader.GetInt16(); }
             if (key.HasAttribute<DataAttribute.UInt32ValueAttribute>()) { return reader.GetUInt32(); }
             if (key.HasAttribute<DataAttribute.Int32ValueAttribute>()) { return reader.GetInt32(); }
+            if (key.HasAttribute<DataAttribute.UInt64ValueAttribute>()) { return reader.GetUInt64(); }
+            if (key.HasAttribute<DataAttribute.Int64ValueAttribute>()) { return reader.GetInt64(); }
             if (key.HasAttribute<DataAttribute.SingleValueAttribute>()) { return reader.GetSingle(); }
             if (key.HasAttribute<DataAttribute.DoubleValueAttribute>()) { return reader.GetDouble(); }
             if (key.HasAttribute<DataAttribute.EnumValueAttribute>()) { return reader.GetInt32(); }
