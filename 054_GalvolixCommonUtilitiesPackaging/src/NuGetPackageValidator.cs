@@ -251,11 +251,12 @@ internal class NuGetPackageValidator : IPackageValidator
     private static bool TryReadSignatureFile(Stream packageFileStream, [NotNullWhen(returnValue: true)] out byte[]? contents)
     {
         contents = null;
-        // leaveOpen keeps the caller's stream usable after the archive is disposed.
-        using var archive = new ZipArchive(packageFileStream, ZipArchiveMode.Read, leaveOpen: true);
 
         try
         {
+            // leaveOpen keeps the caller's stream usable after the archive is disposed.
+            using var archive = new ZipArchive(packageFileStream, ZipArchiveMode.Read, leaveOpen: true);
+
             // The entry name is matched exactly, including the leading dot.
             if (archive.GetEntry(SignatureFileName) is not { } entry)
             {

@@ -76,6 +76,15 @@ namespace ORiN3.Suite.Tests.CommonUtilities
         }
 
         [Fact]
+        public async Task FileThatIsNotAZipIsReportedAsUnsigned()
+        {
+            var path = Path.Combine(_folder, "text.nupkg");
+            File.WriteAllText(path, "not a package");
+
+            Assert.Equal(ValidationResult.UnsignedPackage, await ValidateAsync(path));
+        }
+
+        [Fact]
         public async Task MissingPackageFileThrows()
         {
             await Assert.ThrowsAsync<FileNotFoundException>(() => ValidateAsync(Path.Combine(_folder, "none.nupkg")));
