@@ -56,10 +56,6 @@ internal class FileWriter : IFileWriter
     public async Task WriteAsync<T>(string filePath, IDataGetter<T> dataGetter, CancellationToken cancellationToken)
         where T : struct, Enum
     {
-        // Create truncates any existing file before serialization runs, so a serialization failure
-        // leaves an empty file behind.
-        using var fileStream = _fileSystem.File.Create(filePath);
-
         string json = _serializer.Serialize(dataGetter, _formatter);
         byte[] jsonAsUtf8 = Encoding.UTF8.GetBytes(json);
 
@@ -67,6 +63,9 @@ internal class FileWriter : IFileWriter
         // nothing is written.
         byte[] jsonWithHash = _hashCalculator.Execute(jsonAsUtf8);
 
+        // Create truncates any existing file, so it runs only after serialization and hashing have
+        // succeeded; a failure there leaves the existing file as it was.
+        using var fileStream = _fileSystem.File.Create(filePath);
         await fileStream.WriteAsync(jsonWithHash, cancellationToken).ConfigureAwait(false);
     }
 }

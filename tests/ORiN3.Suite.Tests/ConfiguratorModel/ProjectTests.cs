@@ -172,5 +172,20 @@ namespace ORiN3.Suite.Tests.ConfiguratorModel
                 handler.Close();
             }
         }
+
+        [Fact]
+        public async Task AFailedSaveKeepsTheFileItWasToReplace()
+        {
+            using var location = new TestRootDirectoryLocationProvider(AppVersion);
+            using var services = ConfiguratorServices.Create(location);
+            var file = Path.Combine(location.Root, "saved.json");
+            File.WriteAllText(file, "saved before");
+
+            // Tool information carries no Hash field, so the hash cannot be put in and the save fails.
+            await Assert.ThrowsAnyAsync<Exception>(() => services.GetRequiredService<Design.ORiN3.Configurator.Model.Persistence.IFileWriter>()
+                .WriteAsync(file, new ORiN3.Configurator.Model.Persistence.ToolInformationElemGetter(), CancellationToken.None));
+
+            Assert.Equal("saved before", File.ReadAllText(file));
+        }
     }
 }

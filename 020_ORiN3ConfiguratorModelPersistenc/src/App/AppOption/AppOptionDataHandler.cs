@@ -109,12 +109,11 @@ internal class AppOptionDataHandler : IAppOptionDataHandler
     }
 
     /// <summary>
-    /// Any existing target file is removed first so Create starts from an empty file.
+    /// Any existing target file is removed so Create starts from an empty file, but only once the
+    /// content is serialized and hashed; a failure before that leaves the existing file.
     /// </summary>
     public async Task SaveAppOptionAsync(IFileInfo fileInfo, CancellationToken token)
     {
-        await DeleteFileAsyncIfExists(fileInfo).ConfigureAwait(false);
-
         var json = _serializer.Serialize<AppOptionElem>(
             _dataGetterCreator.CreateAppOptionElemGetter(_appOptionVault),
             _formatter);
@@ -123,6 +122,7 @@ internal class AppOptionDataHandler : IAppOptionDataHandler
         var hash = _hashCalculator.Execute(
             Encoding.UTF8.GetBytes(json));
 
+        await DeleteFileAsyncIfExists(fileInfo).ConfigureAwait(false);
         using var fs = _fileSystem.File.Create(fileInfo.FullName);
         try
         {

@@ -94,12 +94,11 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
         }
 
         /// <summary>
-        /// Any existing file is deleted first, and then a new file is created with the same name.
+        /// Any existing file is deleted once the content is serialized and hashed, and then a new
+        /// file is created with the same name; a failure before that leaves the existing file.
         /// </summary>
         public async Task SaveAppStateAsync(IFileInfo fileInfo, CancellationToken token)
         {
-            await DeleteFileIfExistsAsync(fileInfo).ConfigureAwait(false);
-
             string json = _serializer.Serialize(_dataGetterCreator.CreateAppStateElemGetter(_appStateVault), _formatter);
 
             // The hash is taken over the UTF-8 bytes of the JSON. Encoding it any other way would
@@ -107,6 +106,7 @@ namespace ORiN3.Configurator.Model.Persistence.App.AppState
             var jsonInBytes = Encoding.UTF8.GetBytes(json);
             var hash = _hashCalculator.Execute(jsonInBytes);
 
+            await DeleteFileIfExistsAsync(fileInfo).ConfigureAwait(false);
             using var AppFileStream = _fileSystem.File.Create(fileInfo.FullName);
 
             // Only the hash bytes are written to the stream.
