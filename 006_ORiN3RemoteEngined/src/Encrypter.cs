@@ -5,16 +5,21 @@ namespace ORiN3.RemoteEngined;
 
 internal static class Encrypter
 {
+    // One random key for the life of the process, shared by Encrypt and Decrypt. It is never
+    // stored, so only this process can decrypt what it encrypted.
+    private static readonly byte[] _key = RandomNumberGenerator.GetBytes(32);
+
     /// <summary>
-    /// Aes.Create produces a new random key and IV on every call, and neither is stored with the
-    /// output.
+    /// Aes.Create produces a new random IV on every call; it is written before the ciphertext so
+    /// that Decrypt can read it back.
     /// </summary>
     public static string Encrypt(string plainText)
     {
         using var aes128 = Aes.Create();
-        var encryptor = aes128.CreateEncryptor(aes128.Key, aes128.IV);
+        var encryptor = aes128.CreateEncryptor(_key, aes128.IV);
 
         using var memoryStream = new MemoryStream();
+        memoryStream.Write(aes128.IV);
         using var cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
         using var streamWriter = new StreamWriter(cryptoStream);
         streamWriter.Write(plainText);
@@ -31,9 +36,10 @@ internal static class Encrypter
     public static string Decrypt(string cipherText)
     {
         using var aes128 = Aes.Create();
-        // Builds its own fresh random key and IV, independent of the ones Encrypt used.
-        var decryptor = aes128.CreateDecryptor(aes128.Key, aes128.IV);
-        using var memoryStream = new MemoryStream(Convert.FromBase64String(cipherText));
+        var cipherBytes = Convert.FromBase64String(cipherText);
+        // The key Encrypt used, and the IV that Encrypt wrote in the first block.
+        var decryptor = aes128.CreateDecryptor(_key, cipherBytes[..16]);
+        using var memoryStream = new MemoryStream(cipherBytes, 16, cipherBytes.Length - 16);
         using var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
         using var streamReader = new StreamReader(cryptoStream);
         return streamReader.ReadToEnd();

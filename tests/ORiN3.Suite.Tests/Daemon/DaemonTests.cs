@@ -122,6 +122,14 @@ public sealed class DaemonTests
         var plain = Encoding.UTF8.GetBytes("settings");
         Assert.Equal(plain, encKeyManager.DecryptData(encKeyManager.EncryptData(plain, ""), ""));
     }
+
+    [Fact]
+    public void EncrypterDecryptReadsWhatEncryptWrote()
+    {
+        var cipherText = ORiN3.RemoteEngined.Encrypter.Encrypt("remote engine settings");
+
+        Assert.Equal("remote engine settings", ORiN3.RemoteEngined.Encrypter.Decrypt(cipherText));
+    }
 }
 
 /// <summary>
