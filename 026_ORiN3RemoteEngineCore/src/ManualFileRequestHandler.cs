@@ -90,7 +90,7 @@ internal class ManualFileRequestHandler
                     await ShowRemoteEngineManualAsync(context, paths[1..], cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
                     break;
                 default:
-                    await _fileSender.SendFileAsync(httpResponse: context.Response, fullFilePath: _fileSystem.FileInfo.New(_fileSystem.Path.Combine([_wwwrootDir, .. paths])).FullName, cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+                    await _fileSender.SendFileAsync(httpResponse: context.Response, fullFilePath: GetFullPathInside(_wwwrootDir, paths), cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
                     break;
             }
             return;
@@ -256,7 +256,7 @@ internal class ManualFileRequestHandler
                 }
                 else
                 {
-                    await _fileSender.SendFileAsync(httpResponse: context.Response, fullFilePath: _fileSystem.FileInfo.New(_fileSystem.Path.Combine([pathInfo.BasePath, .. paths[3..]])).FullName, cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+                    await _fileSender.SendFileAsync(httpResponse: context.Response, fullFilePath: GetFullPathInside(pathInfo.BasePath, paths[3..]), cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
                 }
                 break;
             }
@@ -398,7 +398,7 @@ internal class ManualFileRequestHandler
                 case "remoteengine":
                     break;
                 default:
-                    await _fileSender.SendFileAsync(httpResponse: context.Response, fullFilePath: _fileSystem.FileInfo.New(_fileSystem.Path.Combine([_wwwrootDir, .. paths])).FullName, cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+                    await _fileSender.SendFileAsync(httpResponse: context.Response, fullFilePath: GetFullPathInside(_wwwrootDir, paths), cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
                     break;
             }
         }
@@ -474,8 +474,18 @@ internal class ManualFileRequestHandler
             {
                 throw new FileNotFoundException(string.Empty, "index.html");
             }
-            await _fileSender.SendFileAsync(httpResponse: context.Response, fullFilePath: _fileSystem.FileInfo.New(_fileSystem.Path.Combine([_wwwrootDir, .. paths[3..]])).FullName, cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+            await _fileSender.SendFileAsync(httpResponse: context.Response, fullFilePath: GetFullPathInside(_wwwrootDir, paths[3..]), cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
         }
+    }
+
+    private string GetFullPathInside(string baseDir, string[] paths)
+    {
+        string fullName = _fileSystem.FileInfo.New(_fileSystem.Path.Combine([baseDir, .. paths])).FullName;
+        if (!fullName.StartsWith(_fileSystem.Path.GetFullPath(baseDir) + _fileSystem.Path.DirectorySeparatorChar, StringComparison.Ordinal))
+        {
+            throw new FileNotFoundException(string.Empty, fullName);
+        }
+        return fullName;
     }
 
     private static string GetFirstDir(IFileInfo file)
