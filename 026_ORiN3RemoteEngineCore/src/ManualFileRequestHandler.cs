@@ -382,7 +382,7 @@ internal class ManualFileRequestHandler
         }
         else
         {
-            await _fileSender.SendFileAsync(fullFilePath: _fileSystem.Path.Combine([text, .. paths[1..]]), httpResponse: context.Response, cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+            await _fileSender.SendFileAsync(fullFilePath: GetFullPathInside(text, paths[1..]), httpResponse: context.Response, cancellationToken: cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
         }
     }
 
