@@ -419,7 +419,7 @@ internal class ManualFileRequestHandler
                 await UpdateDictAsync(cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
                 if (!_licenseBasePathDict.TryGetValue(key3, out value))
                 {
-                    _manualBasePathDict[key3] = new ConcurrentDictionary<CultureInfo, ManualPathInfo>();
+                    _licenseBasePathDict[key3] = new ConcurrentDictionary<CultureInfo, LicensePathInfo>();
                     throw new FileNotFoundException(string.Empty, "index.html");
                 }
             }

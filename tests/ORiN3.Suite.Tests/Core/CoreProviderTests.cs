@@ -58,4 +58,16 @@ public class CoreProviderTests : IClassFixture<StandInInstalledFixture>
         Assert.Equal("text/html", page.Content.Headers.ContentType!.MediaType);
         Assert.Equal(File.ReadAllText(Path.Combine(StandInProvider.OutputFolder, "Doc", "index.html")), await page.Content.ReadAsStringAsync());
     }
+
+    [Fact]
+    public async Task ProviderManual_StillServedAfterItsMissingLicenseIsAskedFor()
+    {
+        using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, UseProxy = false }) { BaseAddress = _engine.ManualUri, Timeout = TimeSpan.FromSeconds(60) };
+
+        // The stand-in provider has a manual and no licence.
+        Assert.Equal(HttpStatusCode.NotFound, (await http.GetAsync($"/license/provider/{StandInProvider.UniqueId}/1.0.0/default")).StatusCode);
+
+        var page = await http.GetAsync($"/manual/provider/{StandInProvider.UniqueId}/1.0.0/default/index.html");
+        Assert.Equal(HttpStatusCode.OK, page.StatusCode);
+    }
 }
