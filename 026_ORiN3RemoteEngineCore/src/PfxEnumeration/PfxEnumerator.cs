@@ -47,7 +47,7 @@ namespace ORiN3.RemoteEngine.Core.PfxEnumeration
             catch (RpcException e) when (e.StatusCode == StatusCode.Cancelled)
             {
                 // ユーザー操作により、リクエスト中止し
-                throw new RemoteEngineException(RemoteEngineResultCode.Communication_Aport_NotFound);
+                throw new RemoteEngineException(RemoteEngineResultCode.RMT_E_SERVER_CANCELED);
             }
             catch (RpcException e)
             {
