@@ -168,8 +168,9 @@ internal class UndoService : IUndoService
                 _globalCounter.Count += 1;
 
                 // At most one oldest entry is dropped per Add. This holds the list at its limit
-                // because each Add grows it by exactly one.
-                if ((_globalCounter.Count > _globalCounter.MaximumCount)
+                // because each Add grows it by exactly one. The shared limit never drops the step
+                // just added, so a key's first step stays undoable.
+                if (((_globalCounter.Count > _globalCounter.MaximumCount) && (Count > 1))
                  || (Count > MaximumCount))
                 {
                     _undoList.RemoveAt(0);
