@@ -37,10 +37,16 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
         // Open and close messages always come in pairs around the action so the log panel position
         // and service load state are restored.
         _messenger.Send(new ShowDialogMessage());
-        // If the action throws, CloseDialogMessage is never sent and the docking service stays
-        // unloaded; every overload below shares this behaviour.
-        action();
-        _messenger.Send(new CloseDialogMessage());
+        // CloseDialogMessage is sent in finally, so the docking service is loaded again even when
+        // the action throws; every overload below shares this behaviour.
+        try
+        {
+            action();
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
 
     }
 
@@ -54,8 +60,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         // Same pairing as the parameterless overload, passing one argument through.
         _messenger.Send(new ShowDialogMessage());
-        action(arg);
-        _messenger.Send(new CloseDialogMessage());
+        try
+        {
+            action(arg);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -70,8 +82,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         // Same pairing, passing two arguments through.
         _messenger.Send(new ShowDialogMessage());
-        action(arg1, arg2);
-        _messenger.Send(new CloseDialogMessage());
+        try
+        {
+            action(arg1, arg2);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -88,8 +106,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         // Same pairing, passing three arguments through.
         _messenger.Send(new ShowDialogMessage());
-        action(arg1, arg2, arg3);
-        _messenger.Send(new CloseDialogMessage());
+        try
+        {
+            action(arg1, arg2, arg3);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -108,8 +132,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         // Same pairing, passing four arguments through.
         _messenger.Send(new ShowDialogMessage());
-        action(arg1, arg2, arg3, arg4);
-        _messenger.Send(new CloseDialogMessage());
+        try
+        {
+            action(arg1, arg2, arg3, arg4);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -131,8 +161,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         // Same pairing, passing five arguments through.
         _messenger.Send(new ShowDialogMessage());
-        action(arg1, arg2, arg3, arg4, arg5);
-        _messenger.Send(new CloseDialogMessage());
+        try
+        {
+            action(arg1, arg2, arg3, arg4, arg5);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -144,11 +180,16 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
         Func<TResult> func)
     {
         _messenger.Send(new ShowDialogMessage());
-        // The result is captured before CloseDialogMessage so the close message is sent before the
-        // value is returned; if func throws, no close message is sent.
-        var ret = func();
-        _messenger.Send(new CloseDialogMessage());
-        return ret;
+        // The close message is sent in finally, before the value reaches the caller and also when
+        // func throws.
+        try
+        {
+            return func();
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -164,9 +205,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         _messenger.Send(new ShowDialogMessage());
         // Same as the parameterless function overload, with one argument.
-        var ret = func(arg);
-        _messenger.Send(new CloseDialogMessage());
-        return ret;
+        try
+        {
+            return func(arg);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -185,9 +231,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         _messenger.Send(new ShowDialogMessage());
         // Same as the parameterless function overload, with two arguments.
-        var ret = func(arg1, arg2);
-        _messenger.Send(new CloseDialogMessage());
-        return ret;
+        try
+        {
+            return func(arg1, arg2);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -209,9 +260,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         _messenger.Send(new ShowDialogMessage());
         // Same as the parameterless function overload, with three arguments.
-        var ret = func(arg1, arg2, arg3);
-        _messenger.Send(new CloseDialogMessage());
-        return ret;
+        try
+        {
+            return func(arg1, arg2, arg3);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -236,9 +292,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         _messenger.Send(new ShowDialogMessage());
         // Same as the parameterless function overload, with four arguments.
-        var ret = func(arg1, arg2, arg3, arg4);
-        _messenger.Send(new CloseDialogMessage());
-        return ret;
+        try
+        {
+            return func(arg1, arg2, arg3, arg4);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
 
     /// <summary>
@@ -266,9 +327,14 @@ internal class DialogInteractionHandler : IDialogInteractionHandler
     {
         _messenger.Send(new ShowDialogMessage());
         // Same as the parameterless function overload, with five arguments.
-        var ret = func(arg1, arg2, arg3, arg4, arg5);
-        _messenger.Send(new CloseDialogMessage());
-        return ret;
+        try
+        {
+            return func(arg1, arg2, arg3, arg4, arg5);
+        }
+        finally
+        {
+            _messenger.Send(new CloseDialogMessage());
+        }
     }
     #endregion
 }
