@@ -223,13 +223,35 @@ internal sealed class DaemonProcess : IAsyncDisposable
         }
     }
 
+    private static readonly HashSet<int> s_handedOutPorts = new();
+
+    /// <summary>
+    /// A free port below the ephemeral range (32768 up on Linux, 49152 up on Windows), so that no outgoing connection
+    /// takes it between its choice and the server's bind; each port is handed out once per test run.
+    /// </summary>
     internal static int FreePort()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
+        lock (s_handedOutPorts)
+        {
+            while (true)
+            {
+                var port = Random.Shared.Next(20000, 32000);
+                if (!s_handedOutPorts.Add(port))
+                {
+                    continue;
+                }
+                try
+                {
+                    var listener = new TcpListener(IPAddress.Loopback, port);
+                    listener.Start();
+                    listener.Stop();
+                    return port;
+                }
+                catch (SocketException)
+                {
+                }
+            }
+        }
     }
 
     internal static string DotNet => Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") is { Length: > 0 } host && File.Exists(host) ? host : "dotnet";
